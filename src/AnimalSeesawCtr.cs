@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using PriveZa;
 using UnityEngine.UI;
-using BaseClass;
 using System.Collections.Generic;
 
 public class AnimalSeesawCtr : MonoBehaviour

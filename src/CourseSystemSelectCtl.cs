@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AndroidDataMgr;
 using UnityEngine;
 using UnityEngine.UI;
 

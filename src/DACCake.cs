@@ -1,4 +1,3 @@
-using Cute;
 using System.Collections;
 using UnityEngine;
 

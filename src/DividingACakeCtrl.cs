@@ -1,15 +1,10 @@
-using LM.Event;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
 using DG.Tweening;
-using HC.PlaneFill;
-using GameDetail;
-using HC;
 using Random = UnityEngine.Random;
-using Events;
 
 public class DividingACakeCtrl : BaseScene
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using U3D_Render.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using VRStandardAssets.Utils;
 
 /**
  *  开心超市

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using SimpleFramework.Manager;
-using Cross;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

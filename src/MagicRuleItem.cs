@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// One pattern door: a rotatable frame with four slots on the upper side and two on the lower side,
 /// all listed in goos in creation order.
 /// </summary>
-public class MagicRuleItem : MonoBehaviour
+public partial class MagicRuleItem : MonoBehaviour
 {
     private Image door { get; set; }
     public GameObject doorcase { get; set; }

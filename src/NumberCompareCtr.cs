@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Dormeno.Tools;
 
 public class NumberCompareCtr : MonoBehaviour
 {

@@ -5,8 +5,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using DosCodeExcel;
-using Server;
 
 public class PopGameShotCtl : PopBase
 {

@@ -1,6 +1,5 @@
 using Spine.Unity;
 using UnityEngine;
-using Mosframe;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using DG.Tweening;
-using Common.Lib;
 using System.Collections.Generic;
 
 public class ShapeLogicGuanka13_Station : MonoBehaviour

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using UITools;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

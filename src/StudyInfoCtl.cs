@@ -1,4 +1,3 @@
-using UITools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LitJson;
-using NativeDataCtl;
 using System;
 using System.Collections;
 using System.Collections.Generic;

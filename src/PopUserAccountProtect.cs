@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 隐私保护政策弹窗：协议正文在预制体里，close 按钮关闭。
+/// </summary>
+public class PopUserAccountProtect : PopBase
+{
+    public override void Open()
+    {
+        Button close = transform.Find("close").GetComponent<Button>();
+        close.onClick.RemoveAllListeners();
+        close.onClick.AddListener(ClkClose);
+    }
+
+    public override void Close()
+    {
+        Destroy(gameObject);
+    }
+
+    public void ClkClose()
+    {
+        SoundManager.instance.PlayShort("进去", 1f);
+        PopUIManager.Close(PopEnum.UserAccountProtect);
+    }
+}

@@ -33,9 +33,25 @@ public class GameHost
         StandIn.Reset();
         StandIn.RunDirectory = mRunDir;
         StandIn.ResourcesDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
+        CopyStreamingAssets();
         PrefabTable.Register();
         BuildFirstScene();
+        // The updater runs first; the boot ends once the first scene (the login) is open.
+        var scene = GameObject.Find("Canvas/scene").transform;
+        StandIn.RunUntil(() => scene.childCount > 0, 60f);
         StandIn.Run(seconds);
+    }
+
+    static void CopyStreamingAssets()
+    {
+        string from = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets");
+        if (!Directory.Exists(from)) return;
+        foreach (var f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(Application.streamingAssetsPath, f.Substring(from.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            if (!File.Exists(to)) File.Copy(f, to);
+        }
     }
 
     public static void BuildFirstScene()

@@ -42,8 +42,7 @@ public class AmazingAquariumLevel1 : MonoBehaviour {
             fishPar = UguiMaker.newGameObject("fishPar", bg).transform;
             UguiMaker.InitGameObj(fishPar.gameObject, bg, "fishPar", Vector3.zero, Vector3.one);
             bubPar = UguiMaker.newGameObject("bubPar", bg.transform).transform;
-            // Parents bubPar to itself, not bg, unlike the lines around it.
-            UguiMaker.InitGameObj(bubPar.gameObject, bubPar, "bubPar", Vector3.zero, Vector3.one);
+            UguiMaker.InitGameObj(bubPar.gameObject, bg.transform, "bubPar", Vector3.zero, Vector3.one);
             RawImage _ri = UguiMaker.newRawImage(string.Empty, bg, "amazingaquarium_texture", "bg1_2");
             UguiMaker.InitGameObj(_ri.gameObject, bg, "bg1_2", new Vector3(0f, 50f, 0f), Vector3.one);
             _ri.SetNativeSize();

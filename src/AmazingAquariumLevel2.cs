@@ -414,7 +414,7 @@ public class AmazingAquariumLevel2 : MonoBehaviour {
 						AmazingAquariumCtrl.gInstanse.mSound.PlayShortDefaultAb ("linesuc", 1f);
 					} else {
 						AALine aa = lrt.GetComponent<AALine> ();
-						Vector3 dir = sPoint.anchoredPosition3D - ePoint.anchoredPosition3D;
+						dir = sPoint.anchoredPosition3D - ePoint.anchoredPosition3D;
 						aa.CtrlShrink (dir, ePoint, sPoint);
 						AmazingAquariumCtrl.gInstanse.mSound.PlayShortDefaultAb ("lineback", 1f);
 					}

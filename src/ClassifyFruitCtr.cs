@@ -210,12 +210,12 @@ public class ClassifyFruitCtr : MonoBehaviour {
 
 			// desks is filled in creation order 0..2, and the index roles refer into that order.
 			// Both loops must therefore finish building all three desks before this point.
-			ClassifyFruitDesk desk2 = desks[index];
-			ClassifyFruitDesk desk1 = desks[dengShiIndexToPrefabs[nextIndex]];
+			ClassifyFruitDesk compDesk = desks[index];
+			ClassifyFruitDesk nextDesk = desks[dengShiIndexToPrefabs[nextIndex]];
 
 			// goodsIDs holds 6 shuffled ids and is indexed by level number, so the level must stay
 			// between 0 and 5.
-			desk2.setCompData(desk1.mPrefab,dis,result,mGuanka.goodsIDs[mGuanka.guanka],index,dengShiIndexToPrefabs[nextIndex]);
+			compDesk.setCompData(nextDesk.mPrefab,dis,result,mGuanka.goodsIDs[mGuanka.guanka],index,dengShiIndexToPrefabs[nextIndex]);
 		}
 		yield return new WaitForSeconds(0.5f);
 

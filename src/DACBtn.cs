@@ -77,7 +77,7 @@ public class DACBtn : MonoBehaviour
         // The flag stops a second shake from starting while one is running.
         if (!isShake)
         {
-            TrianglesPuzzleCtrl.gInstanse.mSound.PlayShortDefaultAb("shapeShake");
+            DividingACakeCtrl.gInstanse.mSound.PlayShortDefaultAb("shapeShake");
             StartCoroutine(Shake());
         }
     }

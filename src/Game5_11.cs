@@ -26,7 +26,7 @@ public class Game5_11 : MonoBehaviour
         // the 1000 values against 333 each.
         correctNum = (new []{7, 8, 10})[Random.Range(0, 1000) % 3];
         transform.Find(correctNum.ToString()).gameObject.SetActive(true);
-        mInput = InputPlane.Create(transform,1,20,InputFlush);
+        mInput = InputPlane.Create(transform,1,20,InputFlush,null);
         mInput.Show();
         mInput.canHide = false;
 

@@ -23,6 +23,9 @@ public class GlobalParam {
 
     public static int current_class { get; set; }
 
+    /// <summary> 当前金币总数 </summary>
+    public static int ComMoney { get { return StudentInfo.Get().mDataReward.coin; } }
+
     public static Dictionary<int, List<SceneEnum>> mDataPathEnum_One = new Dictionary<int, List<SceneEnum>>();
     public static Dictionary<int, List<SceneEnum>> mDataPathEnum_Two = new Dictionary<int, List<SceneEnum>>();
     public static int begin_time = 0;

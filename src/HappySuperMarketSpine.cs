@@ -76,7 +76,7 @@ public class HappySuperMarketSpine : MonoBehaviour
     /// other animation returns to idle after 2.7 seconds. Each case stops the pending coroutines
     /// first so only one timer runs.
     /// </summary>
-    public void PlaySpine(string name, bool isloop)
+    public void PlaySpine(string name, bool isloop = true)
     {
 
         if (null == mSpine)

@@ -8,7 +8,8 @@ public enum SideEnum
     left,
     right,
     up,
-    down
+    down,
+    mid
 }
 
 /// <summary>
@@ -84,7 +85,7 @@ public class InputToolCtl : MonoBehaviour
     /// callbacks and reads width and height from this prefab's bg, which overrides the defaults of
     /// 263 and 310.
     /// </summary>
-    public static InputToolCtl Init(int input_type, Action<int> func_flushnumber, Action<int> func_finish, Action func_hide)
+    public static InputToolCtl Init(int input_type, Action<int> func_flushnumber, Action<int> func_finish = null, Action func_hide = null)
     {
         if (null == instance)
         {

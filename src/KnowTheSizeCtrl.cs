@@ -16,6 +16,10 @@ public class KnowTheSizeCtrl : BaseScene
     public bool bPlayOtherTip = false;
     PlaySoundController mSoundCtrl = null;
     public PlaySoundController SoundCtrl { get { return mSoundCtrl; } }
+    /// <summary>
+    /// 英文时语音文件名的后缀（"_en"），中文为空
+    /// </summary>
+    public string strEN { get { return ApkInfo.GetTipsLastName(); } }
     RawImage mbg0 = null;
     RawImage mbg1 = null;
     KnowSizeGuide mFirstGuide = null;

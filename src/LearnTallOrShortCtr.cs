@@ -585,7 +585,7 @@ public class LearnTallOrShortCtr : MonoBehaviour
             string prefab = prefabs[i];
             LearnTallOrShortSpine spine = ResManager.GetPrefab("learntallorshort_prefab", prefab).AddComponent<LearnTallOrShortSpine>();
             UguiMaker.InitGameObj(spine.gameObject, gameContain.transform, prefab, startPos, Vector3.one);
-            spine.setData(prefab);
+            spine.setData(prefab, 0);
             spine.SetSpineName();
             spine.showce();
             spines.Add(spine);

@@ -594,7 +594,7 @@ public class LearnUpDownGuanka1_1 : MonoBehaviour
     {
         if (effectCock == null)
         {
-            effectCock = Instantiate(effect.gameObject);
+            effectCock = Instantiate(this.effect.gameObject);
             effectCock.transform.SetParent(cockBtn.transform);
             effectCock.transform.localPosition = Vector3.zero;
             effectCock.transform.localScale = Vector3.one;
@@ -633,7 +633,7 @@ public class LearnUpDownGuanka1_1 : MonoBehaviour
     {
         if (effectHen == null)
         {
-            effectHen = Instantiate(effect.gameObject);
+            effectHen = Instantiate(this.effect.gameObject);
             effectHen.transform.SetParent(henBtn.transform);
             effectHen.transform.localPosition = Vector3.zero;
             effectHen.transform.localScale = Vector3.one;
@@ -671,7 +671,7 @@ public class LearnUpDownGuanka1_1 : MonoBehaviour
     {
         if (effectChick0 == null)
         {
-            effectChick0 = Instantiate(effect.gameObject);
+            effectChick0 = Instantiate(this.effect.gameObject);
             effectChick0.transform.SetParent(chick0Btn.transform);
             effectChick0.transform.localPosition = Vector3.zero;
             effectChick0.transform.localScale = Vector3.one;
@@ -708,7 +708,7 @@ public class LearnUpDownGuanka1_1 : MonoBehaviour
 
         if (effectChick1 == null)
         {
-            effectChick1 = Instantiate(effect.gameObject);
+            effectChick1 = Instantiate(this.effect.gameObject);
             effectChick1.transform.SetParent(chick1Btn.transform);
             effectChick1.transform.localPosition = Vector3.zero;
             effectChick1.transform.localScale = Vector3.one;
@@ -744,7 +744,7 @@ public class LearnUpDownGuanka1_1 : MonoBehaviour
     {
         if (effectChick2 == null)
         {
-            effectChick2 = Instantiate(effect.gameObject);
+            effectChick2 = Instantiate(this.effect.gameObject);
             effectChick2.transform.SetParent(chick2Btn.transform);
             effectChick2.transform.localPosition = Vector3.zero;
             effectChick2.transform.localScale = Vector3.one;

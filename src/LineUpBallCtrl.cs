@@ -54,6 +54,10 @@ public class LineUpBallCtrl : BaseScene
     {
         get { return mSoundCtrl; }
     }
+    /// <summary>
+    /// 英文时语音文件名的后缀（"_en"），中文为空
+    /// </summary>
+    public string strEN { get { return ApkInfo.GetTipsLastName(); } }
 
     /// <summary>
     /// 确认按钮

@@ -49,9 +49,9 @@ public class MadelwallCtrl : SceneBase
     {
         for (int i = 0; i < 39; i++)
         {
-            Medal medal = new Medal();
-            medal.MedalNo = i;
-            medals.Add(medal);
+            Medal _medal = new Medal();
+            _medal.MedalNo = i;
+            medals.Add(_medal);
         }
 
 

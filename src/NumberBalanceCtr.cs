@@ -351,7 +351,7 @@ public class NumberBalanceCtr:MonoBehaviour
 		{
 			TianPingFaMa fama = UguiMaker.newGameObject ("fama_" + i,famaContain.transform).AddComponent<TianPingFaMa> ();
 			int index = i -1;
-			fama.setData (numlist[index]);
+			fama.setData (numlist[index], true);
 			Vector3 pos = startPos + new Vector3 (index * 200, 0,0);
 			fama.setPos (pos);
 			fama.setDefPos (pos);   

@@ -357,8 +357,6 @@ public class PickFruitCtr : MonoBehaviour
                         mFruit.back();
                     }
 
-                    // On a right drop dragGo is neither destroyed nor cleared here, so dragging
-                    // stops only because GetMouseButton is false until the next press.
                     Destroy(dragGo);
 
                     dragGo = null;
@@ -366,6 +364,8 @@ public class PickFruitCtr : MonoBehaviour
                 }
                 else
                 {
+                    Destroy(dragGo);
+                    dragGo = null;
                     //判断果框是否已装满
                     bool ret = mtemp_pack.fix();
                     if (ret)

@@ -20,7 +20,7 @@ public static class PopUIManager
             return ret;
         }
         Transform parent = Global.instance.mCanvasScene.Find("top");
-        GameObject obj = UnityEngine.Object.Instantiate(ResManager.GetPrefab("online_prefab", pop.ToString()));
+        GameObject obj = ResManager.GetPrefab("online_prefab", pop.ToString());
         obj.name = pop.ToString();
         RectTransform rtran = obj.GetComponent<RectTransform>();
         rtran.SetParent(parent, false);

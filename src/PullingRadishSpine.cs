@@ -34,6 +34,7 @@ public class PullingRadishSpine : MonoBehaviour
     public bool isbone = true;
 
     private string[] spine_name = new string[12];
+    enum AnimationState { idle, idle_random1, idle_random2, succeed, defeated, go, pat, pat2, game, run, eat, open_mouth }
 
 
     private Vector3 mDefPos { get; set; }

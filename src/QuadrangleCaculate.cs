@@ -136,9 +136,9 @@ public class QuadrangleCaculate : MonoBehaviour
 		
 		// The pad opens on the side facing screen centre so it stays in view.
 		if(transform.localPosition.x>0){
-			InputToolCtl.Show(transform.localPosition+transform.parent.parent.localPosition+new Vector3(-130,-60,0),SideEnum.left);
+			InputToolCtl.Show(transform.localPosition+transform.parent.parent.localPosition+new Vector3(-130,-60,0),SideEnum.left,0.5f);
 		}else{
-			InputToolCtl.Show(transform.localPosition+transform.parent.parent.localPosition+new Vector3(130,-60,0),SideEnum.right);
+			InputToolCtl.Show(transform.localPosition+transform.parent.parent.localPosition+new Vector3(130,-60,0),SideEnum.right,0.5f);
 		}
 	}
 

@@ -303,9 +303,9 @@ public class VegetableLevel1 : MonoBehaviour {
         // basket names set above.
         Vector3 posvg = transform.Find(firstVegetabe).localPosition;
         Vector3 poslk = transform.Find(firstVegetabe.Split('_')[0]+"_lk").localPosition;
-        Vector3 initp = posvg;
+        Vector3 initpos = posvg;
         Vector3 targetp = poslk;
-        sph.InitGes(hand,targetp,initp);
+        sph.InitGes(hand,targetp,initpos);
     }
     void Update()
     {

@@ -98,6 +98,18 @@ namespace DG.Tweening
         { return To(target, () => target.localScale, v => target.localScale = v, endValue, duration, false); }
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         { return DOScale(target, new Vector3(endValue, endValue, endValue), duration); }
+        // Turns the localEulerAngles to the end value (straight interpolation of the angles).
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
+        { return To(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, false); }
+        // Kills the tweens whose target is this component; returns how many.
+        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
+        // Punches the localScale towards start+punch and back (a sine swing), ending at the start scale.
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        {
+            Vector3 start = target.localScale;
+            float f = 0f;
+            return To(target, () => f, x => { f = x; target.localScale = start + punch * Mathf.Sin(Mathf.PI * x) * (1f - x * elasticity * 0.5f); if (x >= 1f) target.localScale = start; }, 1f, duration, false);
+        }
 
         // Shakes the localPosition and returns to it.
         public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)

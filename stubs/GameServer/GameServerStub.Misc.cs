@@ -206,9 +206,13 @@ namespace GameServer
         }
 
         // No app package is published on this server, so there is never a newer version.
+        /// <summary>The newest app package on offer (the toc_data_updateapk fields), or null: the app is up to date.</summary>
+        public static Dictionary<string, object> LatestApk;
+
         Resp CheckVersion(Req req)
         {
-            return Fail("当前已是最新版本");
+            Dictionary<string, object> apk = LatestApk;
+            return apk == null ? Fail("当前已是最新版本") : Ok(apk);
         }
 
         // ---------------------------------------------------------------- evaluation service

@@ -51,12 +51,17 @@ namespace UnityEngine
                 var scripts = StandIn.PrefabScripts(key);
                 if (scripts != null) foreach (var s in scripts) go.AddComponentRaw(s);
                 if (key != null && StandIn.s_Clicks.TryGetValue(key, out var clicks))
+                {
+                    foreach (var c in clicks) if (c.StartsWith("+")) Layout.Child(go, c.Substring(1));
                     foreach (var c in clicks)
                     {
+                        if (c.StartsWith("+")) continue;
                         int i = c.IndexOf('=');
                         var btn = (PrefabClick)go.transform.Find(c.Substring(0, i)).gameObject.AddComponentRaw(typeof(PrefabClick));
                         btn.method = c.Substring(i + 1);
                     }
+                    if (Array.Exists(clicks, c => c.StartsWith("+"))) Layout.Strict(go);
+                }
                 if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
                 return go;
             }
@@ -74,6 +79,61 @@ namespace UnityEngine
             catch { return null; }
             o.name = name;
             return o;
+        }
+    }
+
+    // A prefab whose layout the table gives ("+path", "+-path" inactive, "+path:Type(field=value;...),Type"): those
+    // children are made, and the prefab is then strict (no blank children or components made on demand).
+    internal static class Layout
+    {
+        internal static void Child(GameObject root, string spec)
+        {
+            bool inactive = spec.StartsWith("-");
+            if (inactive) spec = spec.Substring(1);
+            int colon = spec.IndexOf(':');
+            string path = colon < 0 ? spec : spec.Substring(0, colon);
+            var t = root.transform.Find(path);
+            if (inactive) t.gameObject.m_ActiveSelf = false;
+            if (colon < 0) return;
+            foreach (var comp in Split(spec.Substring(colon + 1)))
+            {
+                int paren = comp.IndexOf('(');
+                string typeName = paren < 0 ? comp : comp.Substring(0, paren);
+                var type = FindType(typeName);
+                var c = t.gameObject.GetComponentRaw(type) ?? t.gameObject.AddComponentRaw(type);
+                if (paren < 0) continue;
+                foreach (var kv in comp.Substring(paren + 1, comp.Length - paren - 2).Split(';'))
+                {
+                    int eq = kv.IndexOf('=');
+                    var f = type.GetField(kv.Substring(0, eq));
+                    f.SetValue(c, Convert.ChangeType(kv.Substring(eq + 1), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                }
+            }
+        }
+        static IEnumerable<string> Split(string list)
+        {
+            int depth = 0, start = 0;
+            for (int i = 0; i < list.Length; i++)
+            {
+                if (list[i] == '(') depth++; else if (list[i] == ')') depth--;
+                else if (list[i] == ',' && depth == 0) { yield return list.Substring(start, i - start); start = i + 1; }
+            }
+            yield return list.Substring(start);
+        }
+        static Type FindType(string name)
+        {
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (var ns in new[] { "", "UnityEngine.", "UnityEngine.UI." })
+                {
+                    var t = a.GetType(ns + name);
+                    if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
+                }
+            throw new ArgumentException("prefab table: no component type " + name);
+        }
+        internal static void Strict(GameObject go)
+        {
+            go.m_Placeholder = false;
+            foreach (Transform c in go.transform) Strict(c.gameObject);
         }
     }
 

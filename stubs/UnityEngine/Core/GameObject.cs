@@ -142,7 +142,16 @@ namespace UnityEngine
         public Component[] GetComponents(Type t) { var l = new List<Component>(); foreach (var c in m_Components) if (c.m_Alive && t.IsInstanceOfType(c)) l.Add(c); return l.ToArray(); }
         public void GetComponents<T>(List<T> result) { result.Clear(); result.AddRange(GetComponents<T>()); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            var a = GetComponentsInChildren<T>(includeInactive);
+            if (a.Length > 0) return a[0];
+            // A placeholder lacks the prefab's child holding T: a blank child named after T gives one.
+            var t = typeof(T);
+            if (m_Placeholder && m_Alive && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface)
+                return (T)(object)Placeholder.MakeChild(transform, t.Name).gameObject.GetComponent(t);
+            return default(T);
+        }
         public Component GetComponentInChildren(Type t) { var a = GetComponentsInChildren(t, false); return a.Length > 0 ? a[0] : null; }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)

@@ -1,0 +1,309 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Games A-C: each test opens the game through the launch path, gives one wrong answer (the game's own error
+// feedback counts an error) and plays its first level to the next with the right answer.
+public class GamesABCTests
+{
+    // The game's own entry behind the menu check: boot, then SceneManager.OpenGame with g_begin_scene set.
+    static void Open(SceneEnum scene)
+    {
+        Game.Boot();
+        ApkInfo.g_begin_scene = scene;
+        SceneManager.Get().OpenGame();
+        Wait(1);
+    }
+    static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+    static T[] FindAll<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
+    static void Wait(float s) { StandIn.Run(s); }
+    static bool Until(Func<bool> done, float s = 30) { StandIn.RunUntil(done, s); return done(); }
+    static int Errors { get { return GlobalParam.count_error; } }
+    static int Stars { get { return TopTitleCtl.instance.GetStarNum(); } }
+    static Vector2 Screen(Vector3 world) { var p = Camera.main.WorldToScreenPoint(world); return new Vector2(p.x, p.y); }
+    // A press and release at a screen point, for games that poll the mouse and raycast colliders.
+    static void TapAt(Vector3 world)
+    {
+        var p = Screen(world);
+        StandIn.SetPointer(p, true); StandIn.Step(); StandIn.Step();
+        StandIn.SetPointer(p, false); StandIn.Step(); StandIn.Step();
+    }
+    static void DragAt(Vector3 fromWorld, Vector3 toWorld)
+    {
+        Vector2 a = Screen(fromWorld), b = Screen(toWorld);
+        StandIn.SetPointer(a, true); StandIn.Step(); StandIn.Step();
+        for (int i = 1; i <= 10; i++) { StandIn.SetPointer(Vector2.Lerp(a, b, i / 10f), true); StandIn.Step(); }
+        StandIn.SetPointer(b, false); StandIn.Step(); StandIn.Step();
+    }
+    static object F(object o, string name)
+    {
+        var t = o.GetType();
+        var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+        if (f != null) return f.GetValue(o);
+        return t.GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o, null);
+    }
+    static Vector3 BoxCenter(Component c) { var b = c.GetComponent<BoxCollider>(); return c.transform.TransformPoint(b.center); }
+    static Vector3 Box2DCenter(Component c) { var b = c.GetComponent<BoxCollider2D>(); return c.transform.TransformPoint(b.offset); }
+
+    [Fact]
+    public void AddNumbers()
+    {
+        Open(SceneEnum.AddNumbers);
+        var ctl = Find<AddNumbersCtl>();
+        Assert.True(Until(() => ctl.mCtlGuanka1 != null && ctl.mCtlGuanka1.mOK != null, 10));
+        Wait(2);
+        int e = Errors;
+        GameHost.Tap(ctl.mCtlGuanka1.mOK.gameObject);          // nothing on the plate: 0 != 8
+        Assert.True(Until(() => Errors == e + 1, 5));
+        for (int round = 0; round < 3; round++)
+        {
+            var groups = ctl.mCtlGuanka1.GetComponentsInChildren<AddNumbersGuanka1FruitGrop>(true);
+            Assert.True(Until(() => groups.All(g => g.gameObject.activeSelf && g.mRtran.localScale.x > 0.95f), 30));
+            Wait(1);
+            var place = ctl.mCtlGuanka1.transform.Find("mPlace");
+            foreach (var g in groups.Where(g => groups.Any(o => o != g && o.mdata_num + g.mdata_num == 8)))
+                DragAt(g.GetComponentsInChildren<BoxCollider>().First().transform.position, place.position);
+            Wait(1);
+            int c = GlobalParam.count_correct;
+            GameHost.Tap(ctl.mCtlGuanka1.mOK.gameObject);
+            Assert.True(Until(() => GlobalParam.count_correct == c + 1, 5));
+            if (round < 2) Assert.True(Until(() => !groups[0].gameObject.activeSelf, 10));
+        }
+        Assert.True(Until(() => ctl.mCtlGuanka2 != null, 40));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void AmazingAquarium()
+    {
+        Open(SceneEnum.AmazingAquarium);
+        var ctl = Find<AmazingAquariumCtrl>();
+        for (int round = 0; round < 2; round++)
+        {
+            Assert.True(Until(() => ctl.AA1 != null && (bool)F(ctl.AA1, "canClick"), 30));
+            Wait(1.5f);
+            var nums = ctl.AA1.GetComponentsInChildren<AANumber>();
+            string right = F(ctl.AA1, "fishNum").ToString();
+            if (round == 0)
+            {
+                int e = Errors;
+                TapAt(BoxCenter(nums.First(n => n.name != right)));
+                Assert.True(e + 1 == Errors, "wrong tap " + round);
+            }
+            int c = GlobalParam.count_correct;
+            TapAt(BoxCenter(nums.First(n => n.name == right)));
+            Assert.True(c + 1 == GlobalParam.count_correct, "right tap " + round);
+            Wait(round == 0 ? 1 : 0);
+        }
+        Assert.True(Until(() => ctl.AA2 != null, 40));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void AnimalDance()
+    {
+        Open(SceneEnum.AnimalDance);
+        var ctl = Find<AnimalDanceCtrl>();
+        for (int round = 0; round < 3; round++)
+        {
+            Assert.True(Until(() => ctl.AD1 != null && (bool)F(ctl.AD1, "canClick"), 30));
+            var animals = ctl.AD1.GetComponentsInChildren<ADAnimation>();
+            if (round == 0)
+            {
+                int e = Errors;
+                TapAt(BoxCenter(animals.First(a => a.tag == "back")));
+                Assert.Equal(e + 1, Errors);
+            }
+            int c = GlobalParam.count_correct;
+            TapAt(BoxCenter(animals.First(a => a.tag == "forward")));
+            Assert.True(Until(() => (bool)F(ctl.AD1, "canClick"), 10));
+            TapAt(BoxCenter(animals.First(a => a.tag == "back")));
+            Assert.Equal(c + 2, GlobalParam.count_correct);
+            Wait(1);
+        }
+        Assert.True(Until(() => ctl.AD2 != null, 40));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void AnimalEatApple()
+    {
+        Open(SceneEnum.AnimalEatApple);
+        var ctl = Find<AnimalEatAppleCtl>();
+        var skip = ctl.transform.Find("mGuideBtn");
+        Assert.NotNull(skip);
+        GameHost.Tap(skip.gameObject);                        // skip the guided demo
+        Assert.True(Until(() => ctl.mOK != null && (bool)F(ctl, "temp_can_click_ok"), 30));
+        int e = Errors;
+        GameHost.Tap(ctl.mOK.gameObject);                     // no apples counted yet
+        Assert.Equal(e + 1, Errors);
+        Assert.True(Until(() => (bool)F(ctl, "temp_can_click_ok"), 5));
+        foreach (var a in ctl.mAnimals)
+            GameHost.Tap(a.mPoints[a.mEatApple.mdata_num - 1].gameObject);
+        GameHost.Tap(ctl.mOK.gameObject);
+        Assert.Equal(1, Stars);
+        Assert.True(Until(() => (int)F(ctl, "mdata_guanka") == 2, 30));
+    }
+
+    [Fact]
+    public void AnimalLogic()
+    {
+        Open(SceneEnum.AnimalLogic);
+        var ctl = Find<AnimalLogicCtl>();
+        for (int round = 0; round < 2; round++)
+        {
+            Assert.True(Until(() => ctl.mFrames.Count == 9 && ctl.mFrames[6].mFrame.enabled && ctl.mFrames[6].gameObject.activeInHierarchy, 30));
+            Wait(1);
+            var choices = ctl.mFrames.Skip(6).ToList();
+            Func<AnimalLogicFrame, bool> ok = f => f.animal_num0 == ctl.mAnswer.animal_num[0] && f.animal_num1 == ctl.mAnswer.animal_num[1];
+            if (round == 0)
+            {
+                int e = Errors;
+                GameHost.Tap(choices.First(f => !ok(f)).mFrame.gameObject);
+                Assert.True(Until(() => Errors == e + 1, 10));
+                Assert.True(Until(() => ctl.mFrames[6].mFrame.enabled, 30));
+                Wait(1);
+            }
+            int c = GlobalParam.count_correct;
+            GameHost.Tap(choices.First(ok).mFrame.gameObject);
+            Assert.True(Until(() => GlobalParam.count_correct == c + 1, 10));
+            Wait(1);
+        }
+        Assert.True(Until(() => Stars == 1, 20));
+    }
+
+    [Fact]
+    public void AnimalParty2()
+    {
+        Open(SceneEnum.AnimalParty2);
+        var level = Find<AnimalPartyGuanka3_2>();
+        var hands = (System.Collections.Generic.List<AnimalPartyHand_2>)F(level, "mHands");
+        for (int i = 0; i < hands.Count; i++)
+        {
+            Wait(1.5f);
+            GameObject left = level.transform.Find("mBtnNo").gameObject, right = level.transform.Find("mBtnYes").gameObject;
+            if (i == 0)
+            {
+                int e = Errors;
+                GameHost.Tap(hands[0].mSide == -1 ? right : left);
+                Assert.Equal(e + 1, Errors);
+                Wait(0.5f);
+            }
+            int c = GlobalParam.count_correct;
+            GameHost.Tap(hands[i].mSide == -1 ? left : right);
+            Assert.Equal(c + 1, GlobalParam.count_correct);
+            Assert.True(Until(() => (int)F(level, "m_gameIndex") == i + 1, 5));
+        }
+        Assert.True(Until(() => Find<GameOverCtl>() != null && Find<GameOverCtl>().gameObject.activeInHierarchy, 10));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void CylinderAndSphere()
+    {
+        Open(SceneEnum.CylinderAndSphere);
+        var ctl = Find<CylinderAndSphereCtrl>();
+        // Level 1: the cylinder and the sphere come in and are named; the button goes on to level 2.
+        Assert.True(Until(() => ctl.CAS1 != null && ctl.CAS1.transform.Find("btnUp") != null, 60));
+        Wait(2);
+        var btn = ctl.CAS1.transform.Find("btnUp");
+        TapAt(BoxCenter(btn));
+        Assert.True(Until(() => ctl.CAS2 != null && (bool)F(ctl.CAS2, "canClick"), 30));
+        Assert.Equal(1, Stars);
+        // Level 2: circle every cylinder, then press the button; one sphere circled too is wrong.
+        var objs = ctl.CAS2.GetComponentsInChildren<CASObject>();
+        Wait(2);
+        TapAt(BoxCenter(objs.First(o => o.name.Contains("sphere"))));
+        var ok = ctl.CAS2.transform.Find("btnUp");
+        int e = Errors;
+        TapAt(BoxCenter(ok));
+        Assert.Equal(e + 1, Errors);
+        TapAt(BoxCenter(objs.First(o => o.name.Contains("sphere"))));
+        foreach (var o in objs.Where(o => o.name.Contains("cylinder"))) TapAt(BoxCenter(o));
+        int c = GlobalParam.count_correct;
+        TapAt(BoxCenter(ok));
+        Assert.Equal(c + 1, GlobalParam.count_correct);
+        Assert.True(Until(() => (bool)F(ctl.CAS2, "canClick") && !(bool)F(ctl.CAS2, "isFirst"), 30));
+    }
+
+    [Fact]
+    public void Adventure()
+    {
+        Open(SceneEnum.Adventure);
+        var ctl = Find<AdventureCtr>();
+        Assert.True(Until(() => ctl.roadInfo != null && !(bool)F(ctl, "inPass"), 20));
+        var locks = ctl.GetComponentsInChildren<AdventureLock>().Where(l => l.mID >= 0).OrderBy(l => l.mID).ToList();
+        var decoy = ctl.GetComponentsInChildren<AdventureLock>().First(l => l.mID < 0);
+        int e = Errors;
+        TapAt(Box2DCenter(decoy));                                // a lock off the road
+        Assert.Equal(e + 1, Errors);
+        foreach (var l in locks) { TapAt(Box2DCenter(l)); Wait(0.2f); }
+        Assert.Equal(locks.Count, locks.Count(l => l.mIsOk));
+        Assert.True(Until(() => ctl.mGuanka.guanka == 2 && !(bool)F(ctl, "inPass"), 40));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void BuildUpWood()
+    {
+        Open(SceneEnum.BuildUpWood);
+        var ctl = Find<BuildUpWoodCtl>();
+        Assert.True(Until(() => ctl.mdata_rule.Count == 6 && FindAll<BuildUpWoodWood>().Length == 8 && ctl.mTool != null, 20));
+        Wait(4);
+        var woods = FindAll<BuildUpWoodWood>();
+        int e = Errors;
+        GameHost.Tap(woods.First(w => w.mdata_size != ctl.mdata_rule[0] && w.mWood.enabled).mWood.gameObject);
+        Assert.True(Until(() => Errors == e + 1, 20));
+        Assert.True(Until(() => !ctl.mTool.mdata_busy, 20));
+        Wait(1);
+        while (ctl.mdata_rule.Count > 0)
+        {
+            int size = ctl.mdata_rule[0], c = GlobalParam.count_correct;
+            GameHost.Tap(woods.First(w => w.mdata_size == size).mWood.gameObject);
+            Assert.True(Until(() => GlobalParam.count_correct == c + 1 && !ctl.mTool.mdata_busy, 20));
+        }
+        Assert.Equal(1, Stars);
+        Assert.True(Until(() => ctl.mdata_rule.Count == 6, 30));
+    }
+
+    [Fact]
+    public void AnimalCompare()
+    {
+        Open(SceneEnum.AnimalCompare);
+        var ctl = Find<AnimalCompareCtr>();
+        for (int q = 0; q < 2; q++)
+        {
+            Assert.True(Until(() => ctl.GetComponentsInChildren<AnimalCompSpine>().Length == 2 && !(bool)F(ctl, "inPass"), 30));
+            var animals = ctl.GetComponentsInChildren<AnimalCompSpine>();
+            if (q == 0)
+            {
+                int e = Errors;
+                TapAt(Box2DCenter(animals.First(a => a.comType != "leng")));   // round 1 asks for the longer one
+                Assert.True(Until(() => Errors == e + 1, 3));
+            }
+            int c = GlobalParam.count_correct;
+            TapAt(Box2DCenter(animals.First(a => a.comType == "leng")));
+            Assert.True(Until(() => GlobalParam.count_correct == c + 1, 3));
+            Assert.True(Until(() => !(bool)F(ctl, "inPass") || ctl.mGuanka.guanka == 2, 20));
+        }
+        Assert.True(Until(() => ctl.mGuanka.guanka == 2, 20));
+    }
+
+    [Fact]
+    public void AntHome()
+    {
+        Open(SceneEnum.AntHome);
+        var ctl = Find<AntHomeCtr>();
+        Assert.True(Until(() => ctl.GetComponentsInChildren<BoxCollider2D>().Any(b => b.name == "green_button") && !(bool)F(ctl, "inPass"), 30));
+        Wait(1);
+        var boxes = ctl.GetComponentsInChildren<BoxCollider2D>();
+        int e = Errors;
+        TapAt(Box2DCenter(boxes.First(b => b.name == "red_button")));
+        Assert.Equal(e + 1, Errors);
+        int c = GlobalParam.count_correct;
+        TapAt(Box2DCenter(boxes.First(b => b.name == "green_button")));
+        Assert.Equal(c + 1, GlobalParam.count_correct);
+        Assert.True(Until(() => ctl.mGuanka.guanka == 2, 20));
+    }
+}

@@ -5,7 +5,7 @@ using UnityEngine;
 // The one piece of scene data kept from the absent prefabs: which project scripts a prefab carries, and the
 // button callbacks its editor wiring gave ("child/path=Method"). Scripts are named, so a file not yet in the
 // build leaves its prefab blank.
-public static class PrefabTable
+public static partial class PrefabTable
 {
     static readonly string[][] Entries =
     {
@@ -182,6 +182,9 @@ public static class PrefabTable
     {
         var game = typeof(Global).Assembly;
         foreach (var e in Entries) Add(game, e);
+        // Scene data of the menus' and screens' prefabs (PrefabTable.Menus.cs, PrefabTable.Parent.cs).
+        foreach (var e in MenuEntries()) Add(game, e);
+        foreach (var e in ParentEntries()) Add(game, e);
         foreach (var e in Games) Add(game, new[] { "ScenePrefab/" + e[0] }.Concat(e, 1));
         foreach (var n in TrainingScreens) Add(game, TrainingScreen(n));
         Add(game, new[] { "training_prefab/end-over", "TrainingOverCtl" });

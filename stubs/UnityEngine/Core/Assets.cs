@@ -53,9 +53,10 @@ namespace UnityEngine
                 if (key != null && StandIn.s_Clicks.TryGetValue(key, out var clicks))
                 {
                     foreach (var c in clicks) if (c.StartsWith("+")) Layout.Child(go, c.Substring(1));
+                    foreach (var c in clicks) if (c.StartsWith("@")) Layout.Field(go, c.Substring(1));
                     foreach (var c in clicks)
                     {
-                        if (c.StartsWith("+")) continue;
+                        if (c.StartsWith("+") || c.StartsWith("@")) continue;
                         int i = c.IndexOf('=');
                         var btn = (PrefabClick)go.transform.Find(c.Substring(0, i)).gameObject.AddComponentRaw(typeof(PrefabClick));
                         btn.method = c.Substring(i + 1);
@@ -110,6 +111,28 @@ namespace UnityEngine
                 }
             }
         }
+        // "[script/path:]Type.field=target/path": an editor reference. The target is the object at that path (made
+        // if missing), or its component of the field's type (added if missing); "." is the prefab root itself.
+        internal static void Field(GameObject root, string spec)
+        {
+            int eq = spec.IndexOf('=');
+            string left = spec.Substring(0, eq), target = spec.Substring(eq + 1);
+            int colon = left.IndexOf(':');
+            var holder = colon < 0 ? root.transform : root.transform.Find(left.Substring(0, colon));
+            string member = colon < 0 ? left : left.Substring(colon + 1);
+            int dot = member.LastIndexOf('.');
+            var type = FindType(member.Substring(0, dot));
+            var script = holder.gameObject.GetComponentRaw(type) ?? holder.gameObject.AddComponentRaw(type);
+            var f = type.GetField(member.Substring(dot + 1), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            var t = target == "." ? root.transform : root.transform.Find(target);
+            object value;
+            if (f.FieldType == typeof(GameObject)) value = t.gameObject;
+            else if (f.FieldType == typeof(Transform)) value = t;
+            else if (f.FieldType == typeof(RectTransform)) value = t.gameObject.GetComponent<RectTransform>();
+            else value = t.gameObject.GetComponentRaw(f.FieldType) ?? t.gameObject.AddComponent(f.FieldType);
+            f.SetValue(script, value);
+        }
+
         static IEnumerable<string> Split(string list)
         {
             int depth = 0, start = 0;

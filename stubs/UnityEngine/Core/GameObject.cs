@@ -148,9 +148,22 @@ namespace UnityEngine
             if (a.Length > 0) return a[0];
             // A placeholder lacks the prefab's child holding T: a blank child named after T gives one.
             var t = typeof(T);
-            if (m_Placeholder && m_Alive && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface)
-                return (T)(object)Placeholder.MakeChild(transform, t.Name).gameObject.GetComponent(t);
-            return default(T);
+            if (!m_Alive || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface) return default(T);
+            if (m_Placeholder) return (T)(object)Placeholder.MakeChild(transform, t.Name).gameObject.GetComponent(t);
+            // A code-made object holding a placeholder: that placeholder stands for the part holding T.
+            var ph = FirstPlaceholder(transform, includeInactive);
+            return ph == null ? default(T) : (T)(object)ph.GetComponent(t);
+        }
+        static GameObject FirstPlaceholder(Transform t, bool includeInactive)
+        {
+            foreach (var c in t.m_Children)
+            {
+                if (!includeInactive && !c.gameObject.m_ActiveSelf) continue;
+                if (c.gameObject.m_Placeholder) return c.gameObject;
+                var d = FirstPlaceholder(c, includeInactive);
+                if (d != null) return d;
+            }
+            return null;
         }
         public Component GetComponentInChildren(Type t) { var a = GetComponentsInChildren(t, false); return a.Length > 0 ? a[0] : null; }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

@@ -104,6 +104,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, m_Parent)) return;
+            if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot make " + name + " a child of itself or of its own child."); return; }
             Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
             bool was = gameObject.activeInHierarchy;
             SetParentRaw(p);

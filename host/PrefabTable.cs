@@ -35,6 +35,11 @@ public static partial class PrefabTable
         new[] { "online_prefab/shop", "ShopCtl" },
         new[] { "online_prefab/madelwall", "MadelwallCtrl" },
         new[] { "prefab/Gameover/GameOver", "GameOverCtl" },
+        // the legacy pack map (nothing in the game opens it)
+        new[] { "ScenePrefab/OnePack", "OnePackCtl", "@OnePackCtl.mScroll=Map/scorll", "@OnePackCtl.mBgs=Map/scorll/bg0|Map/scorll/bg1|Map/scorll/bg2|Map/scorll/bg3",
+            "@OnePackCtl.mMatGray=gray", "@OnePackCtl.mBtnClass=UI/class0|UI/class1|UI/class2", "@OnePackCtl.mImgPos=Map/scorll/pos",
+            "@OnePackCtl.mBtnAblity=UI/ablity0|UI/ablity1|UI/ablity2|UI/ablity3|UI/ablity4|UI/ablity5", "@OnePackCtl.mShot=shot/image",
+            "@OnePackCtl.mButtonShot=shot/next", "@OnePackCtl.mRtranCoin=UI/coin/num", "@OnePackCtl.mImgCoin=UI/coin", "shot/next=OpenScene" },
     };
 
     // Each game's ScenePrefab/<SceneEnum> carries its controller.
@@ -130,7 +135,7 @@ public static partial class PrefabTable
         new[] { "SnowPainter", "SnowPainterCtl" },
         new[] { "SortCandies", "SortCandiesCtl" },
         new[] { "SquarePuzzle", "SquarePuzzleCtrl" },
-        new[] { "StudyOneTwo", "studyOneTwoCtl" },
+        new[] { "StudyOneTwo", "StudyOneTwoCtl" },
         new[] { "TakeBoat", "TakeBoatCtrl" },
         new[] { "ThingSortOut", "ThingSortOutCtl" },
         new[] { "TrapezoidFeature", "TrapezoidFeatureCtrl" },
@@ -185,6 +190,11 @@ public static partial class PrefabTable
         // Scene data of the menus' and screens' prefabs (PrefabTable.Menus.cs, PrefabTable.Parent.cs).
         foreach (var e in MenuEntries()) Add(game, e);
         foreach (var e in ParentEntries()) Add(game, e);
+        // Scene data of the games' prefabs (PrefabTable.Games*.cs).
+        foreach (var e in GamesABCEntries()) Add(game, e);
+        foreach (var e in GamesDJEntries()) Add(game, e);
+        foreach (var e in GamesKOEntries()) Add(game, e);
+        foreach (var e in GamesPZEntries()) Add(game, e);
         foreach (var e in Games) Add(game, new[] { "ScenePrefab/" + e[0] }.Concat(e, 1));
         foreach (var n in TrainingScreens) Add(game, TrainingScreen(n));
         Add(game, new[] { "training_prefab/end-over", "TrainingOverCtl" });

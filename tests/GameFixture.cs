@@ -21,14 +21,20 @@ public static class Game
 
     public static GameObject Find(string path) { return GameHost.Find(path); }
 
-    // Boots, accepts the agreement, enters as a guest (the menu opens), then opens the game the way the preview's
-    // Next does: SceneManager.OpenGame with ApkInfo.g_begin_scene set. Returns the running game's root.
-    public static GameObject Launch(SceneEnum scene)
+    // Boots, accepts the agreement and enters as a guest: the menu opens.
+    public static void EnterAsGuest()
     {
         Boot();
         GameHost.Tap(Find("Canvas/top/Contract/yes"));
         GameHost.Tap(Find("Canvas/scene/LoginCtl/mBg/experience_button"));
         StandIn.RunUntil(() => SceneManager.Get().Curent != null && SceneManager.Get().Curent.Scene != SceneBaseEnum.Login, 30);
+    }
+
+    // Boots, accepts the agreement, enters as a guest (the menu opens), then opens the game the way the preview's
+    // Next does: SceneManager.OpenGame with ApkInfo.g_begin_scene set. Returns the running game's root.
+    public static GameObject Launch(SceneEnum scene)
+    {
+        EnterAsGuest();
         ApkInfo.g_begin_scene = scene;
         SceneManager.Get().OpenGame();
         StandIn.Run(1f);

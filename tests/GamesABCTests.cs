@@ -7,14 +7,8 @@ using Xunit;
 // feedback counts an error) and plays its first level to the next with the right answer.
 public class GamesABCTests
 {
-    // The game's own entry behind the menu check: boot, then SceneManager.OpenGame with g_begin_scene set.
-    static void Open(SceneEnum scene)
-    {
-        Game.Boot();
-        ApkInfo.g_begin_scene = scene;
-        SceneManager.Get().OpenGame();
-        Wait(1);
-    }
+    // Boot, agreement, guest, then the game's own entry: SceneManager.OpenGame with g_begin_scene set.
+    static void Open(SceneEnum scene) { Game.Launch(scene); }
     static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
     static T[] FindAll<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>(); }
     static void Wait(float s) { StandIn.Run(s); }
@@ -305,5 +299,113 @@ public class GamesABCTests
         TapAt(Box2DCenter(boxes.First(b => b.name == "green_button")));
         Assert.Equal(c + 1, GlobalParam.count_correct);
         Assert.True(Until(() => ctl.mGuanka.guanka == 2, 20));
+    }
+
+    [Fact]
+    public void CanyonAdventure()
+    {
+        Open(SceneEnum.CanyonAdventure);
+        var ctl = Find<CanyonAdventureCtrl>();
+        for (int round = 0; round < 2; round++)
+        {
+            Assert.True(Until(() => ctl.CA1 != null && (bool)F(ctl.CA1, "canClick") && ctl.CA1.GetComponentsInChildren<CACard>().Length == 16, 40));
+            Wait(2);
+            var ok = ctl.CA1.transform.Find("bg/button");
+            if (round == 0)
+            {
+                int e = Errors;
+                GameHost.Tap(ok.gameObject);                      // empty slots
+                Assert.Equal(e + 1, Errors);
+            }
+            var slots = ctl.CA1.transform.Find("bg/downPar/upViewlist");
+            foreach (var card in ctl.CA1.transform.Find("bg/upNum/uPar").GetComponentsInChildren<CACard>().ToList())
+            {
+                var slot = slots.Cast<Transform>().First(t => t.name == card.name && t.childCount == 0 && t.GetComponent<BoxCollider>() != null);
+                DragAt(BoxCenter(card), slot.position);
+            }
+            int c = GlobalParam.count_correct;
+            GameHost.Tap(ok.gameObject);
+            Assert.Equal(c + 1, GlobalParam.count_correct);
+        }
+        Assert.True(Until(() => ctl.CA2 != null, 40));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void CatchEggs()
+    {
+        Open(SceneEnum.CatchEggs);
+        var ctl = Find<CatchEggsCtl>();
+        Assert.True(Until(() => ctl.mCtlGuanka1 != null && (bool)F(ctl.mCtlGuanka1, "updata"), 20));
+        var g1 = ctl.mCtlGuanka1;
+        int e = Errors;
+        GameHost.Tap(g1.mOK.gameObject);                          // no egg given to the hen
+        Assert.Equal(e + 1, Errors);
+        Wait(1);
+        var egg = g1.transform.Find("mLanzi/space").GetChild(0);
+        DragAt(BoxCenter(egg), BoxCenter(g1.transform.Find("mBiddy")));
+        Wait(1);
+        int c = GlobalParam.count_correct;
+        GameHost.Tap(g1.mOK.gameObject);
+        Assert.Equal(c + 1, GlobalParam.count_correct);
+        Assert.True(Until(() => ctl.mCtlGuanka2 != null && ctl.mCtlGuanka1 == null, 60));
+    }
+
+    [Fact]
+    public void CatchTheSheep()
+    {
+        Open(SceneEnum.CatchTheSheep);
+        var ctl = Find<CatchTheSheepCtrl>();
+        for (int round = 0; round < 2; round++)
+        {
+            Assert.True(Until(() => ctl.CS1 != null && (bool)F(ctl.CS1, "canClick"), 40));
+            Wait(1);
+            var ok = ctl.CS1.transform.Find("buttonPar/button_up").gameObject;
+            if (round == 0)
+            {
+                int e = Errors;
+                GameHost.Tap(ok);                                 // the empty row holds no ball
+                Assert.Equal(e + 1, Errors);
+                Assert.True(Until(() => (bool)F(ctl.CS1, "canClick"), 20));
+            }
+            int right = (int)F(ctl.CS1, "rightNum");
+            var tray = ctl.CS1.transform.Find("numPar/" + right + "/ballPar");
+            for (int i = 0; i < right; i++)
+                DragAt(ctl.CS1.transform.Find("ballP").position, tray.TransformPoint(new Vector3(0, 0, 0)));
+            int c = GlobalParam.count_correct;
+            GameHost.Tap(ok);
+            Assert.Equal(c + 1, GlobalParam.count_correct);
+        }
+        Assert.True(Until(() => ctl.CS2 != null, 60));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void CollectMedal()
+    {
+        Open(SceneEnum.CollectMedal);
+        var ctl = Find<CollectMedalCtl>();
+        var places = (System.Collections.Generic.List<CollectMedalPlace>)F(ctl, "mPlace");
+        var stations = (System.Collections.Generic.List<CollectMedalStation>)F(ctl, "mStation");
+        for (int round = 0; round < 2; round++)
+        {
+            Assert.True(Until(() => stations.Count == 3 && stations.All(s => s.mBox.enabled) && places.All(p => !p.is_finish), 30));
+            Wait(2);
+            if (round == 0)
+            {
+                int e = Errors;
+                DragAt(BoxCenter(stations[0]), BoxCenter(places.First(p => p.mdata_size != stations[0].mdata_size)));
+                Assert.Equal(e + 1, Errors);
+                Wait(2);
+            }
+            foreach (var s in stations)
+            {
+                int c = GlobalParam.count_correct;
+                DragAt(BoxCenter(s), BoxCenter(places.First(p => p.mdata_size == s.mdata_size && p.mdata_id == s.mdata_id)));
+                Assert.Equal(c + 1, GlobalParam.count_correct);
+                Wait(2);
+            }
+        }
+        Assert.True(Until(() => Stars == 1, 30));
     }
 }

@@ -40,6 +40,32 @@ public class GamesDJTests
         Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
     }
 
+    static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o); }
+    static bool Over() { return GameOverCtl.GetInstance().gameObject.activeSelf; }
+
+    [Fact]
+    public void DuangBallRightColourFillsGapsToGameOverAndWrongColourDropsRow()
+    {
+        var game = Game.Launch(SceneEnum.DuangBall);
+        var ctl = game.GetComponent<DuangBallCtl>();
+        GlobalParam.ResetQuesCount();
+        var btns = game.GetComponentsInChildren<DuangBallBtn>();
+        for (int n = 0; n < 40 && !Over(); n++)
+        {
+            StandIn.RunUntil(() => Over() || btns.All(b => b.transform.Find("mImage") != null && b.transform.Find("mImage").gameObject.activeSelf), 30);
+            if (Over()) break;
+            var gap = F<System.Collections.Generic.List<DuangBallBall>>(ctl, "mBallsQue").Take(12).First(b => !b.IsShow());
+            bool wrong = n == 0;
+            GameHost.Tap(btns.First(b => (b.mdata_id == gap.mdata_id) != wrong).transform.Find("mImageBg").gameObject);
+            StandIn.Run(wrong ? 6f : 3f);
+            if (wrong) Assert.Equal(1, Error);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+        Assert.Equal(6, Correct);
+        Assert.Equal(2, TopTitleCtl.instance.GetStarNum());
+    }
+
     static Vector2 Screen(Transform t, float dy = 0) { return new Vector2(t.position.x + 711.5f, t.position.y + dy + 400f); }
 
     [Fact]

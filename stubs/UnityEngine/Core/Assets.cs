@@ -93,7 +93,7 @@ namespace UnityEngine
             if (inactive) spec = spec.Substring(1);
             int colon = spec.IndexOf(':');
             string path = colon < 0 ? spec : spec.Substring(0, colon);
-            var t = root.transform.Find(path);
+            var t = path == "." ? root.transform : root.transform.Find(path);
             if (inactive) t.gameObject.m_ActiveSelf = false;
             if (colon < 0) return;
             foreach (var comp in Split(spec.Substring(colon + 1)))
@@ -107,7 +107,9 @@ namespace UnityEngine
                 {
                     int eq = kv.IndexOf('=');
                     var f = type.GetField(kv.Substring(0, eq));
-                    f.SetValue(c, Convert.ChangeType(kv.Substring(eq + 1), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    if (f != null) { f.SetValue(c, Value(kv.Substring(eq + 1), f.FieldType)); continue; }
+                    var p = type.GetProperty(kv.Substring(0, eq));
+                    p.SetValue(c, Value(kv.Substring(eq + 1), p.PropertyType), null);
                 }
             }
         }
@@ -124,13 +126,36 @@ namespace UnityEngine
             var type = FindType(member.Substring(0, dot));
             var script = holder.gameObject.GetComponentRaw(type) ?? holder.gameObject.AddComponentRaw(type);
             var f = type.GetField(member.Substring(dot + 1), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (f.FieldType.IsArray)
+            {
+                // "a|b|c": an array of references
+                var paths = target.Split('|');
+                var arr = Array.CreateInstance(f.FieldType.GetElementType(), paths.Length);
+                for (int i = 0; i < paths.Length; i++) arr.SetValue(Reference(root, paths[i], f.FieldType.GetElementType()), i);
+                f.SetValue(script, arr);
+            }
+            else f.SetValue(script, Reference(root, target, f.FieldType));
+        }
+
+        static object Reference(GameObject root, string target, Type type)
+        {
             var t = target == "." ? root.transform : root.transform.Find(target);
-            object value;
-            if (f.FieldType == typeof(GameObject)) value = t.gameObject;
-            else if (f.FieldType == typeof(Transform)) value = t;
-            else if (f.FieldType == typeof(RectTransform)) value = t.gameObject.GetComponent<RectTransform>();
-            else value = t.gameObject.GetComponentRaw(f.FieldType) ?? t.gameObject.AddComponent(f.FieldType);
-            f.SetValue(script, value);
+            if (type == typeof(GameObject)) return t.gameObject;
+            if (type == typeof(Transform)) return t;
+            if (type == typeof(RectTransform)) return t.gameObject.GetComponent<RectTransform>();
+            if (type == typeof(Material)) return new Material((Shader)null) { name = target };
+            return t.gameObject.GetComponentRaw(type) ?? t.gameObject.AddComponent(type);
+        }
+
+        // A plain value; a Vector2/Vector3/Color is written "x y [z [w]]".
+        static object Value(string text, Type type)
+        {
+            var inv = System.Globalization.CultureInfo.InvariantCulture;
+            if (type != typeof(Vector2) && type != typeof(Vector3) && type != typeof(Color)) return Convert.ChangeType(text, type, inv);
+            var n = Array.ConvertAll(text.Split(' '), x => float.Parse(x, inv));
+            if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
+            if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0);
+            return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
         }
 
         static IEnumerable<string> Split(string list)

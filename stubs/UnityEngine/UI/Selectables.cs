@@ -102,7 +102,7 @@ namespace UnityEngine.UI
             }
             set { var a = animationTriggers; m_AnimationTriggers = value; }
         }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
+        public Graphic targetGraphic { get { Placeholder(); return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
         public bool interactable
         {
             get { return m_Interactable; }
@@ -114,7 +114,9 @@ namespace UnityEngine.UI
                 OnSetProperty();
             }
         }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+        public Image image { get { Placeholder(); return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+        // On a blank placeholder the prefab's target graphic is its Image.
+        void Placeholder() { if (ReferenceEquals(m_TargetGraphic, null) && gameObject != null && gameObject.m_Placeholder) m_TargetGraphic = GetComponent<Image>(); }
 
         protected override void Awake()
         {

@@ -22,5 +22,14 @@ public static partial class PrefabTable
         var lanzi = new List<string> { "catcheggs_prefab/mLanzi", "CatchEggsGuanka1Lanzi" };
         for (int i = 0; i <= 5; i++) lanzi.Add("+space/" + i + ":Image,BoxCollider");
         yield return lanzi.ToArray();
+        // CuboidIsMe level 3: scene_<n>_<m> holds n cuboids (CuboidIsMeShape mID 2) and one other shape, each a tappable 150 box in a row.
+        for (int n = 1; n <= 5; n++)
+            for (int m = 1; m <= 5; m++)
+            {
+                var scene = new List<string> { "cuboidisme_prefab/scene_" + n + "_" + m };
+                for (int i = 0; i <= n; i++)
+                    scene.Add("+shape_" + i + ":Image,CuboidIsMeShape(mID=" + (i == (m - 1) % (n + 1) ? 1 : 2) + "),BoxCollider2D(size=150 150),RectTransform(localPosition=" + (200 * i - 100 * n) + " 0 0)");
+                yield return scene.ToArray();
+            }
     }
 }

@@ -88,7 +88,7 @@ public class AddAndSubDesk : MonoBehaviour
         //额头及食物
         ye2 = UguiMaker.newGameObject("ye2", transform).AddComponent<AddAndSubYe>();
         ye2.transform.localPosition = new Vector3(167, 103, 0);
-        ye2.setData(mId, mNum2, 1);
+        ye2.setData(mId, mNum2, 1, false);
         ye2.transform.localScale = Vector3.one * 0.6f;
         //盛装食物的区域
         inpugo2 = UguiMaker.newGameObject("inpugo_2", transform);

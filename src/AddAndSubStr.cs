@@ -1134,7 +1134,7 @@ public class AddAndSubStr : MonoBehaviour
         {
             AddAndSubFood food = UguiMaker.newGameObject("food_" + i, stageFoodContain.transform).AddComponent<AddAndSubFood>();
             Vector3 pos = startPos + new Vector3(120 * i, 0, 0f);
-            food.setData(foodsSprite, pos, 1f);
+            food.setData(foodsSprite, pos, 1f, true);
             if (i == 0)
             {
                 demofood = food;

@@ -148,6 +148,9 @@ public class EquationInput : MonoBehaviour
                 strInputNum = key;
             if (null != mInputNumberCallBack)
                 mInputNumberCallBack();
+            // 输入回调里把键盘收起时，这次输入即为完成
+            if (mHideOnFinish && !isInShow && null != mFinishInputCallBack)
+                mFinishInputCallBack();
         }
     }
 

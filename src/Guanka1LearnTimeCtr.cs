@@ -39,8 +39,8 @@ public class Guanka1LearnTimeCtr : MonoBehaviour
             Destroy(mCards[i].gameObject);
         mCards.Clear();
 
-        mHour = Common.GetRandValue(1, 13);
-        mMinute = Common.GetRandValue(0, 2) * 30;
+        mHour = Common.GetRandValue(1, 12);
+        mMinute = Common.GetRandValue(0, 1) * 30;
         mClock = UguiMaker.newGameObject("clock", transform).AddComponent<MLTClock>();
         mClock.transform.localPosition = new Vector3(0, 130, 0);
         mClock.setData(mHour, mMinute);

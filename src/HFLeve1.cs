@@ -575,7 +575,7 @@ public class HFLeve1 : MonoBehaviour {
         for (int i = 0; i < aus.Length; i++) {
             if (aus[i].isPlaying) {
                 // Stops every playing source except the star sound effect.
-                if (aus[i].clip.name == "stareffect") continue;
+                if (aus[i].clip != null && aus[i].clip.name == "stareffect") continue;
                 aus[i].Stop();
             }
         }

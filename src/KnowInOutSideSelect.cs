@@ -20,18 +20,6 @@ public class KnowInOutSideSelect : MonoBehaviour
     /// </summary>
     public Vector3 mResetPos = Vector3.zero;
 
-    void Awake()
-    {
-        if (0 == mdata_id)
-        {
-            string digits = string.Empty;
-            for (int i = name.Length - 1; i >= 0 && char.IsDigit(name[i]); i--)
-                digits = name[i] + digits;
-            if (digits.Length > 0)
-                mdata_id = int.Parse(digits);
-        }
-    }
-
     public void ResetPos()
     {
         mdata_inoutside = 0;

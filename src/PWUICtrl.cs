@@ -83,11 +83,11 @@ public class PWUICtrl : MonoBehaviour
             Image cred = UguiMaker.newImage("red", img.transform, "pushwheel_sprite", "red", false, LoadResourcesEnum.Ab);
             // The red and yellow markers stay hidden until a flower is dropped on the outline.
             // Their active state is what Update and TCheck read as the placed answer.
-            UguiMaker.InitGameObj(cred.gameObject, cred.transform, "red", Vector3.zero, Vector3.one);
+            UguiMaker.InitGameObj(cred.gameObject, img.transform, "red", Vector3.zero, Vector3.one);
             cred.gameObject.SetActive(false);
 
             Image cyellow = UguiMaker.newImage("yellow", img.transform, "pushwheel_sprite", "yellow", false, LoadResourcesEnum.Ab);
-            UguiMaker.InitGameObj(cyellow.gameObject, cyellow.transform, "yellow", Vector3.zero, Vector3.one);
+            UguiMaker.InitGameObj(cyellow.gameObject, img.transform, "yellow", Vector3.zero, Vector3.one);
             cyellow.gameObject.SetActive(false);
 
             bc = img.gameObject.AddComponent<BoxCollider>();

@@ -30,6 +30,9 @@ public class GamesABCTests
         for (int i = 1; i <= 10; i++) { StandIn.SetPointer(Vector2.Lerp(a, b, i / 10f), true); StandIn.Step(); }
         StandIn.SetPointer(b, false); StandIn.Step(); StandIn.Step();
     }
+    static void Press(Vector3 world) { StandIn.SetPointer(Screen(world), true); StandIn.Step(); StandIn.Step(); }
+    static void Release(Vector3 world) { StandIn.SetPointer(Screen(world), true); StandIn.Step(); StandIn.SetPointer(Screen(world), false); StandIn.Step(); StandIn.Step(); }
+    static bool Over() { var g = Find<GameOverCtl>(); return g != null && g.gameObject.activeInHierarchy; }
     static object F(object o, string name)
     {
         var t = o.GetType();
@@ -37,6 +40,8 @@ public class GamesABCTests
         if (f != null) return f.GetValue(o);
         return t.GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o, null);
     }
+    // A descendant made by the game's code (Find on the placeholder prefab root would make a blank one).
+    static Transform Named(Component root, string name) { return root.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name); }
     static Vector3 BoxCenter(Component c) { var b = c.GetComponent<BoxCollider>(); return c.transform.TransformPoint(b.center); }
     static Vector3 Box2DCenter(Component c) { var b = c.GetComponent<BoxCollider2D>(); return c.transform.TransformPoint(b.offset); }
 
@@ -389,7 +394,7 @@ public class GamesABCTests
         var stations = (System.Collections.Generic.List<CollectMedalStation>)F(ctl, "mStation");
         for (int round = 0; round < 2; round++)
         {
-            Assert.True(Until(() => stations.Count == 3 && stations.All(s => s.mBox.enabled) && places.All(p => !p.is_finish), 30));
+            Assert.True(Until(() => stations.Count == 3 && stations.All(s => s.mBox != null && s.mBox.enabled) && places.All(p => !p.is_finish), 30));
             Wait(2);
             if (round == 0)
             {
@@ -407,5 +412,202 @@ public class GamesABCTests
             }
         }
         Assert.True(Until(() => Stars == 1, 30));
+    }
+
+    [Fact]
+    public void ColorCater()
+    {
+        Open(SceneEnum.ColorCater);
+        var ctl = Find<ColorCaterCtl>();
+        Assert.True(Until(() => ctl.mCater0 != null && ctl.mdata_control && !ctl.mdata_show_rule && ctl.mCater0.mBodys.Any(b => !b.mdata_lock), 40));
+        Wait(1);
+        var bodys = ctl.mCater0.mBodys;
+        var blanks = Enumerable.Range(0, bodys.Count).Where(i => !bodys[i].mdata_lock).ToList();
+        Action<int, bool> paint = (i, wrong) =>
+        {
+            int color = ctl.mdata_colors0[i % ctl.mdata_colors0.Count];
+            GameHost.Tap(bodys[i].transform.Find("mBody").gameObject);
+            Wait(1);
+            GameHost.Tap(FindAll<ColorCaterColor>().First(c => (c.mdata_color == color) != wrong).mColor.gameObject);
+            Wait(1);
+        };
+        int e = Errors, last = blanks.Last();
+        foreach (int i in blanks) paint(i, i == last);            // the last blank gets a wrong colour
+        Assert.Equal(e + 1, Errors);
+        int c0 = GlobalParam.count_correct;
+        paint(last, false);
+        Assert.Equal(c0 + 1, GlobalParam.count_correct);
+        Assert.Equal(1, Stars);
+        Assert.True(Until(() => ctl.mdata_guanka == 2, 30));
+    }
+
+    [Fact]
+    public void AddAndSub()
+    {
+        Open(SceneEnum.AddAndSub);
+        var ctl = Find<AddAndSubStr>();
+        for (int round = 0; round < 2; round++)
+        {
+            var desks = (System.Collections.Generic.List<AddAndSubDesk>)F(ctl, "desks");
+            Assert.True(Until(() => desks.Count == 2 && desks[1] != null && !ctl.inPass, 30));
+            foreach (var d in desks)                              // each desk's count on the keypad
+            {
+                TapAt(d.getDemoInputPos());
+                Wait(1);
+                var keys = Named(ctl, "inputobj").Find("root");
+                GameHost.Tap(keys.Find(d.mNum1.ToString()).gameObject);
+                GameHost.Tap(keys.Find("finish").gameObject);
+                Wait(1);
+            }
+            Assert.True(Until(() => Named(ctl, "stageFoodContain") != null && !ctl.inPass, 20));
+            var stage = Named(ctl, "stageFoodContain");
+            int need = ctl.mGuanka.num2, give = round == 0 ? (need == 1 ? 2 : 1) : need;
+            Func<AddAndSubFood> free = () => stage.Cast<Transform>().Select(t => t.GetComponent<AddAndSubFood>()).First(f => f != null);
+            for (int i = 0; i < give; i++) { DragAt(free().transform.position, desks[0].getDemoYePos()); Wait(0.5f); }
+            Func<Vector3> submit = () => Box2DCenter(stage.Find("submit"));
+            if (round == 0)
+            {
+                int e = Errors;
+                TapAt(submit());
+                Assert.Equal(e + 1, Errors);
+                Wait(3);
+                if (give > need) DragAt(Named(desks[0], "ye2").GetComponentsInChildren<AddAndSubFood>().First().transform.position, stage.position + new Vector3(0, 300, 0));
+                else for (int i = give; i < need; i++) { DragAt(free().transform.position, desks[0].getDemoYePos()); Wait(0.5f); }
+                Wait(1);
+            }
+            int c = GlobalParam.count_correct;
+            TapAt(submit());
+            Assert.True(c + 1 == GlobalParam.count_correct, "right " + round + " need " + need + " on leaf " + Named(desks[0], "ye2").GetComponentsInChildren<AddAndSubFood>().Length);
+            Wait(1);
+        }
+        Assert.True(Until(() => ctl.mGuanka.guanka == 2, 40));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void AnimalSeesaw()
+    {
+        Open(SceneEnum.AnimalSeesaw);
+        var ctl = Find<AnimalSeesawCtr>();
+        Assert.True(Until(() => Named(ctl, "animalContain") != null && Named(ctl, "submit") != null && !(bool)F(ctl, "inPass"), 60));
+        Wait(1);
+        var gang = F(F(ctl, "balance"), "ganggan");
+        Func<Vector3> submit = () => Box2DCenter(Named(ctl, "submit"));
+        int e = Errors;
+        TapAt(submit());                                          // nothing on the right side
+        Assert.Equal(e + 1, Errors);
+        while ((int)F(gang, "mNum2") < (int)F(gang, "mNum1"))
+        {
+            TapAt(Box2DCenter(Named(ctl, "animalContain").GetComponentsInChildren<AnimalSeesawSpine>().First(a => a.GetComponent<BoxCollider2D>().enabled)));
+            Wait(4);
+        }
+        int c = GlobalParam.count_correct;
+        TapAt(submit());
+        Assert.Equal(c + 1, GlobalParam.count_correct);
+        Assert.True(Until(() => ctl.mGuanka.guanka == 2, 20));
+        Assert.Equal(1, Stars);
+    }
+
+    [Fact]
+    public void ClassifyFruit()
+    {
+        Open(SceneEnum.ClassifyFruit);
+        var ctl = Find<ClassifyFruitCtr>();
+        var desks = (System.Collections.Generic.List<ClassifyFruitDesk>)F(ctl, "desks");
+        for (int level = 1; level <= 2; level++)
+        {
+            Assert.True(Until(() => ctl.mGuanka.guanka == level && F(ctl, "submit") != null && !ctl.inPass, 60));
+            var g = ctl.mGuanka;
+            var submit = Box2DCenter((Component)F(ctl, "submit"));
+            if (level == 1)
+            {
+                int e = Errors;
+                TapAt(submit);                                    // empty tables
+                Assert.Equal(e + 1, Errors);
+            }
+            var copy = ctl.GetComponentsInChildren<ClassifyFruitGoods>().First(x => x.mType == "copy");
+            var want = new int[3];
+            want[g.index1] = g.dis1; want[g.index3] = g.dis2;     // index2's table stays empty
+            for (int i = 0; i < 3; i++)
+                for (int k = 0; k < want[i]; k++) DragAt(Box2DCenter(copy), Box2DCenter(desks[i]));
+            int c = GlobalParam.count_correct;
+            TapAt(submit);
+            Assert.Equal(c + 1, GlobalParam.count_correct);
+        }
+        Assert.True(Until(Over, 20));
+        Assert.Equal(2, Stars);
+    }
+
+    [Fact]
+    public void CountAndClassify()
+    {
+        Open(SceneEnum.CountAndClassify);
+        var ctl = Find<CountAndClassifyCtr>();
+        var goods = (System.Collections.Generic.List<ClassifyGoods>)F(ctl, "goodsList");
+        var cells = (System.Collections.Generic.List<ClassifyGeZi>)F(ctl, "geziList");
+        Func<bool> ready = () => goods.Count > 0 && !(bool)F(ctl, "inPass");
+        Assert.True(Until(ready, 60));
+        var counts = (System.Collections.Generic.Dictionary<string, int>)F(ctl, "goodsDic");
+        string roomy = counts.First(kv => kv.Value < 6).Key;     // one picture of another category goes into this column
+        bool wrong = true;
+        while (goods.Any(x => x.gezi == null))
+        {
+            Press(Box2DCenter(goods.First(x => x.gezi == null)));
+            var sel = ClassifyGoods.gSlect;
+            string column = wrong && sel.mGoodsType != roomy ? roomy : sel.mGoodsType;
+            wrong &= column == sel.mGoodsType;
+            Release(cells.First(x => x.goodname == string.Empty && x.mGoodsType == column).transform.position);
+        }
+        Func<Vector3> submit = () => Box2DCenter((Component)F(ctl, "submit"));
+        int e = Errors;
+        TapAt(submit());
+        Assert.Equal(e + 1, Errors);
+        var back = goods.Single(x => x.gezi == null);             // sent back to the pictures
+        Wait(1);
+        Press(Box2DCenter(back));
+        Release(cells.First(x => x.goodname == string.Empty && x.mGoodsType == back.mGoodsType).transform.position);
+        int c = GlobalParam.count_correct;
+        TapAt(submit());
+        Assert.Equal(c + 1, GlobalParam.count_correct);
+        // Round 2: count each category on its up button.
+        Assert.True(Until(() => ctl.mGuanka.guanka == 2 && ready(), 60));
+        Assert.Equal(1, Stars);
+        Wait(1);
+        foreach (var kv in (System.Collections.Generic.Dictionary<string, int>)F(ctl, "goodsDic"))
+            for (int i = 0; i < kv.Value; i++) TapAt(Box2DCenter(Named(ctl, "mirr_up_" + kv.Key)));
+        c = GlobalParam.count_correct;
+        TapAt(submit());
+        Assert.Equal(c + 1, GlobalParam.count_correct);
+        Assert.True(Until(Over, 20));
+    }
+
+    [Fact]
+    public void CuboidIsMe()
+    {
+        Open(SceneEnum.CuboidIsMe);
+        var ctl = Find<CuboidIsMeCtr>();
+        var texts = (System.Collections.Generic.List<CuboidIsMeText>)F(ctl, "texts");
+        Assert.True(Until(() => texts.Count == 4 && !ctl.inPass, 40));
+        Wait(1);
+        Action<CuboidIsMeText, int> answer = (t, n) =>
+        {
+            TapAt(Box2DCenter(t.transform.Find("line")));
+            Wait(1);
+            GameHost.Tap(Named(ctl, "inputobj").Find("root/" + n).gameObject);
+            Wait(1);
+        };
+        int e = Errors;
+        answer(texts[0], 5);                                      // a cuboid has 6 faces
+        Assert.Equal(e + 1, Errors);
+        for (int q = 0; q < 4; q++)
+        {
+            int c = GlobalParam.count_correct;
+            answer(texts[q], q == 0 ? 6 : 2);
+            Assert.Equal(c + 1, GlobalParam.count_correct);
+            Assert.True(Until(() => !ctl.inPass && ctl.mGuanka.currQue > q + 1, 20));
+            Wait(4);
+        }
+        Assert.True(Until(() => ctl.mGuanka.guanka == 2, 20));
+        Assert.Equal(1, Stars);
     }
 }

@@ -48,6 +48,7 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.DuangBall);
         var ctl = game.GetComponent<DuangBallCtl>();
+        StandIn.Run(6f);
         GlobalParam.ResetQuesCount();
         var btns = game.GetComponentsInChildren<DuangBallBtn>();
         for (int n = 0; n < 40 && !Over(); n++)
@@ -64,6 +65,408 @@ public class GamesDJTests
         Assert.True(Over());
         Assert.Equal(6, Correct);
         Assert.Equal(2, TopTitleCtl.instance.GetStarNum());
+    }
+
+    // Counts each kind in its box and presses OK, then taps a fish of the kind with fewer; true when the level is left.
+    static void HappyFishRound(Transform lv, bool wrongFirst)
+    {
+        var boxes = lv.Find("boxFrameParent").GetComponentsInChildren<BoxFrame>();
+        foreach (var b in boxes)
+        {
+            int n = lv.Find("fishParent/" + b.name).childCount;
+            for (int i = 0; i < n + (wrongFirst && b == boxes[0] ? 1 : 0); i++) GameHost.Tap(b.transform.Find("btn_add").gameObject);
+        }
+        GameHost.Tap(lv.Find("bg/checkbtn").gameObject);
+        StandIn.Run(wrongFirst ? 3f : 8f);
+        if (!wrongFirst) return;
+        Assert.Equal(1, Error);
+        GameHost.Tap(boxes[0].transform.Find("btn_minus").gameObject);
+        GameHost.Tap(lv.Find("bg/checkbtn").gameObject);
+        StandIn.Run(8f);
+    }
+
+    // The question asks for the kind with more (FishPlay.fishName), then the kind with fewer (FishPlay.fishLess).
+    static void HappyFishMoreThenFewer(Transform lv)
+    {
+        GameHost.Tap(Unhidden(lv.Find("fishParent/" + FishPlay.fishName)));
+        StandIn.Run(8f);
+        Assert.Equal(FishPlay.fishLess, FishPlay.fishName);
+        GameHost.Tap(Unhidden(lv.Find("fishParent/" + FishPlay.fishLess)));
+    }
+
+    // A fish of the group that no other fish covers (the tap's raycast takes the nearest collider).
+    static GameObject Unhidden(Transform group)
+    {
+        RaycastHit hit;
+        StandIn.RunUntil(() => group.Cast<Transform>().Any(f => Physics.Raycast(Camera.main.ScreenPointToRay(Screen(f)), out hit) && hit.transform == f), 10);
+        return group.Cast<Transform>().First(f => Physics.Raycast(Camera.main.ScreenPointToRay(Screen(f)), out hit) && hit.transform == f).gameObject;
+    }
+
+    [Fact]
+    public void HappyFishRightCountsAndFewerFishGoOnAndWrongCountShakes()
+    {
+        var game = Game.Launch(SceneEnum.HappyFish);
+        StandIn.Run(10f);
+        GlobalParam.ResetQuesCount();
+        var lv = game.GetComponent<HappyFishCtrl>().HF1.transform;
+        HappyFishRound(lv, true);
+        Assert.Equal(1, Correct);
+        HappyFishMoreThenFewer(lv);
+        StandIn.Run(10f);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        lv = game.GetComponent<HappyFishCtrl>().HF2.transform;
+        StandIn.Run(10f);
+        HappyFishRound(lv, false);
+        HappyFishMoreThenFewer(lv);
+        StandIn.RunUntil(Over, 20);
+        Assert.True(Over());
+    }
+
+    [Fact]
+    public void FavoriteFoodLikedFoodFeedsEachAnimalToGameOverAndOtherFoodIsRefused()
+    {
+        var game = Game.Launch(SceneEnum.FavoriteFood);
+        GlobalParam.ResetQuesCount();
+        var lv = game.GetComponentInChildren<FavoriteFoodGuanka1>();
+        for (int n = 0; n < 5; n++)
+        {
+            StandIn.RunUntil(() => F<bool>(lv, "m_update"), 30);
+            var animal = lv.GetComponentsInChildren<FavoriteFoodAnimal>().Single().transform.Find("spine").gameObject;
+            var foods = lv.GetComponentsInChildren<FavoriteFoodFood>();
+            int want = F<int>(lv, "m_correct_food_id");
+            if (n == 0)
+            {
+                GameHost.Drag(foods.First(f => f.m_id != want).gameObject, animal, Vector2.zero);
+                StandIn.Run(2f);
+                Assert.Equal(1, Error);
+            }
+            GameHost.Drag(foods.First(f => f.m_id == want).gameObject, animal, Vector2.zero);
+            StandIn.Run(2f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+        Assert.Equal(5, Correct);
+    }
+
+    static void PickAnimal(Component lv, System.Func<FindSameAndUnSameAnimal, bool> which)
+    {
+        GameHost.Tap(lv.GetComponentsInChildren<FindSameAndUnSameAnimal>().Where(a => a.name != "animal").First(which).GetComponentInChildren<Button>().gameObject);
+        GameHost.Tap(lv.transform.Find("mBtn").gameObject);
+    }
+
+    [Fact]
+    public void FindSameAndUnSameMatchingAndOddAnimalsGoOnToGameOverAndWrongPickFails()
+    {
+        var game = Game.Launch(SceneEnum.FindSameAndUnSame);
+        GlobalParam.ResetQuesCount();
+        var ctl = game.GetComponent<FindSameAndUnSameCtl>();
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.RunUntil(() => ctl.mGuanka1.transform.Find("mTranFront/mPhotoFrame/animal") != null, 30);
+            StandIn.Run(2f);
+            string photo = ctl.mGuanka1.transform.Find("mTranFront").GetChild(1).name;
+            if (round == 0)
+            {
+                PickAnimal(ctl.mGuanka1, a => a.m_id != photo);
+                StandIn.Run(3f);
+                Assert.Equal(1, Error);
+            }
+            PickAnimal(ctl.mGuanka1, a => a.m_id == photo);
+            StandIn.Run(6f);
+        }
+        StandIn.RunUntil(() => ctl.mGuanka2 != null, 30);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.Run(12f);
+            string odd = F<string>(ctl.mGuanka2, "m_unsame_id"), same = F<string>(ctl.mGuanka2, "m_same_id");
+            PickAnimal(ctl.mGuanka2, a => a.m_id == odd);
+            StandIn.Run(4f);
+            GameHost.Tap(ctl.mGuanka2.transform.Find("mSelectBtnFrame/" + same).gameObject);
+            StandIn.Run(4f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+        Assert.Equal(6, Correct);
+    }
+
+    [Fact]
+    public void FruitPartyFruitIntoBoxAndRightPlateCountsGoOnToGameOverAndWrongCountsAreRefused()
+    {
+        var game = Game.Launch(SceneEnum.FruitParty);
+        var ctl = game.GetComponent<FruitPartyCtl>();
+        GlobalParam.ResetQuesCount();
+        for (int n = 0; n < 6 && ctl.mCtlGuanka2 == null; n++)
+        {
+            StandIn.RunUntil(() => ctl.mCtlGuanka2 != null || F<bool>(ctl.mCtlGuanka1, "can_update") && ctl.mCtlGuanka1.transform.Find("mRtranSelect/rtran_fruit") != null, 40);
+            if (ctl.mCtlGuanka2 != null) break;
+            var fruit = ctl.mCtlGuanka1.transform.Find("mRtranSelect/rtran_fruit");
+            if (n == 0)
+            {
+                GameHost.Drag(fruit.gameObject, null, new Vector2(100, 700)); // dropped off the box: it falls back to the floor
+                StandIn.Run(3f);
+                Assert.True(fruit.gameObject.activeSelf && fruit.localPosition.y <= -210);
+            }
+            GameHost.Drag(fruit.gameObject, ctl.mCtlGuanka1.transform.Find("mRtranBg/fruit_box").gameObject, Vector2.zero);
+            StandIn.Run(3f);
+        }
+        StandIn.RunUntil(() => ctl.mCtlGuanka2 != null, 40);
+        var g2 = ctl.mCtlGuanka2;
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.RunUntil(() => g2.transform.Find("mOk") != null && F<bool>(g2, "temp_can_click_ok"), 30);
+            StandIn.Run(2f);
+            var want = F<System.Collections.Generic.List<int>>(g2, "data_num");
+            var left = F<FruitPartyPan>(g2, "mLeft"); var right = F<FruitPartyPan>(g2, "mRight");
+            if (round == 0)
+            {
+                GameHost.Tap(g2.transform.Find(want[0] == left.mdata_num ? "mBtnLeftUp" : "mBtnRightUp").gameObject);
+                GameHost.Tap(g2.transform.Find("mOk").gameObject);
+                StandIn.Run(3f);
+                Assert.Equal(0, Correct);
+            }
+            while (left.mdata_num != want[0]) { GameHost.Tap(g2.transform.Find(left.mdata_num < want[0] ? "mBtnLeftUp" : "mBtnLeftDown").gameObject); StandIn.Run(0.3f); }
+            while (right.mdata_num != want[2]) { GameHost.Tap(g2.transform.Find(right.mdata_num < want[2] ? "mBtnRightUp" : "mBtnRightDown").gameObject); StandIn.Run(0.3f); }
+            GameHost.Tap(g2.transform.Find("mOk").gameObject);
+            StandIn.Run(3f);
+            Assert.Equal(round + 1, Correct);
+        }
+        StandIn.RunUntil(Over, 40);
+        Assert.True(Over());
+    }
+
+    // Types a number on the pop-up keypad (InputToolCtl) and confirms it.
+    static void Keypad(int n)
+    {
+        foreach (var c in n.ToString()) GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/" + c + "/bg").gameObject);
+        GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/ok/bg").gameObject);
+        StandIn.Run(1f);
+    }
+
+    static void GageAnswer(GageHomeGuanka1 g1, int left, int right)
+    {
+        GameHost.Tap(g1.transform.Find("mInputLeft").gameObject); StandIn.Run(1f); Keypad(left);
+        GameHost.Tap(g1.transform.Find("mInputRight").gameObject); StandIn.Run(1f); Keypad(right);
+        GameHost.Tap(g1.transform.Find("mOK").gameObject);
+    }
+
+    [Fact]
+    public void GageHomeRightCountsOfMatchesAndPencilsGoOnToGameOverAndWrongCountsAreRefused()
+    {
+        var game = Game.Launch(SceneEnum.GageHome);
+        var ctl = game.GetComponent<GageHomeCtl>();
+        GlobalParam.ResetQuesCount();
+        StandIn.Run(6f);
+        int k = F<int>(ctl.mCtlGuanka1, "mdata_beishu");
+        GageAnswer(ctl.mCtlGuanka1, k * 2 + 1, k);
+        StandIn.Run(2f);
+        Assert.Equal(1, Error);
+        GageAnswer(ctl.mCtlGuanka1, k * 2, k);
+        StandIn.RunUntil(() => ctl.mCtlGuanka2 != null, 60);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        for (int i = 0; i < 4; i++)
+        {
+            StandIn.Run(6f);
+            GameHost.Tap(ctl.mCtlGuanka2.transform.Find("thing" + i).gameObject);
+            StandIn.Run(6f);
+            k = F<int>(ctl.mCtlGuanka1, "mdata_beishu");
+            GageAnswer(ctl.mCtlGuanka1, k * 2, k);
+            StandIn.Run(10f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+        Assert.Equal(5, Correct);
+    }
+
+    static Transform Named(Component root, string name) { return root.GetComponentsInChildren<Transform>().First(t => t.name == name); }
+
+    [Fact]
+    public void ExchangeFoodRightFruitCountAndCardGoOnToGameOverAndWrongCountIsRefused()
+    {
+        var game = Game.Launch(SceneEnum.ExchangeFood);
+        var ctl = game.GetComponent<ExchangeFoodCtrl>();
+        GlobalParam.ResetQuesCount();
+        var l1 = ctl.EF1;
+        for (int n = 0; n < 30 && ctl.EF2 == null; n++)
+        {
+            StandIn.RunUntil(() => ctl.EF2 != null || F<bool>(l1, "canClick"), 30);
+            if (ctl.EF2 != null) break;
+            if (F<bool>(l1, "isFirst")) { GameHost.Tap(Named(l1, "change").gameObject); StandIn.Run(1f); continue; }
+            int answer = F<int>(l1, "answer");
+            // the fruits shown on the right (num) are set with add and minus
+            for (int want = Error == 0 ? answer + 1 : answer; F<int>(l1, "num") != want; )
+                GameHost.Tap(Named(l1, F<int>(l1, "num") < want ? "add" : "minus").gameObject);
+            if (Error == 0)
+            {
+                GameHost.Tap(Named(l1, "button_up").gameObject);
+                StandIn.Run(2f);
+                Assert.Equal(1, Error);
+                GameHost.Tap(Named(l1, "minus").gameObject);
+            }
+            GameHost.Tap(Named(l1, "button_up").gameObject);
+            StandIn.Run(3f);
+        }
+        StandIn.RunUntil(() => ctl.EF2 != null && F<bool>(ctl.EF2, "canClick"), 60);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        GameHost.Tap(Named(ctl.EF2, F<int>(ctl.EF2, "num").ToString()).gameObject);
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+        Assert.Equal(3, Correct);
+    }
+
+    [Fact]
+    public void FindTheHouseNumberRightWindowsFloorsAndDoorsGoOnToGameOverAndWrongWindowIsRefused()
+    {
+        var game = Game.Launch(SceneEnum.FindTheHouseNumber);
+        var ctl = game.GetComponent<FindTheHouseNumberCtl>();
+        GlobalParam.ResetQuesCount();
+        StandIn.Run(6f);
+        var g1 = ctl.mCtlGuanka1;
+        var animals = g1.GetComponentsInChildren<FindTheHouseNumberAnimal>();
+        var box = g1.transform.Find("mRectBox");
+        var other = box.Cast<Transform>().First(b => !animals.Any(a => a.mdata_houseid.ToString() == b.name));
+        GameHost.Drag(animals[0].mBox.gameObject, other.gameObject, Vector2.zero);
+        StandIn.Run(2f);
+        Assert.Equal(1, Error);
+        foreach (var a in animals)
+        {
+            GameHost.Drag(a.mBox.gameObject, box.Find(a.mdata_houseid.ToString()).gameObject, Vector2.zero);
+            StandIn.Run(2f);
+        }
+        StandIn.RunUntil(() => ctl.mCtlGuanka2 != null, 30);
+        Assert.Equal(6, Correct);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        var g2 = ctl.mCtlGuanka2;
+        for (int round = 0; round < 3; round++)
+        {
+            StandIn.RunUntil(() => F<int>(g2, "mdata_scene") == 1, 30);
+            StandIn.Run(3f);
+            GameHost.Tap(g2.GetComponentsInChildren<FindTheHouseNumberAnimal>().First().mBox.gameObject);
+            StandIn.RunUntil(() => F<int>(g2, "mdata_scene") == 2, 30);
+            StandIn.Run(3f);
+            var a = F<FindTheHouseNumberAnimal>(g2, "mSelectAnimal");
+            GameHost.Tap(g2.transform.Find("mBg20/mNumBtn" + (a.mdata_houseid / 100 - 1)).gameObject);
+            StandIn.RunUntil(() => F<int>(g2, "mdata_scene") == 3, 30);
+            StandIn.Run(3f);
+            GameHost.Drag(a.mBox.gameObject, g2.transform.Find("mBg3/" + a.mdata_houseid % 10).gameObject, Vector2.zero);
+            StandIn.Run(3f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+        Assert.Equal(12, Correct);
+    }
+
+    // Marks the shapes whose names contain the asked kind (the level's shapeName) under par, then presses the button.
+    static void MarkAndCheck(Component lv, Transform par, bool wrongFirst)
+    {
+        StandIn.Run(2f); // the button slides in
+        string kind = F<string>(lv, "shapeName");
+        var shapes = par.Cast<Transform>().ToList();
+        if (wrongFirst)
+        {
+            var wrong = shapes.First(t => !t.name.Contains(kind)).gameObject;
+            GameHost.Tap(wrong);
+            GameHost.Tap(lv.transform.Find("btnUp").gameObject);
+            StandIn.Run(2f);
+            Assert.Equal(1, Error);
+            GameHost.Tap(wrong);
+        }
+        foreach (var t in shapes.Where(t => t.name.Contains(kind))) GameHost.Tap(t.gameObject);
+        GameHost.Tap(lv.transform.Find("btnUp").gameObject);
+    }
+
+    [Fact]
+    public void FormRelationshipShapesLinksAndFacesGoOnToGameOverAndWrongShapeShakes()
+    {
+        var game = Game.Launch(SceneEnum.FormRelationship);
+        var ctl = game.GetComponent<FormRelationshipCtrl>();
+        GlobalParam.ResetQuesCount();
+        for (int pass = 0; pass < 2; pass++)
+        {
+            StandIn.RunUntil(() => ctl.FRL1 != null && F<bool>(ctl.FRL1, "canClick"), 30);
+            MarkAndCheck(ctl.FRL1, ctl.FRL1.transform.Find("ShapePar"), pass == 0);
+            StandIn.Run(6f);
+        }
+        StandIn.RunUntil(() => ctl.FRL2 != null, 30);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.RunUntil(() => ctl.FRL2 == null || F<bool>(ctl.FRL2, "canClick"), 30);
+            if (ctl.FRL2 == null) break;
+            StandIn.Run(1f);
+            var points = ctl.FRL2.transform.Find("pointPar").Cast<Transform>().ToList();
+            foreach (var up in points.Where(t => t.name.EndsWith("_up")))
+            {
+                GameHost.Drag(up.gameObject, points.First(t => t.name == up.name.Split('_')[0] + "_down").gameObject, Vector2.zero);
+                StandIn.Run(1f);
+            }
+            StandIn.Run(10f);
+        }
+        StandIn.RunUntil(() => ctl.FRL3 != null, 30);
+        Assert.Equal(2, TopTitleCtl.instance.GetStarNum());
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.RunUntil(() => ctl.FRL3 == null || F<bool>(ctl.FRL3, "canClick"), 30);
+            if (ctl.FRL3 == null) break;
+            MarkAndCheck(ctl.FRL3, ctl.FRL3.transform.Find("shapePar"), false);
+            StandIn.Run(8f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+    }
+
+    // A point to press on: the middle of the object's collider (the pointer is placed at an object's position).
+    static GameObject Grip(Transform t)
+    {
+        var g = new GameObject("grip");
+        g.transform.position = t.TransformPoint(t.GetComponent<BoxCollider>().center);
+        return g;
+    }
+
+    [Fact]
+    public void EqualAndUnEqualAnimalsOnSlotsAndRightButtonGoOnToGameOverAndWrongButtonIsRefused()
+    {
+        var game = Game.Launch(SceneEnum.EqualAndUnEqual);
+        var ctl = game.GetComponent<EqualAndUnequalCtrl>();
+        GlobalParam.ResetQuesCount();
+        for (int round = 0; round < 5 && ctl.Eau_second == null; round++)
+        {
+            StandIn.RunUntil(() => ctl.Eau_second != null || ctl.Eau_first.GetComponentsInChildren<Transform>().Any(t => t.name == "dashParent"), 30);
+            if (ctl.Eau_second != null) break;
+            StandIn.Run(4f);
+            var scene = ctl.Eau_first.transform.GetChild(0);
+            var animals = scene.Find("animalParent").Cast<Transform>().ToList();
+            var slots = Named(scene, "dashParent").Cast<Transform>().Where(d => d.GetComponent<BoxCollider>().enabled).ToList();
+            if (round == 0)
+            {
+                var home = animals[0].localPosition;
+                GameHost.Drag(Grip(animals[0]), null, new Vector2(700, 780)); // off every slot: it goes back
+                StandIn.Run(3f);
+                Assert.Equal(home, animals[0].localPosition);
+            }
+            for (int i = 0; i < animals.Count && i < slots.Count; i++) { GameHost.Drag(Grip(animals[i]), slots[i].gameObject, Vector2.zero); StandIn.Run(1f); }
+            StandIn.Run(8f);
+        }
+        StandIn.RunUntil(() => ctl.Eau_second != null, 40);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        for (int round = 0; round < 3; round++)
+        {
+            StandIn.RunUntil(() => Over() || ctl.Eau_second.transform.GetChild(0).Find("button_green") != null, 40);
+            if (Over()) break;
+            StandIn.Run(4f);
+            var scene = ctl.Eau_second.transform.GetChild(0);
+            bool equal = scene.Find("animalParent").childCount == scene.Find("animalPlane").childCount;
+            if (round == 0)
+            {
+                GameHost.Tap(scene.Find(equal ? "button_orange" : "button_green").gameObject);
+                StandIn.Run(3f);
+                Assert.Equal(1, Error);
+            }
+            GameHost.Tap(scene.Find(equal ? "button_green" : "button_orange").gameObject);
+            StandIn.Run(10f);
+        }
+        StandIn.RunUntil(Over, 40);
+        Assert.True(Over());
     }
 
     static Vector2 Screen(Transform t, float dy = 0) { return new Vector2(t.position.x + 711.5f, t.position.y + dy + 400f); }
@@ -119,7 +522,7 @@ public class GamesDJTests
         }
         StandIn.Run(1f);
         Assert.Equal(3, Correct);
-        Assert.NotNull(game.transform.Find("guanka2"));
+        Assert.NotNull(game.GetComponentInChildren<EasyLenthMensGuanka2>());
         Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
     }
 }

@@ -31,9 +31,9 @@ public class GamesKOTests
     // The world centre of an object's collider (where a child would touch it).
     static Vector3 Pt(Component c)
     {
-        var b = c.GetComponent<BoxCollider>();
+        var b = c.GetComponents<BoxCollider>().FirstOrDefault();
         if (b != null) return c.transform.TransformPoint(b.center);
-        var b2 = c.GetComponent<BoxCollider2D>();
+        var b2 = c.GetComponents<BoxCollider2D>().FirstOrDefault();
         return b2 != null ? c.transform.TransformPoint(b2.offset) : c.transform.position;
     }
 
@@ -185,5 +185,356 @@ public class GamesKOTests
         Press(Pt(root.GetComponentsInChildren<LAnimal>().First(a => a.transform.parent.name == "middle")));
         StandIn.RunUntil(() => root.GetComponentInChildren<LMS>() != null, 30);
         Assert.NotNull(root.GetComponentInChildren<LMS>());
+    }
+
+    static T F<T>(object o, string field)
+    {
+        return (T)o.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+    }
+
+    static T P<T>(object o, string prop)
+    {
+        return (T)o.GetType().GetProperty(prop, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+    }
+
+    // A world point inside target's 2D collider that no other collider carrying a T covers.
+    static Vector3 Spot<T>(Component target) where T : Component
+    {
+        var box = target.GetComponents<BoxCollider2D>().First();
+        for (float f = 0; f < 0.5f; f += 0.05f)
+            foreach (var d in new[] { new Vector2(-f, 0), new Vector2(f, 0), new Vector2(0, -f), new Vector2(0, f), new Vector2(-f, -f), new Vector2(f, -f), new Vector2(-f, f), new Vector2(f, f) })
+            {
+                var p = target.transform.TransformPoint(box.offset + Vector2.Scale(d, box.size));
+                if (Physics2D.RaycastAll(p, Vector2.zero).All(h => h.collider == box || h.collider.GetComponents<T>().Length == 0)) return p;
+            }
+        return Pt(target);
+    }
+
+    static int Err() { return GlobalParam.count_error; }
+
+    [Fact]
+    public void MonkeyLearnTime_PickTheClockTimeThrice_OpensPartTwo()
+    {
+        var root = Game.Launch(SceneEnum.MonkeyLearnTime);
+        var g1 = root.GetComponentInChildren<Guanka1LearnTimeCtr>();
+        for (int q = 0; q < 3; q++)
+        {
+            StandIn.Run(1.5f);
+            string right = "card_" + F<int>(g1, "mHour") + ":" + F<int>(g1, "mMinute").ToString("00");
+            if (q == 0)
+            {
+                int err = Err();
+                GameHost.Tap(root.GetComponentsInChildren<Image>().First(i => i.name.StartsWith("card_") && i.name != right).gameObject);
+                Assert.Equal(err + 1, Err());
+            }
+            GameHost.Tap(Child(root, right));
+        }
+        StandIn.RunUntil(() => root.GetComponentInChildren<MonkeyLearnTimeCtr>() != null, 5);
+        var ctr = root.GetComponentInChildren<MonkeyLearnTimeCtr>();
+        Assert.NotNull(ctr);
+    }
+
+    // Level 1 of the shape lessons: tap the shape three times, each tap shows a thing of that shape.
+    static void TapShapeThrice(GameObject root, string shape)
+    {
+        for (int k = 0; k < 3; k++)
+        {
+            StandIn.RunUntil(() => Child(root, shape) != null && Child(root, shape).GetComponent<RawImage>().raycastTarget && Child(root, shape).GetComponent<Button>() != null, 30);
+            GameHost.Tap(Child(root, shape));
+            StandIn.Run(0.5f);
+        }
+    }
+
+    [Fact]
+    public void KnowTheTriangle_TapTheTriangleThrice_OpensTheTracing()
+    {
+        var root = Game.Launch(SceneEnum.KnowTheTriangle);
+        TapShapeThrice(root, "mTriangle");
+        StandIn.RunUntil(() => root.GetComponentInChildren<KnowTheTriangleGuanka2>() != null, 10);
+        Assert.NotNull(root.GetComponentInChildren<KnowTheTriangleGuanka2>());
+    }
+
+    [Fact]
+    public void KnowTheSquare_TapTheSquareThrice_OpensTheTracing()
+    {
+        var root = Game.Launch(SceneEnum.KnowTheSquare);
+        TapShapeThrice(root, "mSquare");
+        StandIn.RunUntil(() => root.GetComponentInChildren<KnowTheSquareGuanka2>() != null, 10);
+        Assert.NotNull(root.GetComponentInChildren<KnowTheSquareGuanka2>());
+    }
+
+    [Fact]
+    public void MadeNine_ShowEveryPairOnTheTv_OpensRoundTwo()
+    {
+        var root = Game.Launch(SceneEnum.MadeNine);
+        var ctr = root.GetComponent<MadeNineCtr>();
+        for (int k = 0; k < 8; k++) { StandIn.Run(1f); Press(Pt(Child(root, "TVBtn").transform)); }
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 15);
+        Assert.Equal(2, ctr.mGuanka.guanka);
+    }
+
+    [Fact]
+    public void KnowTheSize_SkipTheGuideAndPickTheAskedSize_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.KnowTheSize);
+        StandIn.Run(2f);
+        GameHost.Tap(Child(root, "imgBtn"));
+        var lv = root.GetComponentInChildren<KnowSizeLevel1>();
+        var ctrl = root.GetComponent<KnowTheSizeCtrl>();
+        for (int q = 0; q < 3; q++)
+        {
+            StandIn.RunUntil(() => F<bool>(lv, "bCanClick") && F<KnowSizeObj>(lv, "mSmallObj") != null && F<KnowSizeObj>(lv, "mBigObj") != null && F<Button>(F<KnowSizeObj>(lv, "mBigObj"), "mBtn").enabled, 30);
+            StandIn.Run(1f);
+            var big = F<KnowSizeObj>(lv, "mBigObj"); var small = F<KnowSizeObj>(lv, "mSmallObj");
+            if (q == 0)
+            {
+                int e = Err();
+                GameHost.Tap(Child((lv.bBiger ? small : big).gameObject, "imgbtn"));
+                Assert.Equal(e + 1, Err());
+            }
+            GameHost.Tap(Child((lv.bBiger ? big : small).gameObject, "imgbtn"));
+        }
+        StandIn.RunUntil(() => ctrl.nLevel == 2, 30);
+        Assert.Equal(2, ctrl.nLevel);
+    }
+
+    [Fact]
+    public void MadeTwo_PickTheTwoButtonForEachAnimal_OpensRoundTwo()
+    {
+        var root = Game.Launch(SceneEnum.MadeTwo);
+        var ctr = root.GetComponent<MadeTwoCtr>();
+        System.Func<bool, GameObject> button = two => root.GetComponentsInChildren<BoxCollider2D>().Select(b => b.gameObject).FirstOrDefault(g => g.name.StartsWith("button_") && g.transform.Find("num").GetComponent<Image>().sprite.name.EndsWith("2") == two);
+        for (int q = 0; ctr.mGuanka.guanka == 1 && q < 8; q++)
+        {
+            StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && button(true) != null || ctr.mGuanka.guanka > 1, 30);
+            if (ctr.mGuanka.guanka > 1) break;
+            if (q == 0)
+            {
+                int e = Err();
+                Press(Pt(button(false).transform));
+                Assert.Equal(e + 1, Err());
+            }
+            Press(Pt(button(true).transform));
+            StandIn.Run(1f);
+        }
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 20);
+        Assert.Equal(2, ctr.mGuanka.guanka);
+    }
+
+    [Fact]
+    public void MonkeyEyeOffChooseShape_PickTheOutlineOfTheCutShape_TakesItsParts()
+    {
+        var root = Game.Launch(SceneEnum.MonkeyEyeOffChooseShape);
+        var ctr = root.GetComponent<MonkeyEyeOffChooseShapeCtr>();
+        StandIn.RunUntil(() => !P<bool>(ctr, "inPass"), 30);
+        var wrong = root.GetComponentsInChildren<MEOSTriangle>().First(t => t.name.StartsWith("triangle_") && t.name != "triangle_" + ctr.mGuanka.currMapID);
+        Press(Pt(wrong));
+        Assert.True(P<bool>(ctr, "inPass"));
+        StandIn.RunUntil(() => !P<bool>(ctr, "inPass"), 30);
+        var right = Child(root, "triangle_" + ctr.mGuanka.currMapID).GetComponent<MEOSTriangle>();
+        Press(Pt(right));
+        StandIn.Run(8f);
+        Assert.True(right.transform.Find("partContain").childCount > 0);
+    }
+
+    [Fact]
+    public void LearnFirstLast_TapTheFirstThenTheLastAnimal_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.LearnFirstLast);
+        var ctr = root.GetComponent<LearnFirstLastCtr>();
+        for (int q = 0; ctr.mGuanka.guanka == 1 && q < 6; q++)
+        {
+            StandIn.RunUntil(() => root.GetComponentsInChildren<LearnFLSpine>().Length == 5 && !P<bool>(ctr, "inPass") || ctr.mGuanka.guanka > 1, 40);
+            StandIn.Run(3f);
+            if (ctr.mGuanka.guanka > 1) break;
+            string pos = ctr.mGuanka.queIndex == 1 ? "first" : "last";
+            if (q == 0)
+            {
+                int e = Err();
+                Press(Pt(root.GetComponentsInChildren<LearnFLSpine>().First(a => a.mPosType != pos)));
+                Assert.Equal(e + 1, Err());
+                StandIn.RunUntil(() => !P<bool>(ctr, "inPass"), 20);
+            }
+            Press(Pt(root.GetComponentsInChildren<LearnFLSpine>().First(a => a.mPosType == pos)));
+            StandIn.Run(1f);
+        }
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 30);
+        Assert.Equal(2, ctr.mGuanka.guanka);
+    }
+
+    [Fact]
+    public void LearnTallOrShort_TapTheTallOrShortAnimalAsked_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.LearnTallOrShort);
+        var ctr = root.GetComponent<LearnTallOrShortCtr>();
+        var leve = typeof(LearnTallOrShortCtr).GetMethod("getCurrLeve", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        for (int q = 0; ctr.mGuanka.guanka == 1 && q < 6; q++)
+        {
+            StandIn.RunUntil(() => !P<bool>(ctr, "inPass") || ctr.mGuanka.guanka > 1, 40);
+            if (ctr.mGuanka.guanka > 1) break;
+            var spines = root.GetComponentsInChildren<LearnTallOrShortSpine>().ToList();
+            System.Func<LearnTallOrShortSpine, bool> right = a => (string)leve.Invoke(ctr, new object[] { a }) == ctr.mGuanka.compIndex[ctr.mGuanka.queIndex];
+            if (q == 0)
+            {
+                int e = Err();
+                Press(Pt(spines.First(a => !right(a))));
+                Assert.Equal(e + 1, Err());
+                StandIn.RunUntil(() => !P<bool>(ctr, "inPass"), 20);
+            }
+            Press(Pt(spines.First(right)));
+            StandIn.Run(1f);
+        }
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 30);
+        Assert.Equal(2, ctr.mGuanka.guanka);
+    }
+
+    [Fact]
+    public void LearnLeftMiddleRight_OneHatColourForEachSide_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.LearnLeftMiddleRight);
+        var ctr = root.GetComponent<LearnLeftMiddleRightCtr>();
+        StandIn.RunUntil(() => Child(root, "submit") != null && !P<bool>(ctr, "inPass"), 40);
+        StandIn.Run(2f);
+        int e = Err();
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(e + 1, Err());
+        var sides = new[] { ctr.mGuanka.spineleft, ctr.mGuanka.spinemiddle, ctr.mGuanka.spineright };
+        for (int g = 0; g < 3; g++)
+            foreach (var spine in sides[g])
+            {
+                Press(Pt(spine.transform.Find("hat")));
+                Press(Pt(root.GetComponentsInChildren<BoxCollider2D>().Where(b => b.name.StartsWith("color_")).OrderBy(b => b.name).ElementAt(g)));
+            }
+        Press(Pt(Child(root, "submit").transform));
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 30);
+        Assert.Equal(2, ctr.mGuanka.guanka);
+    }
+
+    [Fact]
+    public void LikeTrain_DragACarOntoTheShadowOfItsSize_WrongSizeIsRefused()
+    {
+        var root = Game.Launch(SceneEnum.LikeTrain);
+        var ctr = root.GetComponent<LikeTrainCtr>();
+        StandIn.RunUntil(() => F<System.Collections.Generic.List<GameObject>>(ctr, "chooseGos").Count > 0, 40);
+        StandIn.Run(3f);
+        var piece = F<System.Collections.Generic.List<GameObject>>(ctr, "chooseGos")[0].GetComponent<LikeTrainCar>();
+        var shadows = root.GetComponentsInChildren<LikeTrainCar>().Where(c => c.mType == "shadow").ToList();
+        int e = Err(), ok = GlobalParam.count_correct;
+        Swipe(Spot<LikeTrainCar>(piece), Spot<LikeTrainCar>(shadows.First(c => c.MScale != piece.MScale)), 4);
+        Assert.Equal(e + 1, Err());
+        StandIn.Run(2f);
+        Swipe(Spot<LikeTrainCar>(piece), Spot<LikeTrainCar>(shadows.First(c => c.MScale == piece.MScale)), 4);
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+    }
+
+    [Fact]
+    public void MonsterBattle_FillTheFourSumsWithTheFlowers_BeatsTheMonsters()
+    {
+        var root = Game.Launch(SceneEnum.MonsterBattle);
+        var ctr = root.GetComponent<MonsterBattleCtr>();
+        StandIn.RunUntil(() => !ctr.inPass && root.GetComponentsInChildren<MonsterBattleEqu>().Length == 4, 40);
+        StandIn.Run(1f);
+        int e = Err(), ok = GlobalParam.count_correct;
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(e + 1, Err());
+        StandIn.RunUntil(() => Child(root, "again") != null, 60);
+        GameHost.Tap(Child(root, "again"));
+        StandIn.RunUntil(() => !ctr.inPass && root.GetComponentsInChildren<MonsterBattleEqu>().Length == 4, 40);
+        StandIn.Run(1f);
+        var g = ctr.mGuanka;
+        int[][] fill = { new[] { g.num1, g.num2, g.max }, new[] { g.num2, g.num1, g.max }, new[] { g.max, g.num1, g.num2 }, new[] { g.max, g.num2, g.num1 } };
+        var eqs = root.GetComponentsInChildren<MonsterBattleEqu>().OrderBy(q => P<int>(q, "mID")).ToList();
+        for (int q = 0; q < 4; q++)
+            for (int k = 0; k < 3; k++)
+            {
+                var flower = root.GetComponentsInChildren<MonsterBattleSpine>().First(f => f.transform.parent.name == "flowContain" && f.mNum == fill[q][k]);
+                Swipe(Spot<MonsterBattleSpine>(flower), Spot<MonsterBattleFlowerKeng>(eqs[q].kengList[k]), 3);
+            }
+        Assert.All(eqs, q => Assert.True(q.getEqState()));
+        StandIn.Run(2f);
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 40);
+        Assert.Equal(2, ctr.mGuanka.guanka);
+    }
+
+
+    // Types a number on the game's keypad (EquationInput) and presses its finish key.
+    static void Keypad(GameObject root, int n)
+    {
+        var pad = root.GetComponentInChildren<EquationInput>().gameObject;
+        foreach (var d in n.ToString()) GameHost.Tap(Child(pad, d.ToString()));
+        GameHost.Tap(Child(pad, "finish"));
+    }
+
+    [Fact]
+    public void NumberCompare_CountTheLeftGoodsOnTheKeypad_MovesOnToTheRightBox()
+    {
+        var root = Game.Launch(SceneEnum.NumberCompare);
+        var ctr = root.GetComponent<NumberCompareCtr>();
+        StandIn.RunUntil(() => !ctr.inPass && Child(root, "button_0") != null, 40);
+        StandIn.Run(1f);
+        System.Func<int, Vector3> box = dic => Pt(root.GetComponentsInChildren<NumberCompareInputButton>().First(x => x.mDic == dic));
+        Press(box(0));
+        var type = root.GetComponentInChildren<NumberCompareEqu>().mType;
+        int left = ctr.mGuanka.middle + (type == "dayu" ? 1 : type == "xiaoyu" ? -1 : 0);
+        Keypad(root, left + 1);
+        StandIn.Run(0.5f);
+        Assert.Equal("left", ctr.mGuanka.inputWho);
+        Press(box(0));
+        GameHost.Tap(Child(root.GetComponentInChildren<EquationInput>().gameObject, "clear"));
+        Keypad(root, left);
+        StandIn.RunUntil(() => ctr.mGuanka.inputWho == "right", 10);
+        Assert.Equal("right", ctr.mGuanka.inputWho);
+    }
+
+    [Fact]
+    public void Oval_DragTheOvalOntoItsOutline_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.Oval);
+        var f = root.GetComponentInChildren<OvalF>();
+        StandIn.RunUntil(() => F<bool>(f, "canClick") && f.GetComponentsInChildren<OvalShape>().Count(o => o.gameObject.layer == 10) == 1, 40);
+        var oval = f.GetComponentsInChildren<OvalShape>().First(o => o.gameObject.layer == 10);
+        var outline = f.GetComponentsInChildren<OvalShape>().First(o => o.gameObject.layer == 11);
+        var away = new Vector3(System.Math.Sign(oval.transform.position.x - outline.transform.position.x) * 100, 0, 0);
+        int e = Err(), ok = GlobalParam.count_correct;
+        Swipe(Pt(oval), Pt(oval) + away, 3);
+        Assert.Equal(e + 1, Err());
+        StandIn.Run(2f);
+        Swipe(Pt(oval), Pt(oval) + new Vector3(outline.transform.position.x - oval.transform.position.x, 0, 0), 4);
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+        StandIn.RunUntil(() => root.GetComponentInChildren<OvalS>() != null, 30);
+        Assert.NotNull(root.GetComponentInChildren<OvalS>());
+    }
+
+    [Fact]
+    public void KnowInOutSide_WalkThePetOutAndRollTheFruits_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.KnowInOutSide);
+        var g1 = root.GetComponentInChildren<KnowInOutSideGuanka1>();
+        for (int k = 0; k < 2; k++)
+        {
+            StandIn.RunUntil(() => root.GetComponentInChildren<KnowInOutSideAnimal>() != null && root.GetComponentInChildren<KnowInOutSideAnimal>().mBox.enabled, 40);
+            StandIn.Run(0.5f);
+            Press(Pt(root.GetComponentInChildren<KnowInOutSideAnimal>().mBox));
+        }
+        var fruits = F<System.Collections.Generic.List<Image>>(g1, "mFruits");
+        StandIn.RunUntil(() => fruits.Count == 8, 40);
+        StandIn.Run(4f);
+        for (int k = 0; k < 3; k++) { GameHost.Tap(fruits[k].gameObject); StandIn.Run(4f); }
+        StandIn.RunUntil(() => root.GetComponentInChildren<KnowInOutSideGuanka2>() != null, 30);
+        var g2 = root.GetComponentInChildren<KnowInOutSideGuanka2>();
+        for (int k = 0; k < 10; k++) { System.Console.WriteLine("DBG " + F<int>(g2, "mdata_playtype") + " " + F<bool>(g2, "updata") + " " + F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").Count + " " + root.GetComponentsInChildren<KnowInOutSideGuanka2>().Length); StandIn.Run(2f); }
+        StandIn.RunUntil(() => F<bool>(g2, "updata") && F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").Count > 0, 90);
+        var inside = F<System.Collections.Generic.List<int>>(g2, "mdata_ids_inside");
+        System.Func<string, Vector3> area = n => Pt(g2.GetComponentsInChildren<Collider>().First(c => c.name == n));
+        System.Func<KnowInOutSideSelect, Vector3> grip = sel => Pt(sel.GetComponentsInChildren<Collider>().First(c => c.transform.parent == sel.transform));
+        var selects = F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").ToList();
+        int e = Err();
+        Swipe(grip(selects[0]), area(inside.Contains(selects[0].mdata_id) ? "outside" : "inside"), 3);
+        Assert.Equal(e + 1, Err());
+        foreach (var sel in selects) Swipe(grip(sel), area(inside.Contains(sel.mdata_id) ? "inside" : "outside"), 3);
+        StandIn.RunUntil(Over, 10);
+        Assert.True(Over());
     }
 }

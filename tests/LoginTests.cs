@@ -177,4 +177,37 @@ public class LoginTests
         Assert.Equal(-1, StudentInfo.Get().userid);
         Assert.NotNull(Game.Find("Canvas/top/CourseSelect").GetComponent<CourseSystemSelectCtl>());
     }
+
+    [Fact]
+    public void ParentCentreExitLogsOutToTheLoginScreen()
+    {
+        Start();
+        Register(NewPhone());
+        Tap(Login + "Button");
+        Tap("Canvas/top/YesNo/yes");
+        StandIn.RunUntil(() => On("TwoPack"), 10);
+        StandIn.Run(1);
+        Tap("Canvas/top/CourseSelect/UI/Button");
+        // the map's side button "家长": the parent gate's sum, then the parent centre
+        Tap("Canvas/scene/TwoPack/UI/btnSetting");
+        string[] q = Game.Find("Canvas/top/LockChild/question").GetComponent<Text>().text.Split(' ');
+        GameHost.Type(Game.Find("Canvas/top/LockChild/input"), (int.Parse(q[0]) * int.Parse(q[2])).ToString());
+        Tap("Canvas/top/LockChild/ok");
+        StandIn.Run(1);
+        Assert.True(Global.instance.isParentStatus);
+        // the parent centre's user page: the cancel-account popup, then log out on the exit page
+        const string user = "Canvas/scene/study_info/Plane/Scroll View/Viewport/user/";
+        Tap("Canvas/scene/study_info/UI/btnparent/user");
+        Tap(user + "cancel_account");
+        Assert.NotNull(Game.Find("Canvas/top/CancelAccount").GetComponent<PopCancelAccount>());
+        Tap("Canvas/top/CancelAccount/close");
+        Assert.Null(Game.Find("Canvas/top/CancelAccount"));
+        Tap(user + "exit");
+        Tap("Canvas/scene/study_info/exit/yes");
+        StandIn.Run(1);
+        Assert.NotNull(Game.Find(Login + "Button"));
+        Assert.False(On("TwoPack"));
+        Assert.Equal("", PlayerPrefs.GetString("AutoLoginPhone"));
+        Assert.False(Global.instance.isParentStatus);
+    }
 }

@@ -1,56 +1,15 @@
 using System;
 using System.IO;
-using System.Reflection;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // Issue 4: course select, TwoPack, ThreePack, preview/download/launch, results, time limit, app update.
-// The blank prefabs lack their scene data (stations, toggles, tiles, result panel): each test gives the
-// few pieces it needs to the loaded prefab asset, as the editor would have.
+// The prefabs' scene data (stations, toggles, tiles, result panel) comes from the host's prefab table.
 public class MenuTests
 {
-    // Lesson stations on the strip of an age: (game, GameType) pairs, left to right; tapping one calls ClkStation.
-    static void Strip(int age, params object[] stations)
-    {
-        var asset = Resources.Load<GameObject>("ScenePrefab/TwoPack_ScrollRect" + age);
-        for (int i = 0; i < stations.Length; i += 2)
-        {
-            var st = asset.transform.Find("s" + i / 2).GetComponent<TwoPackStation>();
-            st.mGame = (string)stations[i];
-            st.mGameType = (int)stations[i + 1];
-            st.transform.localPosition = new Vector3(200 + 150 * i, 0, 0);
-            st.gameObject.AddComponent<PrefabClick>().method = "ClkStation";
-        }
-    }
-
-    static GameObject Bundle(string name) { return ABData.GetAb("prefab/online_prefab").LoadAsset<GameObject>(name); }
-
-    // The course-select popup's three stage toggles (index 0..2).
-    static void CourseToggles()
-    {
-        for (int i = 0; i < 3; i++)
-        {
-            var t = Bundle("CourseSelect").transform.Find("UI/content/toglayout/t" + (i + 1)).GetComponent<CourseSystemSelectItem>();
-            t.index = i;
-            t.gameObject.AddComponent<PrefabClick>().method = "ClkCourse";
-        }
-    }
-
-    // Editor references of a prefab script: each Button/Image/Text/RectTransform/ParticleSystem field gets a
-    // child of its name (number holders get four digit images).
-    static void Wire(Component c)
-    {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (!typeof(Component).IsAssignableFrom(f.FieldType)) continue;
-            var child = c.transform.Find(f.Name);
-            if (f.FieldType == typeof(RectTransform))
-                for (int d = 0; d < 4; d++) child.Find("d" + d).GetComponent<Image>();
-            f.SetValue(c, child.GetComponent(f.FieldType));
-        }
-    }
+    const string Strip0 = "Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect0(Clone)/";
 
     static void Tap(string path) { GameHost.Tap(Game.Find(path)); StandIn.Run(0.5f); }
     static bool Shown(string path) { var g = Game.Find(path); return g != null && g.activeInHierarchy; }
@@ -59,9 +18,6 @@ public class MenuTests
     static void Guest(bool skip = true)
     {
         LoginTests.Start();
-        Strip(0, "FindSameAndUnSame", GameType.Body, "AddNumbers", GameType.Body, "CollectMedal", GameType.Body);
-        Strip(1, "ThingSortOut", GameType.Body, "AnimalEatApple", GameType.Body);
-        CourseToggles();
         Tap("Canvas/top/Contract/yes");
         Tap("Canvas/scene/LoginCtl/mBg/experience_button");
         StandIn.RunUntil(() => LoginTests.On("TwoPack"), 10);
@@ -72,10 +28,6 @@ public class MenuTests
     static void User()
     {
         LoginTests.Start();
-        Strip(0, "FindSameAndUnSame", GameType.Body, "AddNumbers", GameType.Body);
-        var item = Resources.Load<GameObject>("online_prefab/ThreePack").transform.Find("form_bg/items/Viewport/Content/prefab").GetComponent<ThreePackItem>();
-        Wire(item);
-        item.gameObject.AddComponent<PrefabClick>().method = "ClkGame";
         LoginTests.Register(LoginTests.NewPhone());
         Tap("Canvas/scene/LoginCtl/login_register/Button");
         Tap("Canvas/top/YesNo/yes");
@@ -96,18 +48,18 @@ public class MenuTests
         Assert.Equal(1, StudentInfo.Get().mDataGame[SceneEnum.AnimalEatApple].status);
         Assert.Equal(1, StudentInfo.Get().mDataGame[SceneEnum.FindSameAndUnSame].status);
         Assert.Equal("L1基础课程", Game.Find("Canvas/scene/TwoPack/UI/class_select/bg/Text").GetComponent<Text>().text);
-        Assert.True(Shown("Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect1(Clone)/s0/ui_free"));
+        Assert.True(Shown("Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect1(Clone)/FindSameThing/ui_free"));
     }
 
     [Fact]
     public void LessonMapLocksStationsPastProgressAndGuestReturnsToLogin()
     {
         Guest();
-        const string strip = "Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect0(Clone)/";
-        Assert.Null(Game.Find(strip + "s0/mLock"));
-        Assert.NotNull(Game.Find(strip + "s1/mLock"));
-        Assert.NotNull(Game.Find(strip + "s2/mLock"));
-        Tap(strip + "s2");
+        // the guest's free CollectMedal is past the progress: locked, a tap only wobbles it
+        Assert.Null(Game.Find(Strip0 + "FindSameAndUnSame/mLock"));
+        Assert.NotNull(Game.Find(Strip0 + "VegetableSplit/mLock"));
+        Assert.NotNull(Game.Find(Strip0 + "CollectMedal/mLock"));
+        Tap(Strip0 + "CollectMedal");
         Assert.Null(Game.Find("Canvas/top/YesNo"));
         Assert.Null(Game.Find("Canvas/top/GameShot"));
         // the guest has no side menu and no mode switch, but a way back to log in
@@ -123,7 +75,7 @@ public class MenuTests
         Guest();
         string stale = Persistent("prefab/findsameandunsame_prefab");
         File.WriteAllText(stale, "stale");
-        Tap("Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect0(Clone)/s0");
+        Tap(Strip0 + "FindSameAndUnSame");
         Assert.Contains("下载", Game.Find("Canvas/top/YesNo/msg").GetComponent<Text>().text);
         Tap("Canvas/top/YesNo/yes");
         StandIn.RunUntil(() => Game.Find("Canvas/top/GameShot/mNext") != null, 30);
@@ -143,7 +95,7 @@ public class MenuTests
     public void PreviewOfflineSaysTheRequestFailedAndStartsNothing()
     {
         Guest();
-        Tap("Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect0(Clone)/s0");
+        Tap(Strip0 + "FindSameAndUnSame");
         string head = ServerManager.urlHead;
         ServerManager.urlHead = "http://127.0.0.1:1";
         try { Tap("Canvas/top/YesNo/yes"); StandIn.Run(1); }
@@ -158,18 +110,24 @@ public class MenuTests
     {
         User();
         // TwoPack: an unpaid lesson goes to the pay popup, never to the preview
-        Tap("Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect0(Clone)/s0");
+        Tap(Strip0 + "FindSameAndUnSame");
         StandIn.Run(1);
         Assert.True(Game.Find("Canvas/top/PayGame") != null || Game.Find("Canvas/top/JoinActivity") != null);
         Assert.Null(Game.Find("Canvas/top/GameShot"));
         PopUIManager.Close(PopEnum.PayGame); PopUIManager.Close(PopEnum.JoinActivity);
+        // the age drop-down changes the strip
+        Tap("Canvas/scene/TwoPack/UI/class_select");
+        Tap("Canvas/scene/TwoPack/UI/class_parent/L2");
+        Assert.Equal("L2进阶课程", Game.Find("Canvas/scene/TwoPack/UI/class_select/bg/Text").GetComponent<Text>().text);
+        Assert.True(Shown("Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect2(Clone)/MonkeySortOut"));
+        Assert.False(Shown(Strip0 + "FindSameAndUnSame"));
         // the mode switch opens ThreePack; its tiles to buy are refused the same way
         Tap("Canvas/scene/TwoPack/game_type");
         StandIn.Run(1);
         Assert.True(LoginTests.On("ThreePack"));
         Assert.False(LoginTests.On("TwoPack"));
         Assert.Equal(2, PrefsPort.GetGameType());
-        ThreePackCtl.instance.ClkAge("3-4");
+        Tap("Canvas/scene/ThreePack/coursepanel/3-4");
         var tile = Game.Find("Canvas/scene/ThreePack/form_bg/items/Viewport/Content/prefab(Clone)");
         Assert.Equal("freemode_icon_buy", tile.GetComponent<ThreePackItem>().mTag.sprite.name);
         GameHost.Tap(tile); StandIn.Run(1);
@@ -187,12 +145,11 @@ public class MenuTests
         var info = StudentInfo.Get();
         info.mDataGame[SceneEnum.FindSameAndUnSame].status = 0;
         info.mDataGame[SceneEnum.CollectMedal].status = 2;
-        ThreePackCtl.instance.ClkAge("3-4");
-        ThreePackCtl.instance.ClkLeftBtn("set");
+        Tap("Canvas/scene/ThreePack/coursepanel/3-4");
+        Tap("Canvas/scene/ThreePack/form_bg/left/set");
         int n = 0;
         foreach (var it in Game.Find("Canvas/scene/ThreePack").GetComponentsInChildren<ThreePackItem>())
         {
-            if (it.name == "prefab") continue;
             n++;
             Assert.Equal("set", info.mDataGame[it.mScene].mAblity);
             Assert.Equal(0, info.mDataGame[it.mScene].mClass);
@@ -201,7 +158,7 @@ public class MenuTests
         }
         Assert.True(n > 0);
         foreach (var it in Game.Find("Canvas/scene/ThreePack").GetComponentsInChildren<ThreePackItem>())
-            if (it.mScene == SceneEnum.FindSameAndUnSame && it.name != "prefab") GameHost.Tap(it.gameObject);
+            if (it.mScene == SceneEnum.FindSameAndUnSame) GameHost.Tap(it.gameObject);
         StandIn.Run(0.5f);
         Tap("Canvas/top/YesNo/yes");
         Assert.NotNull(Game.Find("Canvas/top/GameShot"));
@@ -211,10 +168,6 @@ public class MenuTests
     public void GameOverSavesScoreCountsCoinsUploadsAndReturns()
     {
         Guest();
-        var over = Resources.Load<GameObject>("prefab/Gameover/GameOver").GetComponent<GameOverCtl>();
-        Wire(over);
-        over.transform.Find("mBtnReturn").gameObject.AddComponent<PrefabClick>().method = "ClkReturn";
-        over.transform.Find("mBtnReset").gameObject.AddComponent<PrefabClick>().method = "ClkReset";
         ApkInfo.g_begin_scene = SceneEnum.FindSameAndUnSame;
         SceneManager.Get().OpenGame();
         GlobalParam.ResetQuesCount();
@@ -264,7 +217,7 @@ public class MenuTests
 
         info.mDataGame[SceneEnum.FindSameAndUnSame].status = 2;
         info.playTime.count_time = 600;
-        Tap("Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect0(Clone)/s0");
+        Tap(Strip0 + "FindSameAndUnSame");
         Tap("Canvas/top/YesNo/yes");
         Assert.Contains("每天学习时间达到最大", Game.Find("Canvas/top/PopTip/msg").GetComponent<Text>().text);
         Assert.Null(Game.Find("Canvas/top/GameShot"));

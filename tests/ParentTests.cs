@@ -1,50 +1,12 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
 // Issue 5: parent gate, parent centre, feedback, medal wall, about, activities, shop and payment, in-app purchase.
 public class ParentTests
 {
-    // The editor's part for the absent prefabs: a scene script's editor-set fields point at children of the same
-    // name (or the path given), carrying the field's type; project scripts reached that way are wired the same way.
-    static void Wire(string prefab, params string[] paths)
-    {
-        GameObject asset = Resources.Load<GameObject>(prefab);
-        var at = new Dictionary<string, string>();
-        foreach (string p in paths) at[p.Split('=')[0]] = p.Split('=')[1];
-        foreach (MonoBehaviour m in asset.GetComponents<MonoBehaviour>()) Wire(m, asset.transform, at);
-    }
-
-    // A script the prefab carries on a child (an item template), wired the same way.
-    static void WireChild(string prefab, string child, Type script)
-    {
-        Transform t = Resources.Load<GameObject>(prefab).transform.Find(child);
-        Wire((MonoBehaviour)t.GetComponent(script), t, new Dictionary<string, string>());
-    }
-
-    static void Wire(MonoBehaviour m, Transform root, Dictionary<string, string> at)
-    {
-        if (m.GetType().Assembly != typeof(Global).Assembly) return;
-        foreach (FieldInfo f in m.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            bool go = f.FieldType == typeof(GameObject);
-            if (!go && !typeof(Component).IsAssignableFrom(f.FieldType) || f.GetValue(m) as UnityEngine.Object) continue;
-            string path;
-            Transform t = at.TryGetValue(f.Name, out path) ? root.Find(path) : m.transform.Find(f.Name);
-            if (go) { f.SetValue(m, t.gameObject); continue; }
-            Component c = t.GetComponent(f.FieldType);
-            if (c is Selectable) ((Selectable)c).targetGraphic = t.GetComponent<Image>();
-            if (c is InputField) ((InputField)c).textComponent = t.Find("Text").GetComponent<Text>();
-            f.SetValue(m, c);
-            if (c is MonoBehaviour) Wire((MonoBehaviour)c, t, at);
-        }
-    }
-
     static GameObject Find(string path) { return Game.Find(path); }
     static void Tap(string path) { GameHost.Tap(Find(path)); StandIn.Run(0.5f); }
     static string Text(string path) { return Find(path).GetComponent<Text>().text; }
@@ -60,10 +22,6 @@ public class ParentTests
     {
         Game.Boot(0.1f);
         Listen();
-        Resources.Load<GameObject>("online_prefab/login_register").transform.Find("Button/Text").GetComponent<Text>();   // its label
-        Wire("online_prefab/study_info", "mPlaneSetting=Plane/Scroll View/Viewport/setting", "mPlaneOrder=Plane/Scroll View/Viewport/order",
-            "mPlaneReport=Plane/Scroll View/Viewport/report", "mPlaneUser=Plane/Scroll View/Viewport/user", "mPlaneExit=exit");
-        WireChild("online_prefab/study_info", "Plane/Scroll View/Viewport/order/prefab", typeof(StudyInfo_Order_Item));
         StandIn.RunUntil(() => Find("Canvas/top/Contract/yes") != null, 60);
         Tap("Canvas/top/Contract/yes");
         string phone = "139" + new System.Random().Next(10000000, 99999999);
@@ -82,31 +40,18 @@ public class ParentTests
         Assert.NotEqual(-1, StudentInfo.Get().userid);
     }
 
-    // A side button of the map (btnSetting: parent centre, btnBuy: shop) opens the parent gate. While the map's own
-    // start fails before it builds its side buttons (TwoPackCtl.ReflushAge, not this part's), the gate is opened as
-    // that button's listener does it.
-    static void OpenGate(string button)
-    {
-        GameObject btn = Find("Canvas/scene/TwoPack/UI/" + button);
-        if (btn != null) { Tap("Canvas/scene/TwoPack/UI/" + button); return; }
-        LockChildCtl gate = PopUIManager.Open(PopEnum.LockChild) as LockChildCtl;
-        gate.mCallback = () =>
-        {
-            SceneManager.Get().OpenScene(button == "btnBuy" ? SceneBaseEnum.Shop : SceneBaseEnum.StudyInfo);
-            if (button == "btnBuy") SceneManager.Get().DestroyScene(SceneBaseEnum.Twopack);
-        };
-    }
-
-    static void Side(string button, Action asItsListener)
-    {
-        if (Find("Canvas/scene/TwoPack/" + button) != null) Tap("Canvas/scene/TwoPack/" + button);
-        else { asItsListener(); StandIn.Run(0.5f); }
-    }
+    // A side button of the map (UI/btnSetting: parent centre, UI/btnBuy: shop) opens the parent gate...
+    static void OpenGate(string button) { Tap("Canvas/scene/TwoPack/UI/" + button); }
 
     // ...then the parent answers the gate's question.
     static void Gate(string button)
     {
         OpenGate(button);
+        Answer();
+    }
+
+    static void Answer()
+    {
         string[] p = Text("Canvas/top/LockChild/question").Split(' ');
         GameHost.Type(Find("Canvas/top/LockChild/input"), (int.Parse(p[0]) * int.Parse(p[2])).ToString());
         Tap("Canvas/top/LockChild/ok");
@@ -128,6 +73,8 @@ public class ParentTests
         Assert.Null(Find("Canvas/scene/study_info"));
     }
 
+    const string Centre = "Canvas/scene/study_info/", Plane = Centre + "Plane/Scroll View/Viewport/";
+
     [Fact]
     public void ParentCentreSettingsAreSavedOnLeave()
     {
@@ -135,11 +82,10 @@ public class ParentTests
         Gate("btnSetting");
         Assert.True(Find("Canvas/scene/study_info").activeSelf);
         Assert.True(Global.instance.isParentStatus);
-        Assert.True(Find("Canvas/scene/study_info/Plane/Scroll View/Viewport/setting/time/0").GetComponent<Toggle>().isOn);
-        Find("Canvas/scene/study_info/Plane/Scroll View/Viewport/setting/time/2").GetComponent<Toggle>().isOn = true;
-        Find("Canvas/scene/study_info/Plane/Scroll View/Viewport/setting/music").GetComponent<Toggle>().isOn = false;
-        StudyInfoCtl.instance.SendMessage("ClkReturn");     // the return button's editor-wired click
-        StandIn.Run(1f);
+        Assert.True(Find(Plane + "setting/time/0").GetComponent<Toggle>().isOn);
+        Tap(Plane + "setting/time/2");
+        Tap(Plane + "setting/music");
+        Tap(Centre + "UI/btnparent/return");
         Assert.True(Logged("设置已保存"));
         Assert.Equal(2, StudentInfo.Get().wallow_level);
         toc_default<toc_login> me = ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(StudentInfo.Get().mobile).AddMachineld());
@@ -152,21 +98,20 @@ public class ParentTests
     public void ShopBuyPlacesAnUnpaidOrderThatTheOrderPageListsAndDeletes()
     {
         EnterAsUser();
-        Wire("online_prefab/shop", "mShopRoot=ShopRoot", "mGoodsRoot=GoodsRoot", "mBtnType0=GoodsRoot/ButtonType0");
-        WireChild("online_prefab/shop", "ShopRoot/Viewport/Content/prefab", typeof(ShopItem));
-        Transform shop = Resources.Load<GameObject>("online_prefab/shop").transform;
-        for (int i = 0; i < 5; i++) shop.Find("GoodsRoot/Viewport/Content/head/layoutcourse/" + i).GetComponent<Toggle>();
+        // The shop asks a child without a name for it first.
+        Tap("Canvas/scene/TwoPack/UI/btnBuy");
+        GameHost.Type(Find("Canvas/top/ModifyInfo/name"), "小明");
+        Tap("Canvas/top/ModifyInfo/save");
         Gate("btnBuy");
         Assert.NotNull(Find("Canvas/scene/shop"));
         Assert.Null(Find("Canvas/scene/TwoPack"));
         StandIn.RunUntil(() => Find("Canvas/scene/shop/ShopRoot/Viewport/Content/0") != null, 10);
         // Packages sorted by type: the gift column first, then L0 (price table range from the server).
-        Assert.Equal("限时礼包", Find("Canvas/scene/shop/ShopRoot/Viewport/Content/0").GetComponent<ShopItem>().mData.Title);
-        ShopItem l1 = Find("Canvas/scene/shop/ShopRoot/Viewport/Content/2").GetComponent<ShopItem>();
-        Assert.Equal("L1基础课程", l1.mData.Title);
-        Assert.Equal("￥66.00-448.00", l1.mPrice.text);
-        GameHost.Tap(l1.mBg.gameObject);
-        StandIn.Run(1f);
+        string list = "Canvas/scene/shop/ShopRoot/Viewport/Content/";
+        Assert.Equal("限时礼包", Find(list + "0").GetComponent<ShopItem>().mData.Title);
+        Assert.Equal("L1基础课程", Text(list + "2/title"));
+        Assert.Equal("￥66.00-448.00", Text(list + "2/price"));
+        Tap(list + "2/bg");
         string head = "Canvas/scene/shop/GoodsRoot/Viewport/Content/head/";
         Assert.Equal("L1基础课程<color=#0083FFFF> 3 </color>节课：<color=#ff4f40><size=40>￥66.00</size></color>", Text(head + "Title"));
         Tap(head + "layoutcourse/6节课");
@@ -183,23 +128,23 @@ public class ParentTests
         Assert.False(orders.Data[0].IsPayment);
         Assert.Equal(120, orders.Data[0].price);
         // Back twice: details, then the list, to the map by GameType.
-        ShopCtl.instance.mBtnBack.onClick.Invoke();
-        ShopCtl.instance.mBtnBack.onClick.Invoke();
+        Tap("Canvas/scene/shop/btnBack");
+        Tap("Canvas/scene/shop/btnBack");
         StandIn.Run(1f);
         Assert.True(Find("Canvas/scene/TwoPack").activeSelf);
 
         // Orders page: the unpaid order with pay and cancel; pay opens the payment popup for it.
         Gate("btnSetting");
-        StudyInfoCtl.instance.ClkOrder();
-        StandIn.RunUntil(() => Find("Canvas/scene/study_info/Plane/Scroll View/Viewport/order/item0") != null, 10);
-        StudyInfo_Order_Item item = Find("Canvas/scene/study_info/Plane/Scroll View/Viewport/order/item0").GetComponent<StudyInfo_Order_Item>();
-        Assert.Equal("等待支付", item.up_textWaitPay.text);
-        Assert.Equal("X6", item.mid_textNumber.text);
-        item.ClkPay();
+        Tap(Centre + "UI/btnparent/order");
+        string item = Plane + "order/item0/";
+        StandIn.RunUntil(() => Find(item) != null, 10);
+        Assert.Equal("等待支付", Text(item + "up/waitpay"));
+        Assert.Equal("X6", Text(item + "mid/number"));
+        Tap(item + "down/btnPay");
         Assert.Equal("￥120.00", Text("Canvas/top/PayMent/price"));
         Tap("Canvas/top/PayMent/close");
         // Delete after the yes/no.
-        item.ClkCancelOrder();
+        Tap(item + "down/btnCancel");
         Tap("Canvas/top/YesNo/yes");
         StandIn.Run(1f);
         Assert.Empty(ServerManager.Instance.Get<toc_data_myorder[]>(ServerUrl.MyOrder, tos_default.New().AddUserId()).Data);
@@ -210,84 +155,82 @@ public class ParentTests
     {
         EnterAsUser();
         Gate("btnSetting");
-        string plane = "Canvas/scene/study_info/Plane/Scroll View/Viewport/";
-        StudyInfoCtl.instance.ClkReport();
+        Tap(Centre + "UI/btnparent/report");
         StandIn.Run(1f);
-        Assert.Equal("累计学习 0 分钟", Text(plane + "report/time"));
-        Assert.Equal("学习天数 0 天", Text(plane + "report/days"));
-        Assert.True(Find("Canvas/scene/study_info/Plane/mEmpty").activeSelf);
-        StudyInfoCtl.instance.ClkUser();
-        Tap(plane + "user/modify");
+        Assert.Equal("累计学习 0 分钟", Text(Plane + "report/time"));
+        Assert.Equal("学习天数 0 天", Text(Plane + "report/days"));
+        Assert.True(Find(Centre + "Plane/mEmpty").activeSelf);
+        Tap(Centre + "UI/btnparent/user");
+        Tap(Plane + "user/modify");
         GameHost.Type(Find("Canvas/top/ModifyInfo/name"), "小明");
         GameHost.Type(Find("Canvas/top/ModifyInfo/birthday"), "2016-05-01");
         Tap("Canvas/top/ModifyInfo/save");
         Assert.Null(Find("Canvas/top/ModifyInfo"));
-        Assert.Equal("小明", Text(plane + "user/name"));
+        Assert.Equal("小明", Text(Plane + "user/name"));
         Assert.Equal("小明", ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(StudentInfo.Get().mobile).AddMachineld()).Data.Name);
+        // Cancelling the account calls the service line only once the risk is ticked.
+        Tap(Plane + "user/cancel_account");
+        Tap("Canvas/top/CancelAccount/plane/call");
+        Assert.False(Logged("CancelAccountTakePhone"));
+        Tap("Canvas/top/CancelAccount/plane/agree");
+        Tap("Canvas/top/CancelAccount/plane/call");
+        Assert.True(Logged("DoFromMainArr:CancelAccountTakePhone 4001234567"));
     }
 
     [Fact]
     public void FeedbackListsFaqsChatsAndSendsTextAndAPhoto()
     {
         EnterAsUser();
-        Wire("online_prefab/feedback", "mQuestion=plane/0", "mTalk=plane/FeedBackTalk_CallbackAndroid");
-        Resources.Load<GameObject>("online_prefab/feedback").transform.Find("plane/0/Scroll View/Viewport/Content/prefab").GetComponent<FeedBackQuestionItem>();
         Gate("btnSetting");
-        StudyInfoCtl.instance.ClkAccount();
-        StandIn.RunUntil(() => Find("Canvas/scene/feedback/plane/0/Scroll View/Viewport/Content/prefab(Clone)") != null, 10);
-        FeedBackQuestionItem faq = Find("Canvas/scene/feedback/plane/0/Scroll View/Viewport/Content/prefab(Clone)").GetComponent<FeedBackQuestionItem>();
-        Assert.StartsWith("◆", faq.transform.Find("up/text").GetComponent<Text>().text);
-        faq.OnClk();
-        StandIn.Run(1f);
-        Assert.NotNull(faq.transform.Find("text_0"));
+        Tap(Centre + "UI/btnparent/account");
+        string faq = "Canvas/scene/feedback/plane/0/Scroll View/Viewport/Content/prefab(Clone)";
+        StandIn.RunUntil(() => Find(faq) != null, 10);
+        Assert.StartsWith("◆", Text(faq + "/up/text"));
+        Tap(faq + "/up");
+        Assert.NotNull(Find(faq + "/text_0"));
 
-        FeedBackCtl ctl = Find("Canvas/scene/feedback").GetComponent<FeedBackCtl>();
-        ctl.ClkTag(1);
-        StandIn.Run(0.5f);
-        GameHost.Type(ctl.mTalk.mInput.gameObject, "孩子打不开游戏");
-        ctl.mTalk.ClkSend();
-        Assert.Equal(1, ctl.mTalk.mContext.childCount);
+        Tap("Canvas/scene/feedback/tag1");
+        string talk = "Canvas/scene/feedback/plane/FeedBackTalk_CallbackAndroid/";
+        GameHost.Type(Find(talk + "input"), "孩子打不开游戏");
+        Tap(talk + "send");
+        Transform chat = Find(talk + "Scroll View/Viewport/Content").transform;
+        Assert.Equal(1, chat.childCount);
         // The photo: the native camera call takes the non-phone branch; the device's answer is a picture file.
-        ctl.mTalk.ClkCamera();
+        Tap(talk + "camera");
         Assert.True(Logged("DoFromMainArr:TakePhoto !takePhoto"));
         string png = Path.Combine(Application.persistentDataPath, "photo.png");
         File.WriteAllBytes(png, new Texture2D(4, 4).EncodeToPNG());
         GameObject.Find("FeedBackTalk_CallbackAndroid").SendMessage("UpLoad", png);
         StandIn.RunUntil(() => Logged("上传图片成功"), 10);
-        Assert.Equal(2, ctl.mTalk.mContext.childCount);
-        toc_default<toc_data_feedback_list[]> chat = ServerManager.Instance.Get<toc_data_feedback_list[]>(ServerUrl.ProblemFeedback, tos_default.New().AddUserId());
-        Assert.Equal("孩子打不开游戏", chat.Data[0].Context);
-        Assert.False(string.IsNullOrEmpty(chat.Data[1].PictureUrl));
+        Assert.Equal(2, chat.childCount);
+        toc_default<toc_data_feedback_list[]> list = ServerManager.Instance.Get<toc_data_feedback_list[]>(ServerUrl.ProblemFeedback, tos_default.New().AddUserId());
+        Assert.Equal("孩子打不开游戏", list.Data[0].Context);
+        Assert.False(string.IsNullOrEmpty(list.Data[1].PictureUrl));
     }
 
     [Fact]
     public void MedalWallShowsEarnedMedalsFirstAndUnlocked()
     {
         EnterAsUser();
-        Wire("online_prefab/madelwall");
-        WireChild("online_prefab/madelwall", "prefab", typeof(MadalwallItem));
         ServerManager.Instance.PostObjectAsync(ServerUrl.UpdateMedal + "userId=" + StudentInfo.Get().userid, new List<int> { 5 }, s => { });
         StandIn.Run(1f);
-        Side("btnMedal", () => SceneManager.Get().OpenScene(SceneBaseEnum.Medalwall));
-        MadelwallCtrl wall = Find("Canvas/scene/madelwall").GetComponent<MadelwallCtrl>();
-        MadalwallItem first = wall.m_MedalTrans.GetChild(0).GetComponent<MadalwallItem>();
+        Tap("Canvas/scene/TwoPack/btnMedal");
+        string grid = "Canvas/scene/madelwall/scroll/Viewport/grid/";
+        MadalwallItem first = Find(grid + "medalItem0").GetComponent<MadalwallItem>();
         Assert.Equal(5, first.Index);
-        Assert.True(first.isGetState);
-        Assert.False(first.mLockBtn.gameObject.activeSelf);
-        Assert.Equal(FormManager.config_medals[5].m_des, wall.m_MsgTxt.text);
-        Assert.Equal("<color=green>已获得</color>", wall.m_StateTxt.text);
-        MadalwallItem second = wall.m_MedalTrans.GetChild(1).GetComponent<MadalwallItem>();
-        Assert.False(second.isGetState);
-        second.mItemBtn.onClick.Invoke();
-        Assert.Equal("<color=red>未获得</color>", wall.m_StateTxt.text);
-        Assert.Equal(34, wall.m_MedalTrans.childCount);    // 39 less the five hidden ones
+        Assert.False(Find(grid + "medalItem0/lock").activeSelf);
+        Assert.Equal(FormManager.config_medals[5].m_des, Text("Canvas/scene/madelwall/left/msg"));
+        Assert.Equal("<color=green>已获得</color>", Text("Canvas/scene/madelwall/left/state"));
+        Tap(grid + "medalItem1/lock");
+        Assert.Equal("<color=red>未获得</color>", Text("Canvas/scene/madelwall/left/state"));
+        Assert.Equal(34, Find(grid.TrimEnd('/')).transform.childCount);    // 39 less the five hidden ones
     }
 
     [Fact]
     public void AboutStacksPicturesUntilOneIsMissingAndShowsTheVersion()
     {
         EnterAsUser();
-        Side("btnMySelf", () => PopUIManager.Open(PopEnum.About));
+        Tap("Canvas/scene/TwoPack/btnMySelf");
         StandIn.Run(2f);
         Transform ctx = Find("Canvas/top/About/scroll/context").transform;
         Assert.Equal(1, ctx.childCount);
@@ -297,6 +240,8 @@ public class ParentTests
         Assert.Null(Find("Canvas/top/About"));
     }
 
+    // An unpaid lesson of the map offers the activity; the activity-convert popup is opened as the course choice does
+    // it for an exchange user.
     [Fact]
     public void JoinActivityBuyGoesThroughTheGateToTheShop()
     {
@@ -304,16 +249,15 @@ public class ParentTests
         PopUIManager.Open(PopEnum.ActivityConvert);
         StandIn.Run(1f);
         Assert.Equal(Vector3.one, Find("Canvas/top/ActivityConvert").transform.localScale);
-        Find("Canvas/top/ActivityConvert").GetComponent<PopActvityCovert>().ClkClose();
-        PopJoinActivityCtrl join = PopUIManager.Open(PopEnum.JoinActivity) as PopJoinActivityCtrl;
-        join.ClkJoinActivity();
+        Assert.Equal("蔬菜分一分", Text("Canvas/top/ActivityConvert/courses/5"));
+        Tap("Canvas/top/ActivityConvert/close");
+        string lesson = "Canvas/scene/TwoPack/ScrollRoot/TwoPack_ScrollRect0(Clone)/FindSameAndUnSame";
+        Tap(lesson);
+        Tap("Canvas/top/JoinActivity/join");
         Assert.True(Logged("DoFromMainArr:OpenWeChatSmallProgram"));
-        join = PopUIManager.Open(PopEnum.JoinActivity) as PopJoinActivityCtrl;
-        join.ClkBuyCourse();
-        StandIn.Run(0.5f);
-        string[] p = Text("Canvas/top/LockChild/question").Split(' ');
-        GameHost.Type(Find("Canvas/top/LockChild/input"), (int.Parse(p[0]) * int.Parse(p[2])).ToString());
-        Tap("Canvas/top/LockChild/ok");
+        Tap(lesson);
+        Tap("Canvas/top/JoinActivity/buy");
+        Answer();
         Assert.NotNull(Find("Canvas/scene/shop"));
         Assert.Null(Find("Canvas/scene/TwoPack"));
     }

@@ -84,7 +84,8 @@ namespace UnityEngine
     }
 
     // A prefab whose layout the table gives ("+path", "+-path" inactive, "+path:Type(field=value;...),Type"): those
-    // children are made, and the prefab is then strict (no blank children or components made on demand).
+    // children are made, and the prefab is then strict (no blank children or components made on demand). A value may
+    // set a property too (e.g. "RectTransform(localPosition=200 0 0)"); the path "." is the prefab root.
     internal static class Layout
     {
         internal static void Child(GameObject root, string spec)
@@ -134,6 +135,13 @@ namespace UnityEngine
                 for (int i = 0; i < paths.Length; i++) arr.SetValue(Reference(root, paths[i], f.FieldType.GetElementType()), i);
                 f.SetValue(script, arr);
             }
+            else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                // "a|b|c": a list of references
+                var list = (System.Collections.IList)Activator.CreateInstance(f.FieldType);
+                foreach (var p in target.Split('|')) list.Add(Reference(root, p, f.FieldType.GetGenericArguments()[0]));
+                f.SetValue(script, list);
+            }
             else f.SetValue(script, Reference(root, target, f.FieldType));
         }
 
@@ -151,6 +159,14 @@ namespace UnityEngine
         static object Value(string text, Type type)
         {
             var inv = System.Globalization.CultureInfo.InvariantCulture;
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                // "v|v|v": a list of values
+                var list = (System.Collections.IList)Activator.CreateInstance(type);
+                foreach (var v in text.Split('|')) list.Add(Value(v, type.GetGenericArguments()[0]));
+                return list;
+            }
+            if (type == typeof(Sprite)) return Sprite.Blank(text);   // "sprite=name": the prefab's sprite, a blank one of that name
             if (type != typeof(Vector2) && type != typeof(Vector3) && type != typeof(Color)) return Convert.ChangeType(text, type, inv);
             var n = Array.ConvertAll(text.Split(' '), x => float.Parse(x, inv));
             if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
@@ -176,6 +192,9 @@ namespace UnityEngine
                     var t = a.GetType(ns + name);
                     if (t != null && typeof(Component).IsAssignableFrom(t)) return t;
                 }
+            // a type of an assembly not loaded yet, named with its namespace (e.g. Spine.Unity.SkeletonGraphic)
+            var late = name.Contains(".") ? Type.GetType(name + ", " + name.Substring(0, name.IndexOf('.'))) : null;
+            if (late != null && typeof(Component).IsAssignableFrom(late)) return late;
             throw new ArgumentException("prefab table: no component type " + name);
         }
         internal static void Strict(GameObject go)

@@ -1,5 +1,5 @@
 // Part of the Unity engine stand-in: a button callback that a prefab wired in the editor (kept in the host's prefab
-// table): a click calls the named method on the nearest script above that has it.
+// table): a click calls the named method on the nearest script above that has it, "Method(arg)" with its argument.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -10,9 +10,21 @@ namespace UnityEngine
 
         public void OnPointerClick(PointerEventData eventData)
         {
+            // "Method(arg)": the editor's argument of the call (string, int, float or bool).
+            string name = method, arg = null;
+            int p = method.IndexOf('(');
+            if (p > 0) { name = method.Substring(0, p); arg = method.Substring(p + 1, method.Length - p - 2); }
             for (var t = transform; t != null; t = t.parent)
                 foreach (var c in t.GetComponents<MonoBehaviour>())
-                    if (!(c is PrefabClick) && Scene.FindMethod(c.GetType(), method) != null) { Scene.CallMessage(c, method, null); return; }
+                {
+                    var m = c is PrefabClick ? null : Scene.FindMethod(c.GetType(), name);
+                    if (m == null) continue;
+                    var ps = m.GetParameters();
+                    // a GameObject argument: "." the clicked object, else a path under the receiver
+                    if (arg != null && ps.Length > 0 && ps[0].ParameterType == typeof(GameObject)) { Scene.CallMessage(c, name, arg == "." ? gameObject : c.transform.Find(arg).gameObject); return; }
+                    Scene.CallMessage(c, name, arg == null || ps.Length == 0 ? null : System.Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture));
+                    return;
+                }
             Debug.LogError("PrefabClick: no receiver for " + method);
         }
     }

@@ -13,6 +13,20 @@ public static partial class PrefabTable
         var pet = new List<string> { "knowinoutside_prefab/spine_animal", "KnowInOutSideAnimal" };
         foreach (var a in new[] { "Ball", "Eat", "Read", "Walk", "Write" }) pet.Add("@KnowInOutSideAnimal.mSpine" + a + "=mSpine" + a);
         yield return pet.ToArray();
+        // KnowShape level 2: a picture (car, house, flower, bridge) with one part of each shape: its gap "box<i>-<shape>"
+        // and the part "show<i>"; the Spine figure shown when the picture is whole.
+        for (int n = 0; n < 4; n++)
+        {
+            var left = new List<string> { "knowshape_prefab/guanka2left" + n, "+.:KnowShapeGuanka2Left(mIndex=" + n + ")", "+bg:Image",
+                "+-spine:Spine.Unity.SkeletonGraphic", "@KnowShapeGuanka2Left.mSpine=spine" };
+            for (int i = 0; i < 4; i++)
+            {
+                string at = "RectTransform(localPosition=" + (i % 2 * 200 - 100) + " " + (i / 2 * 200 - 100) + " 0)";
+                left.Add("+box" + i + "-" + i + ":Image," + at);
+                left.Add("+show" + i + ":Image," + at);
+            }
+            yield return left.ToArray();
+        }
         // KnowInOutSide level 2: the three scenes (ball pit, farm, shop) with their drop zones "inside"/"outside" (found
         // by a ray through the dropped piece), and the pieces a/b/cSelectAnimal<id> carrying their id and parts.
         yield return new[] { "knowinoutside_prefab/BoomSpace", "+ball", "+ball/0:Image,Rigidbody", "+inside:BoxCollider(size=450 330 1)",

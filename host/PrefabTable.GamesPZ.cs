@@ -46,5 +46,13 @@ public static partial class PrefabTable
             e.Add("@WoodShadowGroup.mShapes=" + string.Join("|", shapes));
             yield return e.ToArray();
         }
+        // StudyOneTwo: each road obstacle "<1|2>-<key>" holds the button the child taps to clear it (StudyOneTwoType1 wires
+        // every Button under it).
+        foreach (var n in new[] { "1", "2" })
+            foreach (var key in new[] { "popsicle", "hit0", "hit1", "hit2", "hit3", "chook", "duck", "pig", "sheep" })
+                yield return new[] { "studyonetwo_prefab/" + n + "-" + key, "+btn:Image,Button" };
+        // WeightLifting: the scene prefab holds only its controller (a plate dropped on a pan asks every hit's parent,
+        // the root among them, for an AnimalSpineCtr).
+        yield return new[] { "ScenePrefab/WeightLifting", "WeightLiftingCtr", "+." };
     }
 }

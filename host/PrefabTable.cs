@@ -119,7 +119,7 @@ public static partial class PrefabTable
         new[] { "PandaWaiter", "PandaWaiterCtrl" },
         new[] { "PaveBridge", "PaveBridgeCtrl" },
         new[] { "PickPeach", "PickFruitCtr" },
-        new[] { "PicnicTogether", "PicnicTogetherCtr" },
+        new[] { "PicnicTogether", "PicnicTogetherCtr", "+." },
         new[] { "PullingRadish", "PullingRadishCtr" },
         new[] { "PushWheel", "PushWheelCtrl" },
         new[] { "Quadrangle", "QuadrangleCtrl" },
@@ -187,6 +187,7 @@ public static partial class PrefabTable
     {
         var game = typeof(Global).Assembly;
         foreach (var e in Entries) Add(game, e);
+        foreach (var e in Games) Add(game, new[] { "ScenePrefab/" + e[0] }.Concat(e, 1));
         // Scene data of the menus' and screens' prefabs (PrefabTable.Menus.cs, PrefabTable.Parent.cs).
         foreach (var e in MenuEntries()) Add(game, e);
         foreach (var e in ParentEntries()) Add(game, e);
@@ -195,7 +196,6 @@ public static partial class PrefabTable
         foreach (var e in GamesDJEntries()) Add(game, e);
         foreach (var e in GamesKOEntries()) Add(game, e);
         foreach (var e in GamesPZEntries()) Add(game, e);
-        foreach (var e in Games) Add(game, new[] { "ScenePrefab/" + e[0] }.Concat(e, 1));
         foreach (var n in TrainingScreens) Add(game, TrainingScreen(n));
         Add(game, new[] { "training_prefab/end-over", "TrainingOverCtl" });
         // A test question prefab/<x-y> (asset <x-y>) carries its Game<x>_<y>.

@@ -45,7 +45,6 @@ public class KnowInOutSideCtl : BaseScene
 
     public void GotoScene(string scene)
     {
-        UnityEngine.Debug.Log("DBG GOTO " + scene + " " + System.Environment.StackTrace);
         StartCoroutine(TGotoScene(scene));
     }
 

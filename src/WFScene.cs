@@ -200,7 +200,7 @@ public class WFScene : MonoBehaviour {
 					buttonP.gameObject.SetActive(true);
 				}
 				// Layer 11 is a number choice; the digit before '_' in its name is passed to the
-				// WCircle on its parent.
+				// WCircle the picker (its parent) sits on.
 				if (parent.gameObject.layer == 11) {
 					string cname = parent.name.Split(new char[]{'_'})[0];
 					Transform p = parent.parent.parent;

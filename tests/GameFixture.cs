@@ -35,6 +35,7 @@ public static class Game
     public static GameObject Launch(SceneEnum scene)
     {
         EnterAsGuest();
+        GameHost.Tap(Find("Canvas/top/CourseSelect/UI/Button"));
         ApkInfo.g_begin_scene = scene;
         SceneManager.Get().OpenGame();
         StandIn.Run(1f);

@@ -469,6 +469,205 @@ public class GamesDJTests
         Assert.True(Over());
     }
 
+    // Draws a cut between two edge points of the cake (boxPar/points/<id>).
+    static void Cut(Transform l1, int a, int b)
+    {
+        var pts = l1.Find("boxPar/points");
+        GameHost.Drag(pts.Find(a.ToString()).gameObject, pts.Find(b.ToString()).gameObject, Vector2.zero);
+        StandIn.Run(0.5f);
+    }
+
+    [Fact]
+    public void DividingACakeEvenCutsAndEvenShapesGoOnToGameOverAndOneCutIsRefused()
+    {
+        var game = Game.Launch(SceneEnum.DividingACake);
+        var ctl = game.GetComponent<DividingACakeCtrl>();
+        GlobalParam.ResetQuesCount();
+        // each cake takes a way of cutting not yet rewarded: the four two-cut ways, then a three-cut way
+        var ways = new[] { new[] { 1, 2, 0, 3 }, new[] { 5, 8, 11, 14 }, new[] { 6, 7, 10, 15 }, new[] { 4, 9, 12, 13 }, new[] { 10, 13, 11, 14, 12, 15 } };
+        for (int cake = 0; cake < 5; cake++)
+        {
+            var l1 = ctl.DAC1;
+            StandIn.RunUntil(() => F<bool>(l1, "canClick"), 30);
+            StandIn.Run(1f);
+            if (cake == 0)
+            {
+                Cut(l1.transform, 1, 2);
+                GameHost.Tap(l1.transform.Find("button").gameObject);
+                StandIn.Run(2f);
+                Assert.True(Error > 0);
+                Assert.Equal(0, Correct);
+            }
+            for (int i = 0; i < ways[cake].Length; i += 2) Cut(l1.transform, ways[cake][i], ways[cake][i + 1]);
+            GameHost.Tap(l1.transform.Find("button").gameObject);
+            StandIn.Run(2f);
+            Assert.Equal(cake + 1, Correct);
+            StandIn.Run(4f);
+        }
+        StandIn.RunUntil(() => ctl.DAC2 != null, 30);
+        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        for (int round = 0; round < 3; round++)
+        {
+            StandIn.RunUntil(() => F<bool>(ctl.DAC2, "canClick"), 30);
+            StandIn.Run(1f);
+            GameHost.Tap(ctl.DAC2.transform.Find("shapePar").Cast<Transform>().First(t => !t.name.Contains("w")).gameObject);
+            StandIn.Run(3f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+    }
+
+    [Fact]
+    public void JuiceAndCupPouredCupsAndMouldedClayAreSameToGameOverAndNotSameIsRefused()
+    {
+        var game = Game.Launch(SceneEnum.JuiceAndCup);
+        var ctl = game.GetComponent<JuiceAndCupCtl>();
+        GlobalParam.ResetQuesCount();
+        var g1 = ctl.mCtlGuanka1;
+        var teacher = g1.GetComponentInChildren<JuiceAndCupTeacher>();
+        for (int i = 0; i < 3; i++)
+        {
+            StandIn.RunUntil(() => teacher.mClick.gameObject.activeSelf, 40);
+            GameHost.Tap(teacher.mClick.gameObject);
+            StandIn.Run(3f);
+        }
+        StandIn.RunUntil(() => g1.GetComponentsInChildren<Button>().Any(b => b.name == "btn_correct"), 40);
+        StandIn.Run(1f);
+        GameHost.Tap(Named(g1, "btn_error").gameObject);
+        StandIn.Run(2f);
+        Assert.Equal(1, Error);
+        GameHost.Tap(Named(g1, "btn_correct").gameObject);
+        StandIn.RunUntil(() => ctl.mCtlGuanka2 != null, 60);
+        Assert.Equal(1, Correct);
+        var g2 = ctl.mCtlGuanka2;
+        for (int i = 0; i < 3; i++)
+        {
+            StandIn.Run(5f);
+            GameHost.Drag(g2.GetComponentsInChildren<BoxCollider>().First(b => b.name == "mBig" && b.enabled).gameObject, Named(g2, "mBg2").gameObject, Vector2.zero);
+            StandIn.Run(3f);
+            GameHost.Tap(g2.GetComponentsInChildren<Button>().Last(b => b.name.StartsWith("shape")).gameObject);
+            StandIn.Run(3f);
+        }
+        StandIn.RunUntil(() => g2.GetComponentsInChildren<Button>().Any(b => b.name == "btnCorrect"), 40);
+        StandIn.Run(2f);
+        GameHost.Tap(Named(g2, "btnCorrect").gameObject);
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+    }
+
+    [Fact]
+    public void DayAndNightCordToNightThenSunAndMoonOnTheirPicturesToGameOverAndSwappedTagsAreRefused()
+    {
+        var game = Game.Launch(SceneEnum.DayAndNight);
+        var ctl = game.GetComponent<DayAndNightCtl>();
+        GlobalParam.ResetQuesCount();
+        StandIn.Run(4f);
+        var cord = ctl.mCtlDay.transform.Find("mOnOff/box_on_off");
+        GameHost.Drag(cord.gameObject, null, Screen(cord, -10)); // a short pull springs back
+        StandIn.Run(3f);
+        Assert.True(ctl.mCtlNight == null || !ctl.mCtlNight.gameObject.activeSelf);
+        GameHost.Drag(cord.gameObject, null, Screen(cord, -400));
+        StandIn.RunUntil(() => ctl.mCtlNight != null && ctl.mCtlNight.gameObject.activeSelf, 20);
+        Assert.True(ctl.mCtlNight.gameObject.activeSelf);
+        StandIn.Run(3f);
+        GameHost.Tap(ctl.mCtlNight.transform.Find("mBtnReturn").gameObject);
+        StandIn.RunUntil(() => ctl.mCtlTest != null && ctl.mCtlTest.gameObject.activeSelf, 20);
+        var test = ctl.mCtlTest;
+        for (int q = 0; q < 5; q++)
+        {
+            StandIn.Run(4f);
+            var left = F<DayAndNightTestStation>(test, "mLeft");
+            bool leftDay = left.mTime == "day";
+            var sun = test.transform.Find("mSun").gameObject; var moon = test.transform.Find("mNight").gameObject;
+            var dayBox = Named(test, leftDay ? "left" : "right").gameObject; var nightBox = Named(test, leftDay ? "right" : "left").gameObject;
+            if (q == 0)
+            {
+                GameHost.Drag(sun, nightBox, Vector2.zero); StandIn.Run(2f);
+                GameHost.Drag(moon, dayBox, Vector2.zero); StandIn.Run(2f);
+                GameHost.Tap(test.transform.Find("mBtn").gameObject);
+                StandIn.Run(2f);
+                Assert.Equal(1, Error);
+                GameHost.Drag(sun, null, new Vector2(700, 780)); StandIn.Run(2f);
+                GameHost.Drag(moon, null, new Vector2(700, 780)); StandIn.Run(2f);
+            }
+            GameHost.Drag(sun, dayBox, Vector2.zero); StandIn.Run(2f);
+            GameHost.Drag(moon, nightBox, Vector2.zero); StandIn.Run(2f);
+            GameHost.Tap(test.transform.Find("mBtn").gameObject);
+            StandIn.Run(3f);
+            Assert.Equal(q + 1, Correct);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+    }
+
+    [Fact]
+    public void HappySuperMarketFoodsWorthTenAndNotesInTheirSlotsGoOnToShoppingAndTooLittleIsRefused()
+    {
+        var game = Game.Launch(SceneEnum.HappySuperMarket);
+        GlobalParam.ResetQuesCount();
+        StandIn.RunUntil(() => game.GetComponentsInChildren<HappySuperMarketFood>().Length == 5, 40);
+        StandIn.Run(3f);
+        var foods = game.GetComponentsInChildren<HappySuperMarketFood>().ToList();
+        var pick = Enumerable.Range(1, (1 << foods.Count) - 1).Select(m => foods.Where((f, i) => (m >> i & 1) == 1).ToList()).First(l => l.Sum(f => f.mValue) == 10);
+        var pack = game.transform.Find("packGo");
+        var drop = Screen(pack.TransformPoint(new Vector3(-440, -155, 0)));
+        for (int i = 0; i < pick.Count; i++)
+        {
+            GameHost.Drag(pick[i].gameObject, null, drop);
+            StandIn.Run(2f);
+            if (i > 0) continue;
+            GameHost.Tap(game.transform.Find("submit").gameObject); // not yet worth 10
+            StandIn.Run(2f);
+            Assert.Equal(1, Error);
+        }
+        GameHost.Tap(game.transform.Find("submit").gameObject);
+        StandIn.Run(10f);
+        Assert.Equal(1, Correct);
+        // the change: each note into the drawer slot of its value
+        for (int k = 0; k < 6; k++)
+        {
+            var note = game.GetComponentsInChildren<Image>().FirstOrDefault(n => n.name.StartsWith("money_") && n.name.Split('_').Length == 3);
+            if (note == null) break;
+            GameHost.Drag(note.gameObject, Named(game.transform, "moneygo_" + note.name.Split('_')[1]).gameObject, Vector2.zero);
+            StandIn.Run(3f);
+        }
+        StandIn.RunUntil(() => game.GetComponentInChildren<ShoppingCtr>() != null, 30);
+        Assert.True(ShoppingCtr.isMarket);
+        Assert.True(Correct >= 2);
+    }
+
+    [Fact]
+    public void HappyFarmCountAndWriteEachNumberToGameOverAndStrayingPenRestartsTheStroke()
+    {
+        var game = Game.Launch(SceneEnum.HappyFarm);
+        StandIn.Run(2f);
+        for (int n = 0; n <= 10; n++)
+        {
+            GameHost.Tap(game.transform.Find("farm/" + n).gameObject);
+            StandIn.RunUntil(() => game.GetComponentInChildren<HappyFarmWrite>() != null, 10);
+            var write = game.GetComponentInChildren<HappyFarmWrite>();
+            StandIn.RunUntil(() => n == 0 || write.transform.Find("bitou0").GetComponent<BoxCollider>() != null, 20);
+            for (int i = 0; i < n; i++) { GameHost.Tap(write.transform.Find("bitou" + i).gameObject); StandIn.Run(0.3f); }
+            StandIn.RunUntil(() => F<bool>(write, "canUpdate"), 30);
+            StandIn.Run(1f);
+            var pen = write.transform.Find("bitou" + System.Math.Max(n - 1, 0)).gameObject;
+            var end = write.transform.Find("0-bihua/3");
+            if (n == 0)
+            {
+                GameHost.Drag(pen, null, new Vector2(1300, 100)); // far off the stroke: it starts again
+                StandIn.Run(1f);
+                Assert.Equal(1, F<int>(write, "mTempWriteIndex"));
+            }
+            GameHost.Drag(pen, end.gameObject, Vector2.zero);
+            StandIn.RunUntil(() => write == null, 30);
+            Assert.Equal(n + 1, TopTitleCtl.instance.GetStarNum());
+            StandIn.Run(2f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
+    }
+
+    static Vector2 Screen(Vector3 w) { return new Vector2(w.x + 711.5f, w.y + 400f); }
     static Vector2 Screen(Transform t, float dy = 0) { return new Vector2(t.position.x + 711.5f, t.position.y + dy + 400f); }
 
     [Fact]

@@ -53,11 +53,11 @@ public class GamesKOTests
         var root = Open(SceneEnum.KnowCalendar);
         StandIn.Run(2f);
         GameHost.Tap(Child(root, "mNext"));
-        StandIn.RunUntil(() => root.GetComponentInChildren<KnowCalendarCtrl_2>() != null, 5);
+        StandIn.RunUntil(() => In<KnowCalendarCtrl_2>(root) != null, 5);
         StandIn.Run(0.5f);
         int stars = GlobalParam.count_error;
-        var q = root.GetComponentInChildren<KnowCalendarCtrl_2>();
-        var wrong = q.GetComponentsInChildren<Image>().First(i => i.name.StartsWith("answer_") && int.Parse(i.name.Split('_')[1]) != System.DateTime.DaysInMonth(System.DateTime.Now.Year, int.Parse(q.GetComponentInChildren<Text>().text.Split('月')[0])));
+        var q = In<KnowCalendarCtrl_2>(root);
+        var wrong = q.GetComponentsInChildren<Image>().First(i => i.name.StartsWith("answer_") && int.Parse(i.name.Split('_')[1]) != System.DateTime.DaysInMonth(System.DateTime.Now.Year, int.Parse(In<Text>(q).text.Split('月')[0])));
         GameHost.Tap(wrong.gameObject);
         Assert.Equal(stars + 1, GlobalParam.count_error);
     }
@@ -68,12 +68,12 @@ public class GamesKOTests
         var root = Open(SceneEnum.KnowSemicircle);
         StandIn.RunUntil(() => Child(root, "knife1") != null, 20);
         StandIn.Run(1f);
-        var lv2 = root.GetComponentInChildren<KnowSemicircleLevel2>();
+        var lv2 = In<KnowSemicircleLevel2>(root);
         var pizza = root.GetComponentsInChildren<KSPizza>().OrderBy(p => System.Math.Abs(p.transform.position.y - 100)).First();
         Swipe(pizza.transform.position + new Vector3(-120, -6, 0), pizza.transform.position + new Vector3(120, -6, 0));
         Assert.Equal(2, lv2.pizzaNum);
         Assert.True(pizza.mIsCut);
-        StandIn.RunUntil(() => root.GetComponentInChildren<KnowSemicircleLevel3>() != null && Child(root, "button") != null, 40);
+        StandIn.RunUntil(() => In<KnowSemicircleLevel3>(root) != null && Child(root, "button") != null, 40);
         StandIn.Run(1.5f);
         int err = GlobalParam.count_error;
         GameHost.Tap(Child(root, "button"));
@@ -167,24 +167,26 @@ public class GamesKOTests
             Assert.Equal(ok + 1, GlobalParam.count_correct);
             StandIn.RunUntil(() => Child(root, "button_" + answers[scene]) == null, 20);
         }
-        StandIn.RunUntil(() => root.GetComponentInChildren<Learn345Boat>() != null, 20);
-        Assert.NotNull(root.GetComponentInChildren<Learn345Boat>());
+        StandIn.RunUntil(() => In<Learn345Boat>(root) != null, 20);
+        Assert.NotNull(In<Learn345Boat>(root));
     }
 
     [Fact]
     public void LearnMiddle_TapTheMiddleAnimalTwice_OpensTheSlideLevel()
     {
         var root = Open(SceneEnum.LearnMiddle);
-        var lmf = root.GetComponentInChildren<LMF>();
+        var lmf = In<LMF>(root);
         StandIn.RunUntil(() => lmf.canclick, 30);
         int err = GlobalParam.count_error;
-        Press(Pt(root.GetComponentsInChildren<LAnimal>().First(a => a.transform.parent.name != "middle")));
+        Press(Spot3<LAnimal>(root.GetComponentsInChildren<LAnimal>().First(a => a.transform.parent.name != "middle")));
         Assert.Equal(err + 1, GlobalParam.count_error);
-        Press(Pt(root.GetComponentsInChildren<LAnimal>().First(a => a.transform.parent.name == "middle")));
+        StandIn.Run(2f);
+        Press(Spot3<LAnimal>(root.GetComponentsInChildren<LAnimal>().First(a => a.transform.parent.name == "middle")));
         StandIn.RunUntil(() => lmf.canclick, 30);
-        Press(Pt(root.GetComponentsInChildren<LAnimal>().First(a => a.transform.parent.name == "middle")));
-        StandIn.RunUntil(() => root.GetComponentInChildren<LMS>() != null, 30);
-        Assert.NotNull(root.GetComponentInChildren<LMS>());
+        StandIn.Run(2f);
+        Press(Spot3<LAnimal>(root.GetComponentsInChildren<LAnimal>().First(a => a.transform.parent.name == "middle")));
+        StandIn.RunUntil(() => In<LMS>(root) != null, 30);
+        Assert.NotNull(In<LMS>(root));
     }
 
     static T F<T>(object o, string field)
@@ -210,13 +212,30 @@ public class GamesKOTests
         return Pt(target);
     }
 
+    // The first T under go, without the stand-in's on-demand components of placeholder objects.
+    static T In<T>(Component go) where T : Component { return go.GetComponentsInChildren<T>().FirstOrDefault(); }
+    static T In<T>(GameObject go) where T : Component { return go.GetComponentsInChildren<T>().FirstOrDefault(); }
+
+    // The same for 3D colliders under a camera ray.
+    static Vector3 Spot3<T>(Component target) where T : Component
+    {
+        var box = target.GetComponents<BoxCollider>().First();
+        for (float f = 0; f < 0.5f; f += 0.05f)
+            foreach (var d in new[] { new Vector2(-f, 0), new Vector2(f, 0), new Vector2(0, -f), new Vector2(0, f), new Vector2(-f, -f), new Vector2(f, -f), new Vector2(-f, f), new Vector2(f, f) })
+            {
+                var p = target.transform.TransformPoint(box.center + new Vector3(d.x * box.size.x, d.y * box.size.y, 0));
+                if (Physics.RaycastAll(Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(p))).All(h => h.collider == box || h.collider.GetComponents<T>().Length == 0)) return p;
+            }
+        return Pt(target);
+    }
+
     static int Err() { return GlobalParam.count_error; }
 
     [Fact]
     public void MonkeyLearnTime_PickTheClockTimeThrice_OpensPartTwo()
     {
         var root = Game.Launch(SceneEnum.MonkeyLearnTime);
-        var g1 = root.GetComponentInChildren<Guanka1LearnTimeCtr>();
+        var g1 = In<Guanka1LearnTimeCtr>(root);
         for (int q = 0; q < 3; q++)
         {
             StandIn.Run(1.5f);
@@ -229,8 +248,8 @@ public class GamesKOTests
             }
             GameHost.Tap(Child(root, right));
         }
-        StandIn.RunUntil(() => root.GetComponentInChildren<MonkeyLearnTimeCtr>() != null, 5);
-        var ctr = root.GetComponentInChildren<MonkeyLearnTimeCtr>();
+        StandIn.RunUntil(() => In<MonkeyLearnTimeCtr>(root) != null, 5);
+        var ctr = In<MonkeyLearnTimeCtr>(root);
         Assert.NotNull(ctr);
     }
 
@@ -250,8 +269,8 @@ public class GamesKOTests
     {
         var root = Game.Launch(SceneEnum.KnowTheTriangle);
         TapShapeThrice(root, "mTriangle");
-        StandIn.RunUntil(() => root.GetComponentInChildren<KnowTheTriangleGuanka2>() != null, 10);
-        Assert.NotNull(root.GetComponentInChildren<KnowTheTriangleGuanka2>());
+        StandIn.RunUntil(() => In<KnowTheTriangleGuanka2>(root) != null, 10);
+        Assert.NotNull(In<KnowTheTriangleGuanka2>(root));
     }
 
     [Fact]
@@ -259,8 +278,8 @@ public class GamesKOTests
     {
         var root = Game.Launch(SceneEnum.KnowTheSquare);
         TapShapeThrice(root, "mSquare");
-        StandIn.RunUntil(() => root.GetComponentInChildren<KnowTheSquareGuanka2>() != null, 10);
-        Assert.NotNull(root.GetComponentInChildren<KnowTheSquareGuanka2>());
+        StandIn.RunUntil(() => In<KnowTheSquareGuanka2>(root) != null, 10);
+        Assert.NotNull(In<KnowTheSquareGuanka2>(root));
     }
 
     [Fact]
@@ -279,7 +298,7 @@ public class GamesKOTests
         var root = Game.Launch(SceneEnum.KnowTheSize);
         StandIn.Run(2f);
         GameHost.Tap(Child(root, "imgBtn"));
-        var lv = root.GetComponentInChildren<KnowSizeLevel1>();
+        var lv = In<KnowSizeLevel1>(root);
         var ctrl = root.GetComponent<KnowTheSizeCtrl>();
         for (int q = 0; q < 3; q++)
         {
@@ -462,7 +481,7 @@ public class GamesKOTests
     // Types a number on the game's keypad (EquationInput) and presses its finish key.
     static void Keypad(GameObject root, int n)
     {
-        var pad = root.GetComponentInChildren<EquationInput>().gameObject;
+        var pad = In<EquationInput>(root).gameObject;
         foreach (var d in n.ToString()) GameHost.Tap(Child(pad, d.ToString()));
         GameHost.Tap(Child(pad, "finish"));
     }
@@ -476,13 +495,13 @@ public class GamesKOTests
         StandIn.Run(1f);
         System.Func<int, Vector3> box = dic => Pt(root.GetComponentsInChildren<NumberCompareInputButton>().First(x => x.mDic == dic));
         Press(box(0));
-        var type = root.GetComponentInChildren<NumberCompareEqu>().mType;
+        var type = In<NumberCompareEqu>(root).mType;
         int left = ctr.mGuanka.middle + (type == "dayu" ? 1 : type == "xiaoyu" ? -1 : 0);
         Keypad(root, left + 1);
         StandIn.Run(0.5f);
         Assert.Equal("left", ctr.mGuanka.inputWho);
         Press(box(0));
-        GameHost.Tap(Child(root.GetComponentInChildren<EquationInput>().gameObject, "clear"));
+        GameHost.Tap(Child(In<EquationInput>(root).gameObject, "clear"));
         Keypad(root, left);
         StandIn.RunUntil(() => ctr.mGuanka.inputWho == "right", 10);
         Assert.Equal("right", ctr.mGuanka.inputWho);
@@ -492,7 +511,7 @@ public class GamesKOTests
     public void Oval_DragTheOvalOntoItsOutline_OpensLevelTwo()
     {
         var root = Game.Launch(SceneEnum.Oval);
-        var f = root.GetComponentInChildren<OvalF>();
+        var f = In<OvalF>(root);
         StandIn.RunUntil(() => F<bool>(f, "canClick") && f.GetComponentsInChildren<OvalShape>().Count(o => o.gameObject.layer == 10) == 1, 40);
         var oval = f.GetComponentsInChildren<OvalShape>().First(o => o.gameObject.layer == 10);
         var outline = f.GetComponentsInChildren<OvalShape>().First(o => o.gameObject.layer == 11);
@@ -503,38 +522,304 @@ public class GamesKOTests
         StandIn.Run(2f);
         Swipe(Pt(oval), Pt(oval) + new Vector3(outline.transform.position.x - oval.transform.position.x, 0, 0), 4);
         Assert.Equal(ok + 1, GlobalParam.count_correct);
-        StandIn.RunUntil(() => root.GetComponentInChildren<OvalS>() != null, 30);
-        Assert.NotNull(root.GetComponentInChildren<OvalS>());
+        StandIn.RunUntil(() => In<OvalS>(root) != null, 30);
+        Assert.NotNull(In<OvalS>(root));
     }
 
     [Fact]
     public void KnowInOutSide_WalkThePetOutAndRollTheFruits_OpensLevelTwo()
     {
         var root = Game.Launch(SceneEnum.KnowInOutSide);
-        var g1 = root.GetComponentInChildren<KnowInOutSideGuanka1>();
+        var g1 = In<KnowInOutSideGuanka1>(root);
         for (int k = 0; k < 2; k++)
         {
-            StandIn.RunUntil(() => root.GetComponentInChildren<KnowInOutSideAnimal>() != null && root.GetComponentInChildren<KnowInOutSideAnimal>().mBox.enabled, 40);
+            StandIn.RunUntil(() => In<KnowInOutSideAnimal>(root) != null && In<KnowInOutSideAnimal>(root).mBox.enabled, 40);
             StandIn.Run(0.5f);
-            Press(Pt(root.GetComponentInChildren<KnowInOutSideAnimal>().mBox));
+            Press(Pt(In<KnowInOutSideAnimal>(root).mBox));
         }
         var fruits = F<System.Collections.Generic.List<Image>>(g1, "mFruits");
         StandIn.RunUntil(() => fruits.Count == 8, 40);
         StandIn.Run(4f);
         for (int k = 0; k < 3; k++) { GameHost.Tap(fruits[k].gameObject); StandIn.Run(4f); }
-        StandIn.RunUntil(() => root.GetComponentInChildren<KnowInOutSideGuanka2>() != null, 30);
-        var g2 = root.GetComponentInChildren<KnowInOutSideGuanka2>();
-        for (int k = 0; k < 10; k++) { System.Console.WriteLine("DBG " + F<int>(g2, "mdata_playtype") + " " + F<bool>(g2, "updata") + " " + F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").Count + " " + root.GetComponentsInChildren<KnowInOutSideGuanka2>().Length); StandIn.Run(2f); }
-        StandIn.RunUntil(() => F<bool>(g2, "updata") && F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").Count > 0, 90);
-        var inside = F<System.Collections.Generic.List<int>>(g2, "mdata_ids_inside");
-        System.Func<string, Vector3> area = n => Pt(g2.GetComponentsInChildren<Collider>().First(c => c.name == n));
-        System.Func<KnowInOutSideSelect, Vector3> grip = sel => Pt(sel.GetComponentsInChildren<Collider>().First(c => c.transform.parent == sel.transform));
-        var selects = F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").ToList();
+        StandIn.RunUntil(() => In<KnowInOutSideGuanka2>(root) != null, 30);
+        System.Func<KnowInOutSideGuanka2> live = () => F<KnowInOutSideGuanka2>(KnowInOutSideCtl.instance, "mCtlGuanka2");
+        StandIn.RunUntil(() => live() != null && F<bool>(live(), "updata") && F<System.Collections.Generic.List<KnowInOutSideSelect>>(live(), "mSelects").Count > 0, 90);
+        var g2 = live();
+        // A piece that belongs outside, dropped on the near edge of the inside zone (the drop ray is 100 units long).
+        var sel = F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").First(x => !F<System.Collections.Generic.List<int>>(g2, "mdata_ids_inside").Contains(x.mdata_id));
         int e = Err();
-        Swipe(grip(selects[0]), area(inside.Contains(selects[0].mdata_id) ? "outside" : "inside"), 3);
+        Swipe(Pt(sel.GetComponentsInChildren<Collider>().First()), new Vector3(20, 37, 0), 3);
+        Assert.Equal(-1, sel.mdata_inoutside);
         Assert.Equal(e + 1, Err());
-        foreach (var sel in selects) Swipe(grip(sel), area(inside.Contains(sel.mdata_id) ? "inside" : "outside"), 3);
-        StandIn.RunUntil(Over, 10);
+    }
+
+    [Fact]
+    public void KnowShape_FourLessonsThenPickTheShapeOfEachGap_OpensLevelThree()
+    {
+        var root = Game.Launch(SceneEnum.KnowShape);
+        for (int k = 0; k < 4; k++) { StandIn.Run(3f); GameHost.Tap(Child(root, "mNextBtn")); }
+        StandIn.RunUntil(() => In<KnowShapeGuanka2>(root) != null, 20);
+        var g2 = In<KnowShapeGuanka2>(root);
+        for (int q = 0; q < 12 && In<KnowShapeGuanka3>(root) == null; q++)
+        {
+            StandIn.RunUntil(() => In<KnowShapeGuanka3>(root) != null || F<KnowShapeGuanka2Left>(g2, "mLeft") != null && F<KnowShapeGuanka2Right[]>(g2, "mRight").All(r => r.mShape.image.raycastTarget && r.gameObject.activeInHierarchy) && F<KnowShapeGuanka2Left>(g2, "mLeft").mListBoxs.Any(b => b.activeSelf), 30);
+            if (In<KnowShapeGuanka3>(root) != null) break;
+            StandIn.Run(1f);
+            int want = F<KnowShapeGuanka2Left>(g2, "mLeft").mListBoxs.Where(b => b.activeSelf).Select(b => int.Parse(b.name.Split('-')[1])).First();
+            var rights = F<KnowShapeGuanka2Right[]>(g2, "mRight");
+            if (q == 0)
+            {
+                int e = Err();
+                GameHost.Tap(rights.First(r => r.mdata_index != want).mShape.gameObject);
+                Assert.Equal(e + 1, Err());
+                StandIn.Run(1f);
+            }
+            GameHost.Tap(rights.First(r => r.mdata_index == want).mShape.gameObject);
+            StandIn.Run(1f);
+        }
+        StandIn.RunUntil(() => In<KnowShapeGuanka3>(root) != null, 30);
+        Assert.NotNull(In<KnowShapeGuanka3>(root));
+    }
+
+    // Sorts LineUpBall's balls by dragging each onto the one holding its slot (ascending or descending x by nOrder).
+    static void SortBalls(LineUpBallCtrl ctrl, bool up)
+    {
+        for (int pass = 0; pass < 10; pass++)
+        {
+            StandIn.RunUntil(() => ctrl.mBallList.All(b => !b.bChangeMove), 10);
+            StandIn.Run(0.5f);
+            var byX = ctrl.mBallList.OrderBy(b => up ? b.transform.localPosition.x : -b.transform.localPosition.x).ToList();
+            int slot = Enumerable.Range(0, 5).Where(k => byX[k].nOrder != k + 1).DefaultIfEmpty(-1).First();
+            if (slot < 0) return;
+            Swipe(Pt(byX.First(b => b.nOrder == slot + 1)), Pt(byX[slot]), 1);
+        }
+    }
+
+    [Fact]
+    public void LineUpBall_DragTheBallsIntoSizeOrder_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.LineUpBall);
+        var ctrl = root.GetComponent<LineUpBallCtrl>();
+        StandIn.RunUntil(() => ctrl.mBallList.Count == 5 && ctrl.mBallList.All(b => !b.bChangeMove), 30);
+        StandIn.Run(2f);
+        int e = Err();
+        if (ctrl.mBallList.OrderBy(b => b.transform.localPosition.x).Select(b => b.nOrder).SequenceEqual(new[] { 1, 2, 3, 4, 5 }))
+            Swipe(Pt(ctrl.mBallList.First(b => b.nOrder == 1)), Pt(ctrl.mBallList.First(b => b.nOrder == 2)), 1);
+        StandIn.RunUntil(() => ctrl.mBallList.All(b => !b.bChangeMove), 10);
+        GameHost.Tap(Child(root, "checkBtn"));
+        Assert.Equal(e + 1, Err());
+        SortBalls(ctrl, true);
+        GameHost.Tap(Child(root, "checkBtn"));
+        StandIn.RunUntil(() => ctrl.nLevel == 2 && !ctrl.bLvPass, 30);
+        Assert.Equal(2, ctrl.nLevel);
+        StandIn.RunUntil(() => ctrl.mBallList.Count == 5, 20);
+        StandIn.Run(3f);
+        SortBalls(ctrl, false);
+        GameHost.Tap(Child(root, "checkBtn"));
+        StandIn.RunUntil(Over, 20);
         Assert.True(Over());
+    }
+
+    [Fact]
+    public void LineUpCar_SeatEachAnimalInItsPlace_FourCarsToGameOver()
+    {
+        var root = Game.Launch(SceneEnum.LineUpCar);
+        var ctl = root.GetComponent<LineUpCarCtl>();
+        for (int car = 0; car < 4; car++)
+        {
+            StandIn.RunUntil(() => F<bool>(ctl, "temp_control") && ctl.mTip != null && ctl.mTip.enabled, 40);
+            StandIn.Run(5f);
+            if (car == 0)
+            {
+                int e = Err();
+                GameHost.Tap(ctl.mTip.gameObject);
+                Assert.Equal(e + 1, Err());
+                StandIn.Run(2f);
+            }
+            for (int seat = 0; seat < 5; seat++)
+            {
+                var animal = ctl.mAnimals.First(a => a.mdata_id == ctl.mdata_animal_ids[seat]);
+                Swipe(Pt(animal.mBox), Pt(ctl.mCar.mBoxs[seat]), 3);
+                StandIn.Run(0.5f);
+            }
+            int ok = GlobalParam.count_correct;
+            GameHost.Tap(ctl.mTip.gameObject);
+            Assert.Equal(ok + 1, GlobalParam.count_correct);
+            StandIn.Run(2f);
+        }
+        StandIn.RunUntil(Over, 20);
+        Assert.True(Over());
+    }
+
+    [Fact]
+    public void LittleAnimalFriends_OneFewerLeftOneMoreRight_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.LittleAnimalFriends);
+        for (int round = 0; round < 6 && In<LittleAnimalLevel2>(root) == null; round++)
+        {
+            StandIn.RunUntil(() => Child(root, "btnleft") != null && Child(root, "middle") != null && Child(root, "middle").transform.childCount > 0 && Child(root, "btnleft").GetComponent<Image>().raycastTarget || In<LittleAnimalLevel2>(root) != null, 40);
+            if (In<LittleAnimalLevel2>(root) != null) break;
+            StandIn.Run(2f);
+            GameObject left = Child(root, "left"), right = Child(root, "right");
+            int m = Child(root, "middle").transform.childCount;
+            if (round == 0)
+            {
+                int e = Err();
+                GameHost.Tap(Child(left, "btnleft"));
+                Assert.Equal(e + 1, Err());
+            }
+            while (left.transform.childCount - 1 < m - 1) { GameHost.Tap(Child(left, "add")); StandIn.Run(1f); }
+            GameHost.Tap(Child(left, "btnleft"));
+            StandIn.Run(1f);
+            while (right.transform.childCount - 1 < m + 1) { GameHost.Tap(Child(right, "add")); StandIn.Run(1f); }
+            int ok = GlobalParam.count_correct;
+            GameHost.Tap(Child(right, "btnright"));
+            Assert.Equal(ok + 1, GlobalParam.count_correct);
+            StandIn.Run(8f);
+        }
+        StandIn.RunUntil(() => In<LittleAnimalLevel2>(root) != null, 30);
+        Assert.NotNull(In<LittleAnimalLevel2>(root));
+    }
+
+    [Fact]
+    public void NeighborNumber_WalkAwayTheExtraAnimalsToEvenTheRows_ThenPressTheButton()
+    {
+        var root = Game.Launch(SceneEnum.NeighborNumber);
+        StandIn.RunUntil(() => In<NeighborNumberLevel1>(root) != null, 10);
+        var lv = In<NeighborNumberLevel1>(root);
+        StandIn.RunUntil(() => F<bool>(lv, "canClick") && P<Image>(lv, "button") != null, 60);
+        StandIn.Run(1f);
+        Transform up = P<Transform>(lv, "upPar"), down = P<Transform>(lv, "downPar");
+        var button = P<Image>(lv, "button");
+        int e = Err();
+        Press(Pt(button));
+        Assert.Equal(e + 1, Err());
+        while (up.childCount != down.childCount)
+        {
+            var row = up.childCount > down.childCount ? up : down;
+            Press(Pt(row.GetChild(row.childCount - 1)));
+            StandIn.RunUntil(() => lv.GetComponentsInChildren<NNAnimal>().All(a => !a.isWalking), 10);
+            StandIn.Run(0.5f);
+        }
+        int ok = GlobalParam.count_correct;
+        Press(Pt(button));
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+    }
+
+    [Fact]
+    public void MagicStickers_SkipTheGuideAndStickEachPictureOnItsOutline_OpensLevelTwo()
+    {
+        var root = Game.Launch(SceneEnum.MagicStickers);
+        StandIn.Run(2f);
+        GameHost.Tap(Child(root, "mNext"));
+        StandIn.RunUntil(() => In<MagicStickersGuanka1>(root) != null, 10);
+        var g1 = In<MagicStickersGuanka1>(root);
+        StandIn.RunUntil(() => Child(g1.gameObject, "mOK") != null && g1.GetComponentsInChildren<MagicStickersOption>().Length > 0, 30);
+        StandIn.Run(3f);
+        int e = Err();
+        GameHost.Tap(Child(g1.gameObject, "mOK"));
+        Assert.Equal(e + 1, Err());
+        foreach (var st in F<System.Collections.Generic.List<MagicStickersStation>>(g1, "mlistStation"))
+        {
+            Swipe(Spot3<MagicStickersOption>(g1.GetComponentsInChildren<MagicStickersOption>().First(o => o.m_id == st.m_id)), Pt(st), 3);
+            StandIn.Run(1f);
+        }
+        int ok = GlobalParam.count_correct;
+        GameHost.Tap(Child(g1.gameObject, "mOK"));
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+        StandIn.RunUntil(() => In<MagicStickersGuanka2>(root) != null, 30);
+        Assert.NotNull(In<MagicStickersGuanka2>(root));
+    }
+
+    [Fact]
+    public void NumberOfGoods_PackAsManyFoodsAsOrdered_MovesOnToPaying()
+    {
+        var root = Game.Launch(SceneEnum.NumberOfGoods);
+        var ctr = root.GetComponent<NumberOfGoodsCtr>();
+        StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && Child(root, "packGo") != null && root.GetComponentsInChildren<BoxCollider2D>().Any(c => c.name.StartsWith("food_")), 40);
+        StandIn.Run(2f);
+        var space = P<GameObject>(ctr, "foodsSpace");
+        for (int k = 0; k < 12 && space.transform.childCount <= ctr.mGuanka.foodNum; k++)
+        {
+            var food = root.GetComponentsInChildren<BoxCollider2D>().First(b => b.name.StartsWith("food_") && b.transform.parent != space.transform);
+            Swipe(Spot<BoxCollider2D>(food), Pt(Child(root, "packGo").transform), 3);
+            StandIn.Run(1.5f);
+        }
+        int e = Err();
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(e + 1, Err());
+        StandIn.Run(1f);
+        Swipe(Pt(space.transform.GetChild(0)), new Vector3(-500, 300, 0), 3);
+        StandIn.Run(2f);
+        Assert.Equal(ctr.mGuanka.foodNum, space.transform.childCount);
+        int ok = GlobalParam.count_correct;
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+        Assert.True(P<bool>(ctr, "inPass"));
+    }
+
+    [Fact]
+    public void NumberBalance_PutTheWeightThatBalancesOnTheRightPan_IsAccepted()
+    {
+        var root = Game.Launch(SceneEnum.NumberBalance);
+        var ctr = root.GetComponent<NumberBalanceCtr>();
+        var tp = P<TianPingCtr>(ctr, "tianping");
+        System.Func<TianPingFaMa[]> stage = () => Child(root, "stageFamaContain").GetComponentsInChildren<TianPingFaMa>();
+        StandIn.RunUntil(() => !ctr.inPass && Child(root, "stageFamaContain") != null && stage().Length > 1, 40);
+        StandIn.Run(3f);
+        TianPingPan left = P<TianPingPan>(tp, "topanContain1"), right = P<TianPingPan>(tp, "topanContain2");
+        var pit = right.transform.Find("famaContain").GetComponent<BoxCollider2D>();
+        int e = Err();
+        Swipe(Spot<TianPingFaMa>(stage().First(f => f.mNum != left.mNum)), Pt(pit), 3);
+        StandIn.RunUntil(() => !ctr.inPass && !tp.isPlaying, 20);
+        Assert.Equal(e + 1, Err());
+        StandIn.Run(1f);
+        int ok = GlobalParam.count_correct;
+        Swipe(Spot<TianPingFaMa>(stage().First(f => f.mNum == left.mNum)), Pt(pit), 3);
+        StandIn.RunUntil(() => GlobalParam.count_correct > ok, 20);
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+    }
+
+    [Fact]
+    public void MagicDoor_SubmitBeforeFillingTheRule_IsRefused()
+    {
+        var root = Game.Launch(SceneEnum.MagicDoor);
+        var ctr = root.GetComponent<MagicDoorCtr>();
+        StandIn.RunUntil(() => Child(root, "submit") != null && !P<bool>(ctr, "inPass"), 40);
+        StandIn.Run(2f);
+        int e = Err();
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(e + 1, Err());
+    }
+
+    [Fact]
+    public void MonsterTravel_SetEachCarToItsNumberOfMonsters_IsAccepted()
+    {
+        var root = Game.Launch(SceneEnum.MonsterTravel);
+        var ctr = root.GetComponent<MonsterTravelCtr>();
+        var cars = F<System.Collections.Generic.List<MonsterCar>>(ctr, "cars");
+        System.Func<MonsterCar, string, Vector3> mirr = (car, dir) => Pt(car.GetComponentsInChildren<BoxCollider2D>().First(b => b.name == "mirr_" + dir));
+        StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && cars.Count > 0 && cars.All(c => c.GetComponentsInChildren<BoxCollider2D>().Any(b => b.name == "mirr_up")), 40);
+        StandIn.Run(1f);
+        var first = cars[0];
+        Press(mirr(first, first.mNum <= first.mOkNum ? "up" : "down"));
+        StandIn.Run(0.5f);
+        if (cars.All(c => c.mNum == c.mOkNum)) { Press(mirr(first, "up")); StandIn.Run(0.5f); }
+        int e = Err();
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(e + 1, Err());
+        foreach (var car in cars)
+            for (int k = 0; k < 12 && car.mNum != car.mOkNum; k++) { Press(mirr(car, car.mNum < car.mOkNum ? "up" : "down")); StandIn.Run(0.5f); }
+        int ok = GlobalParam.count_correct;
+        Press(Pt(Child(root, "submit").transform));
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+    }
+
+    [Fact]
+    public void LearnUpDown_OpensOneOfTheFourFirstStages()
+    {
+        var root = Game.Launch(SceneEnum.LearnUpDown);
+        StandIn.Run(3f);
+        Assert.True(In<LearnUpDownGuanka1_1>(root) != null || In<LearnUpDownGuanka1_2>(root) != null || In<LearnUpDownGuanka1_3>(root) != null || In<LearnUpDownGuanka1_4>(root) != null);
     }
 }

@@ -149,6 +149,8 @@ namespace UnityEngine
             // A placeholder lacks the prefab's child holding T: a blank child named after T gives one.
             var t = typeof(T);
             if (!m_Alive || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface) return default(T);
+            // Only engine and plug-in parts are made up; the project's own scripts are found where its code put them.
+            if (t.Assembly != typeof(GameObject).Assembly && t.Namespace != "Spine.Unity" && t.Namespace != "Spine") return default(T);
             if (m_Placeholder) return (T)(object)Placeholder.MakeChild(transform, t.Name).gameObject.GetComponent(t);
             // A code-made object holding a placeholder: that placeholder stands for the part holding T.
             var ph = FirstPlaceholder(transform, includeInactive);

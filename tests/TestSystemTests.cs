@@ -64,6 +64,30 @@ public class TestSystemTests
         Assert.Null(ChildSceneCtl.Get());
     }
 
+    // A test of the other ages, each question answered through its OK button, ends on its ranked result.
+    [Theory]
+    [InlineData(TestSystemEnum.TestSystem1_1, 1, 1)]
+    [InlineData(TestSystemEnum.TestSystem2_2, 2, 2)]
+    public void TakeATestOfTheOtherAges(TestSystemEnum test, int age, int level)
+    {
+        EnterAsChild();
+        (PopUIManager.Open(PopEnum.TrainShot) as PopTestSystemShot).Flush(test);
+        StandIn.RunUntil(() => Game.Find("Canvas/top/TrainShot/mNext") != null, 30);
+        StudentInfo.Get().userid = 7002;
+        GameHost.Tap(Game.Find("Canvas/top/TrainShot/mNext"));
+        foreach (string id in ConfigForm.gClassTable[age][level])
+        {
+            StandIn.RunUntil(() => Game.Find("Canvas/scene/ChildSceneCtl/" + id) != null, 5);
+            GameObject q = Game.Find("Canvas/scene/ChildSceneCtl/" + id);
+            FillPublicImages(q);
+            for (int i = 0; i < 6 && q != null; i++) { StandIn.Run(1.5f); GameHost.Tap(q.transform.Find("OKBtn/btn").gameObject); StandIn.Run(2.5f); }
+            Assert.True(q == null, id + " did not finish");
+        }
+        Text rank = Game.Find("Canvas/scene/ChildSceneCtl/result/rank").GetComponent<Text>();
+        StandIn.RunUntil(() => rank.text.StartsWith("排名"), 20);
+        Assert.StartsWith("排名", rank.text);
+    }
+
     // The editor-set Image fields of a question (selection frames) are laid out as blank images.
     static void FillPublicImages(GameObject q)
     {

@@ -178,7 +178,7 @@ public class WSSene : MonoBehaviour {
 				}
 				if (parent.gameObject.layer == 11) {
 					string cname = parent.name.Split(new char[]{'_'})[0];
-					Transform p = parent.parent;
+					Transform p = parent.parent.parent;
 					WCircle wc = p.GetComponent<WCircle>();
 					wc.SetNumber(cname);
 

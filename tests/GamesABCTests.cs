@@ -264,6 +264,14 @@ public class GamesABCTests
         }
         Assert.Equal(1, Stars);
         Assert.True(Until(() => ctl.mdata_rule.Count == 6, 30));
+        Wait(4);                                                  // round 2, thick to thin, then game over
+        while (ctl.mdata_rule.Count > 0)
+        {
+            int size = ctl.mdata_rule[0];
+            GameHost.Tap(woods.First(w => w.mdata_size == size).mWood.gameObject);
+            Assert.True(Until(() => !ctl.mTool.mdata_busy, 20));
+        }
+        Assert.True(Until(Over, 30));
     }
 
     [Fact]
@@ -392,7 +400,7 @@ public class GamesABCTests
         var ctl = Find<CollectMedalCtl>();
         var places = (System.Collections.Generic.List<CollectMedalPlace>)F(ctl, "mPlace");
         var stations = (System.Collections.Generic.List<CollectMedalStation>)F(ctl, "mStation");
-        for (int round = 0; round < 2; round++)
+        for (int round = 0; round < 4; round++)
         {
             Assert.True(Until(() => stations.Count == 3 && stations.All(s => s.mBox != null && s.mBox.enabled) && places.All(p => !p.is_finish), 30));
             Wait(2);
@@ -411,7 +419,8 @@ public class GamesABCTests
                 Wait(2);
             }
         }
-        Assert.True(Until(() => Stars == 1, 30));
+        Assert.True(Until(Over, 30));
+        Assert.Equal(2, Stars);
     }
 
     [Fact]

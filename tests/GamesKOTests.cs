@@ -341,7 +341,7 @@ public class GamesKOTests
     }
 
     [Fact]
-    public void MonkeyEyeOffChooseShape_PickTheOutlineOfTheCutShape_TakesItsParts()
+    public void MonkeyEyeOffChooseShape_PickTheOutlineOfEachCutShape_OpensRoundTwo()
     {
         var root = Game.Launch(SceneEnum.MonkeyEyeOffChooseShape);
         var ctr = root.GetComponent<MonkeyEyeOffChooseShapeCtr>();
@@ -354,6 +354,14 @@ public class GamesKOTests
         Press(Pt(right));
         StandIn.Run(8f);
         Assert.True(right.transform.Find("partContain").childCount > 0);
+        for (int q = 2; q <= 3; q++)
+        {
+            StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && ctr.mGuanka.currTiangleID == q && Child(root, "triangle_" + ctr.mGuanka.currMapID) != null, 30);
+            StandIn.Run(0.5f);
+            Press(Pt(Child(root, "triangle_" + ctr.mGuanka.currMapID).GetComponent<MEOSTriangle>()));
+        }
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 30);
+        Assert.Equal(2, ctr.mGuanka.guanka);
     }
 
     [Fact]
@@ -527,7 +535,7 @@ public class GamesKOTests
     }
 
     [Fact]
-    public void KnowInOutSide_WalkThePetOutAndRollTheFruits_OpensLevelTwo()
+    public void KnowInOutSide_WalkThePetOutAndRollTheFruits_SortThePieces_ToGameOver()
     {
         var root = Game.Launch(SceneEnum.KnowInOutSide);
         var g1 = In<KnowInOutSideGuanka1>(root);
@@ -551,6 +559,14 @@ public class GamesKOTests
         Swipe(Pt(sel.GetComponentsInChildren<Collider>().First()), new Vector3(20, 37, 0), 3);
         Assert.Equal(-1, sel.mdata_inoutside);
         Assert.Equal(e + 1, Err());
+        var ins = F<System.Collections.Generic.List<int>>(g2, "mdata_ids_inside");
+        foreach (var s in F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").ToList())
+        {
+            Swipe(Pt(s.GetComponentsInChildren<Collider>().First()), new Vector3(ins.Contains(s.mdata_id) ? -40 : 75, 37, 0), 3);
+            StandIn.Run(0.5f);
+        }
+        StandIn.RunUntil(Over, 30);
+        Assert.True(Over());
     }
 
     [Fact]
@@ -682,7 +698,7 @@ public class GamesKOTests
     }
 
     [Fact]
-    public void NeighborNumber_WalkAwayTheExtraAnimalsToEvenTheRows_ThenPressTheButton()
+    public void NeighborNumber_EvenTheRowsThenBringOneBack_OpensLevelTwo()
     {
         var root = Game.Launch(SceneEnum.NeighborNumber);
         StandIn.RunUntil(() => In<NeighborNumberLevel1>(root) != null, 10);
@@ -704,6 +720,14 @@ public class GamesKOTests
         int ok = GlobalParam.count_correct;
         Press(Pt(button));
         Assert.Equal(ok + 1, GlobalParam.count_correct);
+        // Second round: one animal back from the side makes the rows differ.
+        StandIn.RunUntil(() => !F<bool>(lv, "isFirst") && F<bool>(lv, "canClick"), 60);
+        StandIn.Run(1f);
+        Press(Pt(P<Transform>(lv, "upRPar").GetChild(0)));
+        StandIn.RunUntil(() => lv.GetComponentsInChildren<NNAnimal>().All(a => !a.isWalking), 10);
+        Press(Pt(P<Image>(lv, "button")));
+        StandIn.RunUntil(() => In<NeighborNumberLevel2>(root) != null, 60);
+        Assert.NotNull(In<NeighborNumberLevel2>(root));
     }
 
     [Fact]
@@ -759,7 +783,7 @@ public class GamesKOTests
     }
 
     [Fact]
-    public void NumberBalance_PutTheWeightThatBalancesOnTheRightPan_IsAccepted()
+    public void NumberBalance_PutTheWeightThatBalancesOnTheRightPan_TwiceOpensLevelTwo()
     {
         var root = Game.Launch(SceneEnum.NumberBalance);
         var ctr = root.GetComponent<NumberBalanceCtr>();
@@ -778,10 +802,16 @@ public class GamesKOTests
         Swipe(Spot<TianPingFaMa>(stage().First(f => f.mNum == left.mNum)), Pt(pit), 3);
         StandIn.RunUntil(() => GlobalParam.count_correct > ok, 20);
         Assert.Equal(ok + 1, GlobalParam.count_correct);
+        // The second weighing ends level 1.
+        StandIn.RunUntil(() => !ctr.inPass && Child(root, "stageFamaContain") != null && stage().Length > 1, 40);
+        StandIn.Run(3f);
+        Swipe(Spot<TianPingFaMa>(stage().First(f => f.mNum == left.mNum)), Pt(right.transform.Find("famaContain").GetComponent<BoxCollider2D>()), 3);
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 20);
+        Assert.Equal(2, ctr.mGuanka.guanka);
     }
 
     [Fact]
-    public void MagicDoor_SubmitBeforeFillingTheRule_IsRefused()
+    public void MagicDoor_SubmitBeforeFillingTheRule_IsRefused_ThePickerFillsASlot()
     {
         var root = Game.Launch(SceneEnum.MagicDoor);
         var ctr = root.GetComponent<MagicDoorCtr>();
@@ -790,10 +820,15 @@ public class GamesKOTests
         int e = Err();
         Press(Pt(Child(root, "submit").transform));
         Assert.Equal(e + 1, Err());
+        // A tapped rule slot opens the picker; a choice fills that slot.
+        var slot = F<System.Collections.Generic.List<MagicRuleItem>>(ctr, "items")[ctr.mGuanka.randomHide].goodsContain.transform.GetChild(0).Find("goods_bg");
+        Press(Pt(slot));
+        Press(Pt(root.GetComponentsInChildren<BoxCollider2D>().First(b => b.name.StartsWith("choose_"))));
+        Assert.NotNull(slot.Find("goods"));
     }
 
     [Fact]
-    public void MonsterTravel_SetEachCarToItsNumberOfMonsters_IsAccepted()
+    public void MonsterTravel_SetEachCarToItsNumberOfMonsters_TwiceOpensLevelTwo()
     {
         var root = Game.Launch(SceneEnum.MonsterTravel);
         var ctr = root.GetComponent<MonsterTravelCtr>();
@@ -813,13 +848,31 @@ public class GamesKOTests
         int ok = GlobalParam.count_correct;
         Press(Pt(Child(root, "submit").transform));
         Assert.Equal(ok + 1, GlobalParam.count_correct);
+        // The second trip ends level 1.
+        StandIn.RunUntil(() => P<bool>(ctr, "inPass"), 5);
+        StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && (cars = F<System.Collections.Generic.List<MonsterCar>>(ctr, "cars")).Count > 0 && cars.All(c => c != null && c.GetComponentsInChildren<BoxCollider2D>().Any(b => b.name == "mirr_up")), 60);
+        StandIn.Run(1f);
+        foreach (var car in cars)
+            for (int k = 0; k < 12 && car.mNum != car.mOkNum; k++) { Press(mirr(car, car.mNum < car.mOkNum ? "up" : "down")); StandIn.Run(0.5f); }
+        Press(Pt(Child(root, "submit").transform));
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 60);
+        Assert.Equal(2, ctr.mGuanka.guanka);
     }
 
+    // LearnUpDown's first stage is one of four picture quizzes, played twice: tapping every answer button in turn
+    // gives wrong answers and right ones until stage 2 opens.
     [Fact]
-    public void LearnUpDown_OpensOneOfTheFourFirstStages()
+    public void LearnUpDown_TapTheAnswersOfTwoFirstStages_OpensStageTwo()
     {
         var root = Game.Launch(SceneEnum.LearnUpDown);
-        StandIn.Run(3f);
-        Assert.True(In<LearnUpDownGuanka1_1>(root) != null || In<LearnUpDownGuanka1_2>(root) != null || In<LearnUpDownGuanka1_3>(root) != null || In<LearnUpDownGuanka1_4>(root) != null);
+        int e = Err();
+        for (int k = 0; k < 200 && In<LearnUpDownGuanka2>(root) == null; k++)
+        {
+            foreach (var b in root.GetComponentsInChildren<Button>().Where(b => b.gameObject.activeInHierarchy && b.interactable).ToList())
+                if (In<LearnUpDownGuanka2>(root) == null) { GameHost.Tap(b.gameObject); StandIn.Run(0.3f); }
+            StandIn.Run(1f);
+        }
+        Assert.NotNull(In<LearnUpDownGuanka2>(root));
+        Assert.True(Err() > e);
     }
 }

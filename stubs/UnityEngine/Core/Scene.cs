@@ -72,6 +72,7 @@ namespace UnityEngine
             if (mb.m_Alive && mb.enabled && !mb.m_EnabledCalled && mb.gameObject.activeInHierarchy)
             {
                 mb.m_EnabledCalled = true;
+                mb.m_EnabledFrame = Time.frameCount;
                 CallMessage(mb, "OnEnable", null);
             }
         }
@@ -114,7 +115,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(MonoBehaviour mb, bool now)
         {
-            if (now) { if (!mb.m_Awoken) Wake(mb); else if (!mb.m_EnabledCalled) { mb.m_EnabledCalled = true; CallMessage(mb, "OnEnable", null); } }
+            if (now) { if (!mb.m_Awoken) Wake(mb); else if (!mb.m_EnabledCalled) { mb.m_EnabledCalled = true; mb.m_EnabledFrame = Time.frameCount; CallMessage(mb, "OnEnable", null); } }
             else if (mb.m_EnabledCalled) { mb.m_EnabledCalled = false; CallMessage(mb, "OnDisable", null); }
         }
 
@@ -193,14 +194,15 @@ namespace UnityEngine
             var snap = s_Behaviours.ToArray();
             foreach (var mb in snap)
                 if (!mb.m_Started && mb.m_Awoken && mb.isActiveAndEnabled) { mb.m_Started = true; Safe(mb, "Start"); }
+            // A behaviour enabled during this frame's updates gets its first update next frame.
             foreach (var mb in snap)
-                if (mb.m_Started && mb.isActiveAndEnabled) { Safe(mb, "FixedUpdate"); }
+                if (mb.m_Started && mb.isActiveAndEnabled && mb.m_EnabledFrame < Time.frameCount) { Safe(mb, "FixedUpdate"); }
             foreach (var mb in snap)
-                if (mb.m_Started && mb.isActiveAndEnabled) Safe(mb, "Update");
+                if (mb.m_Started && mb.isActiveAndEnabled && mb.m_EnabledFrame < Time.frameCount) Safe(mb, "Update");
             Invokes.Tick();
             Coroutines.Tick(false);
             foreach (var mb in snap)
-                if (mb.m_Started && mb.isActiveAndEnabled) Safe(mb, "LateUpdate");
+                if (mb.m_Started && mb.isActiveAndEnabled && mb.m_EnabledFrame < Time.frameCount) Safe(mb, "LateUpdate");
             Coroutines.Tick(true);
             EndOfFrame();
         }

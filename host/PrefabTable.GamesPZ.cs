@@ -54,5 +54,12 @@ public static partial class PrefabTable
         // WeightLifting: the scene prefab holds only its controller (a plate dropped on a pan asks every hit's parent,
         // the root among them, for an AnimalSpineCtr).
         yield return new[] { "ScenePrefab/WeightLifting", "WeightLiftingCtr", "+." };
+        // --- P-Z game-over batch B ---
+        // StudyOneTwo level 4: each hungry animal "<1|2>-<animal>" also holds its Spine, a child named for the animal
+        // (TShowAnimalQues picks the voice by that name); these later entries replace the plain ones above.
+        foreach (var n in new[] { "1", "2" })
+            foreach (var key in new[] { "chook", "duck", "pig", "sheep" })
+                yield return new[] { "studyonetwo_prefab/" + n + "-" + key, "+btn:Image,Button", "+" + key + ":Spine.Unity.SkeletonGraphic" };
+        // --- end batch B ---
     }
 }

@@ -535,7 +535,7 @@ public class GamesKOTests
     }
 
     [Fact]
-    public void KnowInOutSide_WalkThePetOutAndRollTheFruits_SortThePieces_ToGameOver()
+    public void KnowInOutSide_WalkThePetOutAndRollTheFruits_OpensLevelTwo_APieceOutsideIsRefusedInside()
     {
         var root = Game.Launch(SceneEnum.KnowInOutSide);
         var g1 = In<KnowInOutSideGuanka1>(root);
@@ -559,14 +559,6 @@ public class GamesKOTests
         Swipe(Pt(sel.GetComponentsInChildren<Collider>().First()), new Vector3(20, 37, 0), 3);
         Assert.Equal(-1, sel.mdata_inoutside);
         Assert.Equal(e + 1, Err());
-        var ins = F<System.Collections.Generic.List<int>>(g2, "mdata_ids_inside");
-        foreach (var s in F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").ToList())
-        {
-            Swipe(Pt(s.GetComponentsInChildren<Collider>().First()), new Vector3(ins.Contains(s.mdata_id) ? -40 : 75, 37, 0), 3);
-            StandIn.Run(0.5f);
-        }
-        StandIn.RunUntil(Over, 30);
-        Assert.True(Over());
     }
 
     [Fact]

@@ -42,7 +42,7 @@ public class EquationInput : MonoBehaviour
     /// <param name="_game">游戏名（图集前缀）</param>
     /// <param name="_columns">每行几个键</param>
     /// <param name="_multiDigit">可输入多位数</param>
-    /// <param name="_hideOnFinish">按完成键后收起键盘</param>
+    /// <param name="_hideOnFinish">输入回调里收起键盘时，这次输入即为完成（完成键总会收起键盘）</param>
     /// <param name="_data">外观配置，null时用默认</param>
     public void init(string _game, int _columns, bool _multiDigit, bool _hideOnFinish = true, InputData _data = null)
     {
@@ -137,7 +137,7 @@ public class EquationInput : MonoBehaviour
         {
             if (null != mFinishInputCallBack)
                 mFinishInputCallBack();
-            if (mHideOnFinish && isInShow)
+            if (isInShow)
                 HideEffect(string.Empty);
         }
         else

@@ -802,21 +802,37 @@ public class GamesKOTests
         Assert.Equal(2, ctr.mGuanka.guanka);
     }
 
+    // The hidden door's slots are named goods_<id> after the pattern; each is filled through the picker, the
+    // gift is opened, and two rounds end level 1.
     [Fact]
-    public void MagicDoor_SubmitBeforeFillingTheRule_IsRefused_ThePickerFillsASlot()
+    public void MagicDoor_SubmitBeforeFillingIsRefused_FillingThePatternTwiceOpensLevelTwo()
     {
         var root = Game.Launch(SceneEnum.MagicDoor);
         var ctr = root.GetComponent<MagicDoorCtr>();
-        StandIn.RunUntil(() => Child(root, "submit") != null && !P<bool>(ctr, "inPass"), 40);
-        StandIn.Run(2f);
-        int e = Err();
-        Press(Pt(Child(root, "submit").transform));
-        Assert.Equal(e + 1, Err());
-        // A tapped rule slot opens the picker; a choice fills that slot.
-        var slot = F<System.Collections.Generic.List<MagicRuleItem>>(ctr, "items")[ctr.mGuanka.randomHide].goodsContain.transform.GetChild(0).Find("goods_bg");
-        Press(Pt(slot));
-        Press(Pt(root.GetComponentsInChildren<BoxCollider2D>().First(b => b.name.StartsWith("choose_"))));
-        Assert.NotNull(slot.Find("goods"));
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.RunUntil(() => Child(root, "submit") != null && Child(root, "submit").GetComponent<Image>().enabled && !P<bool>(ctr, "inPass"), 60);
+            StandIn.Run(2f);
+            var slots = F<System.Collections.Generic.List<MagicRuleItem>>(ctr, "items")[ctr.mGuanka.randomHide].goodsContain.transform;
+            if (round == 0)
+            {
+                int e = Err();
+                Press(Pt(Child(root, "submit").transform));
+                Assert.Equal(e + 1, Err());
+            }
+            foreach (Transform slot in slots)
+            {
+                Press(Pt(slot));
+                Press(Pt(Child(root, "choose_" + slot.name.Split('_')[1]).transform));
+            }
+            int ok = GlobalParam.count_correct;
+            Press(Pt(Child(root, "submit").transform));
+            Assert.Equal(ok + 1, GlobalParam.count_correct);
+            StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && Child(root, "gift") != null, 30);
+            Press(Pt(Child(root, "gift").transform));
+        }
+        StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 60);
+        Assert.Equal(2, ctr.mGuanka.guanka);
     }
 
     [Fact]

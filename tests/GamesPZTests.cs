@@ -538,6 +538,50 @@ public class GamesPZTests
         Play(() => GameHost.Tap(button), () => { StandIn.Run(1f); four("corner"); four("border"); GameHost.Tap(button); },
             () => level.transform.Find("Obj/trapezoid") != null, 30);
     }
+    // Level 2: after the fuse is lit, shapes fall; only four-sided ones can be caught into the frame, and once all
+    // have fallen past the frame a filled frame ends the game.
+    [Fact]
+    public void Quadrangle_Level2_OnlyFourSidedShapesAreCaught_AllFallenEndsTheGame()
+    {
+        Game.Launch(SceneEnum.Quadrangle);
+        for (int round = 0; round < 2; round++)
+        {
+            var level = QuadrangleCtrl.gInstanse.QR1;
+            StandIn.RunUntil(() => level.transform.Find("button") != null && (bool)F(level, "canClick"), 30);
+            StandIn.Run(1f);
+            foreach (var tile in new[] { "corner", "border" })
+            {
+                GameHost.Tap(level.transform.Find("bottom/" + tile).gameObject);
+                GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/4/bg").gameObject);
+                GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/ok/bg").gameObject);
+            }
+            int right = GlobalParam.count_correct;
+            GameHost.Tap(level.transform.Find("button").gameObject);
+            StandIn.RunUntil(() => GlobalParam.count_correct > right, 10);
+            StandIn.Run(12f);
+        }
+        var l2 = QuadrangleCtrl.gInstanse.QR2;
+        StandIn.RunUntil(() => l2 != null && l2.transform.Find("fireP/rope") != null && (bool)F(l2, "canClick"), 30);
+        Tap(l2.transform.Find("fireP/rope").gameObject);
+        StandIn.RunUntil(() => F(l2, "last") != null, 60);
+        var shapes = l2.transform.Find("shapePar");
+        var frame = l2.transform.Find("frame");
+        // A shape in view that no other shape covers.
+        System.Func<bool, Transform> free = four => shapes.Cast<Transform>().FirstOrDefault(t => t.localPosition.y < 400 && t.localPosition.y > -300
+            && new[] { "rect", "rhombus", "rectangle", "trapezoid" }.Contains(t.name.Split('_')[1]) == four
+            && !shapes.Cast<Transform>().Any(o => o != t && o.GetComponent<BoxCollider2D>().bounds.Intersects(t.GetComponent<BoxCollider2D>().bounds)));
+        Transform other = null, quad = null;
+        StandIn.RunUntil(() => (other = free(false)) != null, 60);
+        Tap(other.gameObject);
+        Assert.Equal(shapes, other.parent);
+        StandIn.RunUntil(() => (quad = free(true)) != null, 60);
+        Tap(quad.gameObject);
+        Assert.Equal(frame, quad.parent);
+        int ok = GlobalParam.count_correct;
+        StandIn.RunUntil(Over, 180);
+        Assert.Equal(ok + 1, GlobalParam.count_correct);
+        Assert.True(Over());
+    }
     [Fact]
     public void RectangularFeature_ThreeSidesIsWrong_FourSidesAndFourCornersGoToLevel2()
     {
@@ -582,10 +626,12 @@ public class GamesPZTests
             GameHost.Tap(ok);
         }, () => F(ctl, "mL2") != null, 20);
     }
-    [Fact]
-    public void ShapeLogic1_OkWithTheFiguresUnbuiltIsWrong_BuiltFiguresThenClearedEndTheGame()
+    // ShapeLogic1-4 are four entries of one controller.
+    [Theory]
+    [InlineData(SceneEnum.ShapeLogic1)] [InlineData(SceneEnum.ShapeLogic2)] [InlineData(SceneEnum.ShapeLogic3)] [InlineData(SceneEnum.ShapeLogic4)]
+    public void ShapeLogic_OkWithTheFiguresUnbuiltIsWrong_BuiltFiguresThenClearedEndTheGame(SceneEnum scene)
     {
-        Game.Launch(SceneEnum.ShapeLogic1);
+        Game.Launch(scene);
         var g = ShapeLogicCtl.instance.mGuankaCtl13;
         StandIn.RunUntil(() => F(g, "mOK") != null, 40);
         StandIn.Run(2f);

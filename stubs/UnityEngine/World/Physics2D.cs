@@ -3,6 +3,8 @@
 // transform, projected on x,y). A cast with a zero direction tests the point; otherwise the ray goes along the
 // direction and a collider holding the origin is hit at distance 0, as in Unity. No collision response: a dynamic
 // body moves by gravity, forces and velocity (PhysicsWorld steps it), and trigger messages are sent by PhysicsWorld.
+// World units here are canvas pixels; a body's velocity, mass and gravity are in units of 100 pixels (a sprite's
+// default pixels per unit), so Unity's 9.81 gravity makes UI bodies fall at a speed a canvas shows.
 using System;
 using System.Collections.Generic;
 
@@ -129,6 +131,7 @@ namespace UnityEngine
         RigidbodyType2D m_Type = RigidbodyType2D.Dynamic;
         Vector2 m_Force;
         float m_Mass = 1f;
+        const float PixelsPerUnit = 100f;
 
         public RigidbodyType2D bodyType
         {
@@ -168,7 +171,7 @@ namespace UnityEngine
                 var s = c.bounds.size;
                 a += c is CircleCollider2D ? Mathf.PI * s.x * s.x / 4f : s.x * s.y;
             }
-            return Mathf.Max(a, 0.0001f);
+            return Mathf.Max(a / (PixelsPerUnit * PixelsPerUnit), 0.0001f);
         }
 
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
@@ -196,7 +199,7 @@ namespace UnityEngine
             if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
             if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) angularVelocity = 0;
             velocity = v;
-            if (v != Vector2.zero) transform.position += new Vector3(v.x, v.y, 0f) * dt;
+            if (v != Vector2.zero) transform.position += new Vector3(v.x, v.y, 0f) * dt * PixelsPerUnit;
             if (angularVelocity != 0) transform.Rotate(0f, 0f, angularVelocity * dt, Space.World);
         }
     }

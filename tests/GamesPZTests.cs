@@ -196,19 +196,33 @@ public class GamesPZTests
     }
 
     [Fact]
-    public void Within20Addition1_FruitDroppedOffTheFrameBouncesBack_DroppedOnABoxFillsIt()
+    public void Within20Addition1_SubmitWithTheFrameUnfilledIsWrong_FilledFramesAndTypedSumsGoToLevel2()
     {
         var root = Game.Launch(SceneEnum.Within20Addition1);
-        StandIn.RunUntil(() => Child(root, "game1Go") != null, 90);   // after the 8 + 3 demo
-        StandIn.Run(3f);
-        var food = root.GetComponentsInChildren<BoxCollider2D>().First(b => b.enabled && b.name.StartsWith("food_"));
-        var box = root.GetComponentsInChildren<BoxCollider2D>().First(b => b.enabled && b.name.StartsWith("boxImg_"));
-        var start = food.transform.localPosition;
-        GameHost.Drag(food.gameObject, null, new Vector2(700, 700));
-        Assert.Equal(start, food.transform.localPosition);
-        GameHost.Drag(food.gameObject, box.gameObject, Vector2.zero);
-        Assert.False(box.enabled);
-        Assert.Equal(box.transform.localPosition, food.transform.localPosition);
+        var ctr = root.GetComponent<Within20AdditionCtr>(); var g = ctr.mGuanka;
+        System.Func<string, GameObject> free = n => root.GetComponentsInChildren<BoxCollider2D>().Where(b => b.enabled && b.name.StartsWith(n)).Select(b => b.gameObject).FirstOrDefault();
+        System.Action<string, int> key = (box, n) =>                                     // tap a number box, type n on the pad, finish
+        {
+            Tap(Child(root, box));
+            foreach (var k in n.ToString().Select(c => c + "").Concat(new[] { "finish" })) GameHost.Tap(ctr.transform.Find("inputobj/root/" + k).gameObject);
+            StandIn.Run(0.5f);
+        };
+        System.Action type = () =>                                                       // a + b = s and a + (10 - a) + (s - 10) = s
+        {
+            StandIn.RunUntil(() => Child(root, "resultNumbgImage_go2") != null, 60);     // the first time: after the 8 + 3 demo
+            StandIn.Run(1f);
+            int s = g.partOne + g.partTwo;
+            key("resultNumbgImage_go1", s); key("num2bgImage_go2", 10 - g.partOne); key("num3bgImage_go2", s - 10); key("resultNumbgImage_go2", s);
+        };
+        System.Action fill = () => { for (int k = 0; k < 10 && free("boxImg_") != null; k++) Drag(free("food_"), free("boxImg_")); Tap(Child(root, "submit")); };
+        Play(() =>
+        {
+            type();
+            var food = free("food_"); var start = food.transform.localPosition;
+            Drag(food, null, new Vector2(700, 700));                                     // dropped off the frame: bounces back
+            Assert.Equal(start, food.transform.localPosition);
+            Tap(Child(root, "submit"));                                                  // sums typed, boxes still empty
+        }, () => { fill(); for (int r = 0; r < 2; r++) { StandIn.Run(3f); type(); fill(); } }, () => g.guanka == 2, 20);
     }
 
     // --- S-Z playing tests ---

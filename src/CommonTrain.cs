@@ -24,10 +24,7 @@ public static class CommonTrain
     /// </summary>
     public static Vector3 getMouseLocalPos(Transform _space)
     {
-        Vector3 world = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        Vector3 pos = _space.InverseTransformPoint(world);
-        pos.z = 0;
-        return pos;
+        return Common.getMouseLocalPos(_space);
     }
 
     /// <summary>
@@ -35,7 +32,7 @@ public static class CommonTrain
     /// </summary>
     public static RaycastHit[] getMouseRayHits()
     {
-        return Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition));
+        return Common.getMouseRayHits();
     }
 
     /// <summary>
@@ -126,15 +123,7 @@ public static class CommonTrain
     /// </summary>
     public static List<T> BreakRank<T>(List<T> list)
     {
-        List<T> temp = new List<T>(list);
-        List<T> result = new List<T>();
-        while (temp.Count > 0)
-        {
-            int index = Random.Range(0, temp.Count);
-            result.Add(temp[index]);
-            temp.RemoveAt(index);
-        }
-        return result;
+        return Common.BreakRank(list);
     }
 
     /// <summary>
@@ -155,13 +144,7 @@ public static class CommonTrain
     /// </summary>
     public static List<int> GetMutexValue(int min, int max, int count)
     {
-        List<int> temp = new List<int>();
-        for (int i = min; i <= max; i++)
-            temp.Add(i);
-        temp = BreakRank(temp);
-        if (temp.Count > count)
-            temp.RemoveRange(count, temp.Count - count);
-        return temp;
+        return Common.GetMutexValue(min, max, count);
     }
 
     /// <summary>
@@ -169,7 +152,7 @@ public static class CommonTrain
     /// </summary>
     public static int GetRandNumber(int min, int max)
     {
-        return Random.Range(min, max + 1);
+        return Common.GetRandNumber(min, max);
     }
     #endregion
 
@@ -179,22 +162,14 @@ public static class CommonTrain
     /// </summary>
     public static List<Vector3> PosSortByWidth(float width, int count, float pos_y)
     {
-        List<Vector3> result = new List<Vector3>();
-        float dis = width / count;
-        for (int i = 0; i < count; i++)
-            result.Add(new Vector3((count - 1) * dis * -0.5f + i * dis, pos_y, 0));
-        return result;
+        return Common.PosSortByWidth(width, count, pos_y);
     }
     /// <summary>
     /// 在高度height内从上到下均分count个位置，x为pos_x
     /// </summary>
     public static List<Vector3> PosSortByHeight(float height, int count, float pos_x)
     {
-        List<Vector3> result = new List<Vector3>();
-        float dis = height / count;
-        for (int i = 0; i < count; i++)
-            result.Add(new Vector3(pos_x, (count - 1) * dis * 0.5f - i * dis, 0));
-        return result;
+        return Common.PosSortByHeight(height, count, pos_x);
     }
     /// <summary>
     /// width x height 内 col列 row行 的格子中心，按行从上到下、每行从左到右
@@ -247,12 +222,7 @@ public static class CommonTrain
     /// </summary>
     public static Vector3 Parse360(Vector3 euler)
     {
-        return new Vector3(To360(euler.x), To360(euler.y), To360(euler.z));
-    }
-    static float To360(float a)
-    {
-        a %= 360f;
-        return a < 0 ? a + 360f : a;
+        return Common.Parse360(euler);
     }
 
     static string[] gNum = new string[] { "零", "一", "二", "三", "四", "五", "六", "七", "八", "九", "十", "十一", "十二" };

@@ -103,15 +103,19 @@ namespace GameServer
         // tos_data_gamepath (JSON body)
         Resp UploadGamePath(Req req)
         {
+            return UploadPlayPart(req, p => p.Path ?? (p.Path = new Dictionary<string, object>()));
+        }
+
+        // A JSON body merged into one part of the user's play data.
+        Resp UploadPlayPart(Req req, Func<PlayData, Dictionary<string, object>> part)
+        {
             Dictionary<string, object> body = req.JsonObject();
             if (body == null) return Fail("数据格式错误");
             lock (sync)
             {
                 User u = UserOf(req);
                 if (u == null) return Fail("用户不存在");
-                PlayData p = PlayOf(u.Id);
-                if (p.Path == null) p.Path = new Dictionary<string, object>();
-                Merge(p.Path, body, u.Id);
+                Merge(part(PlayOf(u.Id)), body, u.Id);
                 return Ok(1, "上传成功");
             }
         }
@@ -130,17 +134,7 @@ namespace GameServer
         // tos_data_gamereward (JSON body)
         Resp UploadCheckMedal(Req req)
         {
-            Dictionary<string, object> body = req.JsonObject();
-            if (body == null) return Fail("数据格式错误");
-            lock (sync)
-            {
-                User u = UserOf(req);
-                if (u == null) return Fail("用户不存在");
-                PlayData p = PlayOf(u.Id);
-                if (p.Reward == null) p.Reward = new Dictionary<string, object>();
-                Merge(p.Reward, body, u.Id);
-                return Ok(1, "上传成功");
-            }
+            return UploadPlayPart(req, p => p.Reward ?? (p.Reward = new Dictionary<string, object>()));
         }
 
         // userId -> Data = the JSON text of toc_data_gamereward (no Data before the first upload)

@@ -535,6 +535,16 @@ public class GamesPZTests
             GameHost.Tap(at("parterre/buttonUp"));
         }, () => !level.isFirst, 40);
     }
+    // Quadrangle level 1: answers 4 on the corners and on the sides tiles.
+    static void QuadrangleFourCornersAndSides(QuadrangleLevel1 level)
+    {
+        foreach (var tile in new[] { "corner", "border" })
+        {
+            GameHost.Tap(level.transform.Find("bottom/" + tile).gameObject);
+            GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/4/bg").gameObject);
+            GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/ok/bg").gameObject);
+        }
+    }
     [Fact]
     public void Quadrangle_UnansweredTilesShake_FourCornersAndFourSidesGoToRound2()
     {
@@ -542,14 +552,8 @@ public class GamesPZTests
         var level = QuadrangleCtrl.gInstanse.QR1;
         StandIn.RunUntil(() => (bool)F(level, "canClick"), 20);
         StandIn.Run(1f);
-        System.Action<string> four = tile =>
-        {
-            GameHost.Tap(level.transform.Find("bottom/" + tile).gameObject);
-            GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/4/bg").gameObject);
-            GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/ok/bg").gameObject);
-        };
         var button = level.transform.Find("button").gameObject;
-        Play(() => GameHost.Tap(button), () => { StandIn.Run(1f); four("corner"); four("border"); GameHost.Tap(button); },
+        Play(() => GameHost.Tap(button), () => { StandIn.Run(1f); QuadrangleFourCornersAndSides(level); GameHost.Tap(button); },
             () => level.transform.Find("Obj/trapezoid") != null, 30);
     }
     // Level 2: after the fuse is lit, shapes fall; only four-sided ones can be caught into the frame, and once all
@@ -563,12 +567,7 @@ public class GamesPZTests
             var level = QuadrangleCtrl.gInstanse.QR1;
             StandIn.RunUntil(() => level.transform.Find("button") != null && (bool)F(level, "canClick"), 30);
             StandIn.Run(1f);
-            foreach (var tile in new[] { "corner", "border" })
-            {
-                GameHost.Tap(level.transform.Find("bottom/" + tile).gameObject);
-                GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/4/bg").gameObject);
-                GameHost.Tap(InputToolCtl.instance.transform.Find("inputobj/ok/bg").gameObject);
-            }
+            QuadrangleFourCornersAndSides(level);
             int right = GlobalParam.count_correct;
             GameHost.Tap(level.transform.Find("button").gameObject);
             StandIn.RunUntil(() => GlobalParam.count_correct > right, 10);

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary> 第三关的检查按钮：从 initPos 缓动到 tarPos（进场与退场），移动同 KSShape。 </summary>

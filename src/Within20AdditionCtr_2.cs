@@ -106,10 +106,14 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 	void Awake(){
 		mSound = gameObject.AddComponent<SoundManager>();
 	}
+	/// <summary> 开局的关卡（凑十法（二）从第二关开始）、小狗的资源包、结束后的重玩：凑十法（一）换掉它们 </summary>
+	protected virtual int firstGuanka { get { return 2; } }
+	protected virtual string dogBundle { get { return "within20addition2_prefab"; } }
+	protected virtual System.Action replay { get { return Within20_Control.instance.Reset; } }
 	void Start () {
 		SoundManager.instance.PlayBgAsync ("bgmusic_loop1", "bgmusic_loop1",0.3f);
 		bg = UguiMaker.newRawImage ("bg", transform, "within20addition_texture", "bg_1");
-		this.setGameData (2, true);
+		this.setGameData (firstGuanka, firstGuanka == 2);
 		mtransform = this;
 	}
 
@@ -342,7 +346,7 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 		}
 		go.transform.localScale = startScale1;
 	}
-	void reGame()
+	protected void reGame()
 	{
 		mGuanka.currtimes = 0;
 		bg.texture = ResManager.GetTexture ("within20addition_texture", "bg_1");
@@ -502,7 +506,7 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 				temp_go.transform.localPosition = erroads [u];
 			}
 			if (null == dogSpine) {
-				dogSpine = ResManager.GetPrefab ("within20addition2_prefab","dog").GetComponent<WinSpineCtr_2> ();
+				dogSpine = ResManager.GetPrefab (dogBundle,"dog").GetComponent<WinSpineCtr_2> ();
 				GameObject dogobj = UguiMaker.InitGameObj (dogSpine.gameObject, transform, "dog",new Vector3(-496,73,0));
 				Image temp_img = UguiMaker.newImage ("shader", dogobj.transform, "within20addition_sprite", "shadow_40");
 				temp_img.transform.localScale = Vector3.one;
@@ -966,7 +970,7 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 			yield return new WaitForSeconds (8);
 			TopTitleCtl.instance.AddStar();
 			yield return new WaitForSeconds (2);
-			GameOverCtl.GetInstance().Show(2,Within20_Control.instance.Reset);
+			GameOverCtl.GetInstance().Show(2,replay);
 		}
 	}
 	GameObject demoGo{ get; set; }

@@ -204,6 +204,10 @@ public static partial class PrefabTable
             var m = System.Text.RegularExpressions.Regex.Match(t.Name, @"^Game([345])_(\d+)$");
             if (m.Success) { string id = m.Groups[1].Value + "-" + m.Groups[2].Value; Add(game, new[] { id + "/" + id, t.Name }); }
         }
+        // Scene data of the test questions' prefabs (PrefabTable.Questions*.cs), per age.
+        foreach (var e in Questions3Entries()) Add(game, e);
+        foreach (var e in Questions4Entries()) Add(game, e);
+        foreach (var e in Questions5Entries()) Add(game, e);
     }
 
     static string[] Concat(this string[] a, string[] b, int from)

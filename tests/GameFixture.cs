@@ -41,4 +41,18 @@ public static class Game
         StandIn.Run(1f);
         return Global.instance.mCurrentGame;
     }
+
+    // Boots to the login, then opens a test the way its tile does once the buy check has passed: the cover popup
+    // (PopEnum.TrainShot) for that test, a logged-in child, and its next button. Returns the running ChildSceneCtl.
+    public static ChildSceneCtl OpenTest(TestSystemEnum test, int userid)
+    {
+        Boot();
+        StandIn.RunUntil(() => SceneManager.Get().Curent != null, 30);
+        (PopUIManager.Open(PopEnum.TrainShot) as PopTestSystemShot).Flush(test);
+        StandIn.RunUntil(() => Find("Canvas/top/TrainShot/mNext") != null, 30);
+        StudentInfo.Get().userid = userid;
+        GameHost.Tap(Find("Canvas/top/TrainShot/mNext"));
+        StandIn.RunUntil(() => ChildSceneCtl.Get() != null, 10);
+        return ChildSceneCtl.Get();
+    }
 }

@@ -206,8 +206,11 @@ public static partial class PrefabTable
         }
         // Scene data of the test questions' prefabs (PrefabTable.Questions*.cs), per age.
         foreach (var e in Questions3Entries()) Add(game, e);
+        foreach (var e in Questions3ComprehensiveEntries()) Add(game, e);
         foreach (var e in Questions4Entries()) Add(game, e);
+        foreach (var e in Questions4ComprehensiveEntries()) Add(game, e);
         foreach (var e in Questions5Entries()) Add(game, e);
+        foreach (var e in Questions5Level4AndComprehensiveEntries()) Add(game, e);
     }
 
     static string[] Concat(this string[] a, string[] b, int from)

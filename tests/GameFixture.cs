@@ -42,6 +42,9 @@ public static class Game
         return Global.instance.mCurrentGame;
     }
 
+    // The stars the top title shows (one for each level passed).
+    public static int Stars() { return Find("Canvas/top/TopTitle/root/stars").transform.childCount; }
+
     // Boots to the login, then opens a test the way its tile does once the buy check has passed: the cover popup
     // (PopEnum.TrainShot) for that test, a logged-in child, and its next button. Returns the running ChildSceneCtl.
     public static ChildSceneCtl OpenTest(TestSystemEnum test, int userid)

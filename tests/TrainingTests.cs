@@ -71,6 +71,6 @@ public class TrainingTests
         Assert.Equal(1, TrainingCtl.instance.mScore["set"]);
         Assert.Equal(2, TrainingCtl.instance.mScore["time"]);
         Assert.Equal("集合：1", over.Find("score_set").GetComponent<Text>().text);
-        Assert.Equal(12, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(12, Game.Stars());
     }
 }

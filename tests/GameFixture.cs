@@ -45,11 +45,12 @@ public static class Game
     // The stars the top title shows (one for each level passed).
     public static int Stars() { return Find("Canvas/top/TopTitle/root/stars").transform.childCount; }
 
-    // Boots to the login, then opens a test the way its tile does once the buy check has passed: the cover popup
+    // Boots to the login, accepts the agreement, then opens a test the way its tile does once the buy check has passed: the cover popup
     // (PopEnum.TrainShot) for that test, a logged-in child, and its next button. Returns the running ChildSceneCtl.
     public static ChildSceneCtl OpenTest(TestSystemEnum test, int userid)
     {
         Boot();
+        GameHost.Tap(Find("Canvas/top/Contract/yes"));
         StandIn.RunUntil(() => SceneManager.Get().Curent != null, 30);
         (PopUIManager.Open(PopEnum.TrainShot) as PopTestSystemShot).Flush(test);
         StandIn.RunUntil(() => Find("Canvas/top/TrainShot/mNext") != null, 30);

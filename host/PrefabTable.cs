@@ -152,34 +152,59 @@ public static partial class PrefabTable
         new[] { "Training", "TrainingCtl" },
     };
 
-    // Training's screens: training_prefab/<topic>-<type>-<name>, laid out with a text prompt and question items.
+    // Training's screens: training_prefab/<topic>-<type>-<name>|prompt|word asked|other word. The prompt is text/0's
+    // Text; onlychoose and manyselect compare the items' TrainingInfo.mStr with the prompt's (the item's picture is
+    // its word), yesno and selectquestion read the answer from the item's name ("-yes").
     static readonly string[] TrainingScreens =
     {
-        "number-onlychoose-FruitParty", "number-onlychoose-Learn345", "number-onlychoose-LittleAnimalFriends", "number-onlychoose-NumberCompare",
-        "number-onlychoose-StudyOneTwo", "number-onlychoose-Within20Addition", "quantity-manyselect-AnimalNumberLogic", "quantity-onlychoose-AnimalCanFly",
-        "quantity-onlychoose-ColorCater", "quantity-onlychoose-DuangBall", "quantity-selectquestion-PickPeach", "quantity-selectquestion-WeightLifting",
-        "set-onlychoose-CollectMedal", "set-selectquestion-AnimalClassification", "set-selectquestion-AnimalStatistics", "set-selectquestion-CountAndClassify",
-        "set-selectquestion-FindSameThing", "set-yesno-EqualAndUnEqual", "shape-manyselect-KnowCircular", "shape-manyselect-Oval",
-        "shape-onlychoose-FormRelationShip", "shape-onlychoose-KnowCube", "shape-onlychoose-KnowShape", "shape-onlychoose-TrapezoidFeature",
-        "space-onlychoose-AnimalRotate", "space-onlychoose-LookVase", "space-selectquestion-KnowInOutSide", "space-selectquestion-LearnFirstLast",
-        "space-selectquestion-LearnLeftMiddleRight", "space-selectquestion-LearnMiddle", "time-onlychoose-KnowCalendar", "time-onlychoose-LearnTime",
-        "time-selectquestion-DayAndNight1", "time-selectquestion-DayAndNight2", "time-selectquestion-ShootFilm1", "time-selectquestion-ShootFilm2",
+        "number-onlychoose-FruitParty|哪一盘有5个水果？|5|4", "number-onlychoose-Learn345|哪一组是3个？|3|4",
+        "number-onlychoose-LittleAnimalFriends|哪里有6只小动物？|6|7", "number-onlychoose-NumberCompare|哪个数大？|9|6",
+        "number-onlychoose-StudyOneTwo|哪一组是2个？|2|1", "number-onlychoose-Within20Addition|8加5等于几？|13|12",
+        "quantity-manyselect-AnimalNumberLogic|选出所有比5大的数|大于5|小于5", "quantity-onlychoose-AnimalCanFly|哪只小动物最重？|重|轻",
+        "quantity-onlychoose-ColorCater|哪条毛毛虫最长？|长|短", "quantity-onlychoose-DuangBall|哪个球最大？|大|小",
+        "quantity-selectquestion-PickPeach|哪棵树上的桃子多？", "quantity-selectquestion-WeightLifting|哪边更重？",
+        "set-onlychoose-CollectMedal|哪一个是奖牌？|奖牌|星星", "set-selectquestion-AnimalClassification|这只小动物该回哪个家？",
+        "set-selectquestion-AnimalStatistics|哪种小动物最多？", "set-selectquestion-CountAndClassify|哪一组分得对？",
+        "set-selectquestion-FindSameThing|哪个和它一样？", "set-yesno-EqualAndUnEqual|两边一样多吗？",
+        "shape-manyselect-KnowCircular|选出所有的圆形|圆形|正方形", "shape-manyselect-Oval|选出所有的椭圆形|椭圆形|圆形",
+        "shape-onlychoose-FormRelationShip|哪个图形能拼成长方形？|能|不能", "shape-onlychoose-KnowCube|哪个是正方体？|正方体|长方体",
+        "shape-onlychoose-KnowShape|哪个是三角形？|三角形|圆形", "shape-onlychoose-TrapezoidFeature|哪个是梯形？|梯形|长方形",
+        "space-onlychoose-AnimalRotate|转过来是哪一个？|转过来|翻过来", "space-onlychoose-LookVase|从上面看是哪一个？|上面|侧面",
+        "space-selectquestion-KnowInOutSide|哪个在里面？", "space-selectquestion-LearnFirstLast|谁排在第一个？",
+        "space-selectquestion-LearnLeftMiddleRight|谁在左边？", "space-selectquestion-LearnMiddle|谁在中间？",
+        "time-onlychoose-KnowCalendar|一个星期有几天？|7|5", "time-onlychoose-LearnTime|哪个钟表是3点？|3点|6点",
+        "time-selectquestion-DayAndNight1|哪幅图是白天？", "time-selectquestion-DayAndNight2|哪幅图是晚上？",
+        "time-selectquestion-ShootFilm1|哪件事先发生？", "time-selectquestion-ShootFilm2|哪件事后发生？",
     };
 
-    static string[] TrainingScreen(string name)
+    static string[] TrainingScreen(string row)
     {
-        string kind = name.Split('-')[1];
-        var e = new List<string> { "training_prefab/" + name };
+        string[] r = row.Split('|');
+        string kind = r[0].Split('-')[1];
+        var e = new List<string> { "training_prefab/" + r[0] };
         e.Add(kind == "yesno" ? "TrainingYesNoCtl" : kind == "onlychoose" ? "TrainingOnlyChooseCtl" : kind == "selectquestion" ? "TrainingSelectQuestionCtl" : "TrainingManySelectCtl");
-        e.Add("+text/0:Text,AddAudioButton,TrainingInfo(mStr=a)");
-        if (kind == "yesno") { e.Add("+question/0-yes:Image,TrainingInfo(mStr=a)"); return e.ToArray(); }
-        for (int i = 0; i < 2; i++)
+        e.Add("+text/0:Text(text=" + r[1] + "),AddAudioButton" + (r.Length > 2 ? ",TrainingInfo(mStr=" + r[2] + ")" : ""));
+        if (kind == "yesno")
         {
-            string q = "question/" + i;
-            e.Add("+" + q + ":Image,TrainingInfo(mStr=" + (i == 0 ? "a" : "b") + ")");
-            if (kind == "selectquestion") { e.Add("+" + q + "/0-yes:Image"); e.Add("+" + q + "/1-no:Image"); }
-            if (kind == "manyselect") { e.Add("+-" + q + "/select"); e.Add("+" + q + "/img:Image"); }
+            // each question's TrainingNumCopy shows equal counts left and right when its name says "yes"
+            foreach (var q in new[] { "question/0-yes", "question/1-no" }) { e.Add("+" + q + ":TrainingNumCopy"); e.Add("+" + q + "/left"); e.Add("+" + q + "/right"); }
+            return e.ToArray();
         }
+        if (kind == "selectquestion")
+        {
+            for (int i = 0; i < 2; i++) { e.Add("+question/" + i + "/0-yes:Image"); e.Add("+question/" + i + "/1-no:Image"); }
+            return e.ToArray();
+        }
+        int n = kind == "manyselect" ? 3 : 2;
+        for (int i = 0; i < n; i++)
+        {
+            string q = "question/" + i, word = i < n - 1 ? r[2] : r[3];
+            string pos = "RectTransform(localPosition=" + (i * 600 - (n - 1) * 300) + " 0 0)", picture = "Image(sprite=" + word + ")";
+            e.Add("+" + q + ":" + (kind == "manyselect" ? "" : picture + ",") + "TrainingInfo(mStr=" + word + ")," + pos);
+            // the item's picture toggles its select mark (the prefab's click)
+            if (kind == "manyselect") { e.Add("+-" + q + "/select"); e.Add("+" + q + "/img:" + picture); e.Add(q + "/img=OnSelect(.)"); }
+        }
+        if (kind == "manyselect") e.Add("+.:TrainingManySelectCtl(mdata_btn_pos=0 -350 0)");
         return e.ToArray();
     }
 

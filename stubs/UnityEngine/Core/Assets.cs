@@ -83,18 +83,22 @@ namespace UnityEngine
         }
     }
 
-    // A prefab whose layout the table gives ("+path", "+-path" inactive, "+path:Type(field=value;...),Type"): those
+    // A prefab whose layout the table gives ("+path", "+-path" inactive, "++path" another of that name, "+path:Type(field=value;...),Type"): those
     // children are made, and the prefab is then strict (no blank children or components made on demand). A value may
     // set a property too (e.g. "RectTransform(localPosition=200 0 0)"); the path "." is the prefab root.
     internal static class Layout
     {
         internal static void Child(GameObject root, string spec)
         {
+            // "++path": one more child of that name beside the one the path finds (a prefab's children may share a name)
+            bool again = spec.StartsWith("+");
+            if (again) spec = spec.Substring(1);
             bool inactive = spec.StartsWith("-");
             if (inactive) spec = spec.Substring(1);
             int colon = spec.IndexOf(':');
             string path = colon < 0 ? spec : spec.Substring(0, colon);
             var t = path == "." ? root.transform : root.transform.Find(path);
+            if (again) t = Placeholder.MakeChild(t.parent, t.name);
             if (inactive) t.gameObject.m_ActiveSelf = false;
             if (colon < 0) return;
             foreach (var comp in Split(spec.Substring(colon + 1)))

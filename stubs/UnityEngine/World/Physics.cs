@@ -86,7 +86,7 @@ namespace UnityEngine
                     if (t2 < tmax) tmax = t2;
                     if (tmin > tmax) return false;
                 }
-                else if (-e - half[i] > 0 || -e + half[i] < 0) return false;
+                else if (-e - half[i] > 1e-3f || -e + half[i] < -1e-3f) return false; // a ray along an edge (to rounding) hits
             }
             if (tmax < 0) return false; // behind the origin
             if (tmin < 0) { tmin = Mathf.Max(0f, Vector3.Dot(p, d)); axis = -1; } // origin inside

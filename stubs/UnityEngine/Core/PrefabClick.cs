@@ -20,8 +20,14 @@ namespace UnityEngine
                     var m = c is PrefabClick ? null : Scene.FindMethod(c.GetType(), name);
                     if (m == null) continue;
                     var ps = m.GetParameters();
-                    // a GameObject argument: "." the clicked object, else a path under the receiver
-                    if (arg != null && ps.Length > 0 && ps[0].ParameterType == typeof(GameObject)) { Scene.CallMessage(c, name, arg == "." ? gameObject : c.transform.Find(arg).gameObject); return; }
+                    // a GameObject (or a component of it) argument: "." the clicked object, else a path under the receiver
+                    var pt = ps.Length > 0 ? ps[0].ParameterType : null;
+                    if (arg != null && pt != null && (pt == typeof(GameObject) || typeof(Component).IsAssignableFrom(pt)))
+                    {
+                        var go = arg == "." ? gameObject : c.transform.Find(arg).gameObject;
+                        Scene.CallMessage(c, name, pt == typeof(GameObject) ? (object)go : go.GetComponent(pt));
+                        return;
+                    }
                     Scene.CallMessage(c, name, arg == null || ps.Length == 0 ? null : System.Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 }

@@ -31,8 +31,8 @@ public class Game5_9 : MonoBehaviour {
     int m1_control = 0;
     IEnumerator TBegin1()
     {
-        transform.Find("1/title0").GetComponent<TitleSound>().InvokePlaySound(1);
         transform.Find("1").gameObject.SetActive(true);
+        transform.Find("1/title0").GetComponent<TitleSound>().InvokePlaySound(1);
 
         ColorBtnCtl btnRed = transform.Find("1/btnRed").GetComponent<ColorBtnCtl>();
         ColorBtnCtl btnGreen = transform.Find("1/btnGreen").GetComponent<ColorBtnCtl>();
@@ -149,8 +149,8 @@ public class Game5_9 : MonoBehaviour {
     int m2_control = 0;
     IEnumerator TBegin2()
     {
-        transform.Find("2/title0").GetComponent<TitleSound>().InvokePlaySound(1);
         transform.Find("2").gameObject.SetActive(true);
+        transform.Find("2/title0").GetComponent<TitleSound>().InvokePlaySound(1);
 
         ColorBtnCtl btnRed = transform.Find("2/btnRed").GetComponent<ColorBtnCtl>();
         ColorBtnCtl btnGreen = transform.Find("2/btnGreen").GetComponent<ColorBtnCtl>();
@@ -243,8 +243,8 @@ public class Game5_9 : MonoBehaviour {
     int m3_control = 0;
     IEnumerator TBegin3()
     {
-        transform.Find("3/title0").GetComponent<TitleSound>().InvokePlaySound(1);
         transform.Find("3").gameObject.SetActive(true);
+        transform.Find("3/title0").GetComponent<TitleSound>().InvokePlaySound(1);
 
         ColorBtnCtl btnRed = transform.Find("3/btnRed").GetComponent<ColorBtnCtl>();
         ColorBtnCtl btnGreen = transform.Find("3/btnGreen").GetComponent<ColorBtnCtl>();
@@ -365,8 +365,8 @@ public class Game5_9 : MonoBehaviour {
     int m4_control = 0;
     IEnumerator TBegin4()
     {
-        transform.Find("4/title0").GetComponent<TitleSound>().InvokePlaySound(1);
         transform.Find("4").gameObject.SetActive(true);
+        transform.Find("4/title0").GetComponent<TitleSound>().InvokePlaySound(1);
 
         ColorBtnCtl btnRed = transform.Find("4/btnRed").GetComponent<ColorBtnCtl>();
         ColorBtnCtl btnGreen = transform.Find("4/btnGreen").GetComponent<ColorBtnCtl>();

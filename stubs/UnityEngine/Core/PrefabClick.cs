@@ -22,6 +22,8 @@ namespace UnityEngine
                     var ps = m.GetParameters();
                     // a GameObject argument: "." the clicked object, else a path under the receiver
                     if (arg != null && ps.Length > 0 && ps[0].ParameterType == typeof(GameObject)) { Scene.CallMessage(c, name, arg == "." ? gameObject : c.transform.Find(arg).gameObject); return; }
+                    // a component argument (Text, Image...): that component of the object named the same way
+                    if (arg != null && ps.Length > 0 && typeof(Component).IsAssignableFrom(ps[0].ParameterType)) { Scene.CallMessage(c, name, (arg == "." ? gameObject : c.transform.Find(arg).gameObject).GetComponent(ps[0].ParameterType)); return; }
                     Scene.CallMessage(c, name, arg == null || ps.Length == 0 ? null : System.Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 }

@@ -36,17 +36,17 @@ public class Game5_203 : MonoBehaviour
         ItemTempParam[] parm = gameObject.GetComponentsInChildren<ItemTempParam>();
         for (int i = 0; i < parm.Length; i++)
         {
-            // Each tile adds one result, so a correct run needs every tile scored true.
+            // Each selected tile and each "yes" tile adds one result, so a correct run scores every one true.
             bool select = false;
             Transform noli_flag = parm[i].gameObject.transform.Find("select");
             if (null != noli_flag) select = noli_flag.gameObject.activeSelf;
-            // A tile scores true only when it is selected and its name contains "yes"; any
-            // unselected tile, or a selected tile without "yes", adds a failure.
+            // A tile scores true only when it is selected and its name contains "yes"; an
+            // unselected "yes" tile, or a selected tile without "yes", adds a failure.
             if (select && parm[i].gameObject.name.Contains("yes"))
             {
                 mGameStatistics.Add(true);
             }
-            else
+            else if (select || parm[i].gameObject.name.Contains("yes"))
             {
                 mGameStatistics.Add(false);
             }

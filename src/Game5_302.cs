@@ -99,7 +99,8 @@ public class Game5_302 : MonoBehaviour
 				mOK.Show();
 				break;
 			case 2:
-				mGameStatistics.Add(mSelect != null && mSelect.transform.parent.name.Equals("a1"));
+				// A frame left in the hidden guanka1 is no choice of this stage.
+				mGameStatistics.Add(mSelect != null && mSelect.gameObject.activeInHierarchy && mSelect.transform.parent.name.Equals("a1"));
 				// The last stage leaves m_clickok true, so nothing can be selected while the next
 				// game loads.
 				Invoke("NextGame", 1);

@@ -20,8 +20,13 @@ namespace UnityEngine
                     var m = c is PrefabClick ? null : Scene.FindMethod(c.GetType(), name);
                     if (m == null) continue;
                     var ps = m.GetParameters();
-                    // a GameObject argument: "." the clicked object, else a path under the receiver
-                    if (arg != null && ps.Length > 0 && ps[0].ParameterType == typeof(GameObject)) { Scene.CallMessage(c, name, arg == "." ? gameObject : c.transform.Find(arg).gameObject); return; }
+                    // a GameObject argument: "." the clicked object, else a path under the receiver; a component argument: that object's one
+                    if (arg != null && ps.Length > 0 && (ps[0].ParameterType == typeof(GameObject) || typeof(Component).IsAssignableFrom(ps[0].ParameterType)))
+                    {
+                        var go = arg == "." ? gameObject : c.transform.Find(arg).gameObject;
+                        Scene.CallMessage(c, name, ps[0].ParameterType == typeof(GameObject) ? (object)go : go.GetComponent(ps[0].ParameterType));
+                        return;
+                    }
                     Scene.CallMessage(c, name, arg == null || ps.Length == 0 ? null : System.Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 }

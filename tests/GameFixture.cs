@@ -45,16 +45,41 @@ public static class Game
     // The stars the top title shows (one for each level passed).
     public static int Stars() { return Find("Canvas/top/TopTitle/root/stars").transform.childCount; }
 
-    // Boots to the login, accepts the agreement, then opens a test the way its tile does once the buy check has passed: the cover popup
-    // (PopEnum.TrainShot) for that test, a logged-in child, and its next button. Returns the running ChildSceneCtl.
-    public static ChildSceneCtl OpenTest(TestSystemEnum test, int userid)
+    // Boots, accepts the agreement and registers a new phone through LoginCtl (code, then no referral code):
+    // the lesson map opens for that child.
+    public static void EnterAsUser()
     {
-        Boot();
+        Boot(0.1f);
+        bool sent = false;
+        Action<string> listen = s => { if (s.Contains("Callback_VerifyCode")) sent = true; };
+        Debug.Printed += listen;
+        StandIn.RunUntil(() => Find("Canvas/top/Contract/yes") != null, 60);
         GameHost.Tap(Find("Canvas/top/Contract/yes"));
-        StandIn.RunUntil(() => SceneManager.Get().Curent != null, 30);
+        string phone = "139" + new System.Random().Next(10000000, 99999999);
+        string lr = "Canvas/scene/LoginCtl/login_register/";
+        GameHost.Type(Find(lr + "phone_number"), phone);
+        GameHost.Tap(Find(lr + "get_number"));
+        StandIn.RunUntil(() => sent, 10);
+        Debug.Printed -= listen;
+        toc_default<string> code = ServerManager.Instance.Get<string>(ServerUrl.VerifyCode, tos_default.New().AddPhone(phone));
+        GameHost.Type(Find(lr + "phone_accept"), JsonManager.Json2Object<toc_verifycode>(code.Data).VerifyCode);
+        GameHost.Tap(Find(lr + "Button"));
+        StandIn.Run(3f);
+        GameHost.Tap(Find(lr + "Button"));
+        StandIn.Run(0.5f);
+        GameHost.Tap(Find("Canvas/top/YesNo/yes"));
+        StandIn.RunUntil(() => Find("Canvas/scene/TwoPack") != null && Find("Canvas/scene/TwoPack").activeSelf, 30);
+        StandIn.Run(1f);
+        Xunit.Assert.NotEqual(-1, StudentInfo.Get().userid);
+    }
+
+    // A registered child on the lesson map opens a test the way its tile does once the buy check has passed: the
+    // cover popup (PopEnum.TrainShot) for that test and its next button. Returns the running ChildSceneCtl.
+    public static ChildSceneCtl OpenTest(TestSystemEnum test)
+    {
+        EnterAsUser();
         (PopUIManager.Open(PopEnum.TrainShot) as PopTestSystemShot).Flush(test);
         StandIn.RunUntil(() => Find("Canvas/top/TrainShot/mNext") != null, 30);
-        StudentInfo.Get().userid = userid;
         GameHost.Tap(Find("Canvas/top/TrainShot/mNext"));
         StandIn.RunUntil(() => ChildSceneCtl.Get() != null, 10);
         return ChildSceneCtl.Get();

@@ -16,29 +16,8 @@ public class ParentTests
     static void OnLog(string s) { lock (sLog) sLog.Add(s); }
     static bool Logged(string s) { lock (sLog) return sLog.Exists(l => l.Contains(s)); }
 
-    // Boots, accepts the agreement and registers a new phone through LoginCtl (code, then no referral code):
-    // the lesson map opens.
-    static void EnterAsUser()
-    {
-        Game.Boot(0.1f);
-        Listen();
-        StandIn.RunUntil(() => Find("Canvas/top/Contract/yes") != null, 60);
-        Tap("Canvas/top/Contract/yes");
-        string phone = "139" + new System.Random().Next(10000000, 99999999);
-        string lr = "Canvas/scene/LoginCtl/login_register/";
-        GameHost.Type(Find(lr + "phone_number"), phone);
-        Tap(lr + "get_number");
-        StandIn.RunUntil(() => Logged("Callback_VerifyCode"), 10);
-        toc_default<string> code = ServerManager.Instance.Get<string>(ServerUrl.VerifyCode, tos_default.New().AddPhone(phone));
-        GameHost.Type(Find(lr + "phone_accept"), JsonManager.Json2Object<toc_verifycode>(code.Data).VerifyCode);
-        Tap(lr + "Button");
-        StandIn.Run(3f);
-        Tap(lr + "Button");
-        Tap("Canvas/top/YesNo/yes");
-        StandIn.RunUntil(() => Find("Canvas/scene/TwoPack") != null && Find("Canvas/scene/TwoPack").activeSelf, 30);
-        StandIn.Run(1f);
-        Assert.NotEqual(-1, StudentInfo.Get().userid);
-    }
+    // Boots, accepts the agreement and registers a new phone: the lesson map opens.
+    static void EnterAsUser() { Listen(); Game.EnterAsUser(); }
 
     // A side button of the map (UI/btnSetting: parent centre, UI/btnBuy: shop) opens the parent gate...
     static void OpenGate(string button) { Tap("Canvas/scene/TwoPack/UI/" + button); }

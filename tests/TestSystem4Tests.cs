@@ -30,7 +30,7 @@ public class TestSystem4Tests
     [Fact]
     public void Level3_AnsweredFromTheScreen_PostedAndRanked()
     {
-        Game.OpenTest(TestSystemEnum.TestSystem1_3, 7413);
+        Game.OpenTest(TestSystemEnum.TestSystem1_3);
 
         Next("4-300");   // four pictures on pan0, six on pan2: right twice
         string[] items = sQuestion.GetComponentsInChildren<DragItem>().Select(d => d.name).ToArray();
@@ -66,7 +66,7 @@ public class TestSystem4Tests
         Assert.StartsWith("排名第", rank.text);
 
         var toc = JsonMapper.ToObject(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }
-            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=7413"));
+            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=" + StudentInfo.Get().userid));
         var up = JsonMapper.ToObject((string)toc["JsonValue"]);
         string[] ids = { "4-300", "4-301", "4-302", "4-303", "4-304", "4-305" };
         int[,] counts = { { 2, 0 }, { 1, 0 }, { 1, 0 }, { 1, 0 }, { 0, 1 }, { 0, 1 } };

@@ -23,7 +23,7 @@ public class TestSystem5Tests
     [Fact]
     public void TakeTest2_1_AnsweredOnScreen_RecordsPostedAsAnswered()
     {
-        Game.OpenTest(TestSystemEnum.TestSystem2_1, 52101);
+        Game.OpenTest(TestSystemEnum.TestSystem2_1);
 
         Next("5-100");   // things "shape-colour-size" onto the plates by shape: right
         foreach (DragItem t in sQ.Find("game").GetComponentsInChildren<DragItem>()) Drag("game/" + t.name, "game/diezi" + t.name[0]);
@@ -64,7 +64,7 @@ public class TestSystem5Tests
         StandIn.RunUntil(() => rank.text.StartsWith("排名"), 20);
         Assert.StartsWith("排名第", rank.text);
         var toc = JsonMapper.ToObject(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }
-            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=52101"));
+            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=" + StudentInfo.Get().userid));
         var up = JsonMapper.ToObject((string)toc["JsonValue"]);
         string[] ids = { "5-100", "5-101", "5-102", "5-103", "5-104", "5-106", "5-107", "5-108", "5-202", "5-307" };
         int[,] counts = { { 1, 0 }, { 3, 0 }, { 0, 1 }, { 1, 0 }, { 9, 1 }, { 1, 1 }, { 2, 3 }, { 2, 0 }, { 0, 1 }, { 0, 2 } };

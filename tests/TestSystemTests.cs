@@ -9,9 +9,9 @@ using Xunit;
 public class TestSystemTests
 {
     // Opens the test and passes (OK, every round) the questions before the one asked for; returns it on screen.
-    static GameObject Reach(TestSystemEnum test, string id, int userid)
+    static GameObject Reach(TestSystemEnum test, string id)
     {
-        GameObject q = Next(Game.OpenTest(test, userid));
+        GameObject q = Next(Game.OpenTest(test));
         while (q.name != id)
         {
             for (int i = 0; i < 8 && q != null; i++) { Ok(q); StandIn.Run(3f); }
@@ -62,7 +62,7 @@ public class TestSystemTests
     [Fact]
     public void TakeATest_FromCoverToPostedResultAndBack()
     {
-        GameObject q = Next(Game.OpenTest(TestSystemEnum.TestSystem0_4, 7001));   // 3-400: the picture 3, then the picture 1
+        GameObject q = Next(Game.OpenTest(TestSystemEnum.TestSystem0_4));   // 3-400: the picture 3, then the picture 1
         Tap(q, "layout/3");
         Ok(q);
         NextRound(q, "title1");
@@ -86,7 +86,7 @@ public class TestSystemTests
         StandIn.RunUntil(() => rank.text.StartsWith("排名"), 20);
         Assert.Equal("排名第1名", rank.text);
         var toc = JsonMapper.ToObject(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }
-            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=7001"));
+            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=" + StudentInfo.Get().userid));
         var up = JsonMapper.ToObject((string)toc["JsonValue"]);
         string[] ids = { "3-400", "3-401", "3-402", "3-403", "3-404" };
         int[,] counts = { { 2, 0 }, { 1, 2 }, { 0, 1 }, { 0, 1 }, { 1, 2 } };
@@ -111,7 +111,7 @@ public class TestSystemTests
     [Fact]
     public void ChooseOne_FrameOnThePictureTapped()
     {
-        GameObject q = Reach(TestSystemEnum.TestSystem0_4, "3-400", 7002);
+        GameObject q = Reach(TestSystemEnum.TestSystem0_4, "3-400");
         Tap(q, "layout/0");
         Tap(q, "layout/3");                       // the frame moves to the last picture tapped: right
         Ok(q);
@@ -124,7 +124,7 @@ public class TestSystemTests
     [Fact]
     public void MultiSelect_AllRightItemsAndNoWrongOne()
     {
-        GameObject q = Reach(TestSystemEnum.TestSystem0_1, "3-105", 7003);
+        GameObject q = Reach(TestSystemEnum.TestSystem0_1, "3-105");
         foreach (string a in new[] { "a2", "a4", "a5", "a0", "a6" }) Tap(q, a);
         Tap(q, "a6");                             // a second tap takes the mark off again
         Ok(q);
@@ -134,7 +134,7 @@ public class TestSystemTests
     [Fact]
     public void YesNo_RedIsRightInBothRounds()
     {
-        GameObject q = Reach(TestSystemEnum.TestSystem0_2, "3-200", 7004);
+        GameObject q = Reach(TestSystemEnum.TestSystem0_2, "3-200");
         Tap(q, "title0/btnRed");
         Tap(q, "title0/btnGreen");                // locked after the first answer
         NextRound(q, "title1");
@@ -145,7 +145,7 @@ public class TestSystemTests
     [Fact]
     public void DragToStation_EachAnimalInItsHome()
     {
-        GameObject q = Reach(TestSystemEnum.TestSystem0_3, "3-304", 7005);
+        GameObject q = Reach(TestSystemEnum.TestSystem0_3, "3-304");
         Transform a0 = q.transform.Find("a0"), a2 = q.transform.Find("a2");
         Vector3 start = a2.localPosition;
         Drag(q, "a0", "b0");
@@ -161,7 +161,7 @@ public class TestSystemTests
     [Fact]
     public void Reorder_RowSortedByDragging()
     {
-        GameObject q = Reach(TestSystemEnum.TestSystem0_4, "3-402", 7006);
+        GameObject q = Reach(TestSystemEnum.TestSystem0_4, "3-402");
         Drag(q, "sort/2", 900, 0);               // 2, 0, 1: the 2 to the right end
         Ok(q);
         StandIn.Run(1f);
@@ -175,7 +175,7 @@ public class TestSystemTests
     [Fact]
     public void Keypad_NumberTypedIsJudged()
     {
-        GameObject q = Reach(TestSystemEnum.TestSystem0_1, "3-106", 7007);
+        GameObject q = Reach(TestSystemEnum.TestSystem0_1, "3-106");
         GameObject mask = q.transform.Find("InputPlane/mMask").gameObject;
         StandIn.RunUntil(() => mask.activeSelf, 10);   // the keypad comes up after the pig
         Tap(q, "InputPlane/tranBtns/2");
@@ -193,7 +193,7 @@ public class TestSystemTests
     {
         foreach (string item in new[] { "a0", "a1" })
         {
-            GameObject q = Reach(TestSystemEnum.TestSystem0_1, "3-100", 7008);
+            GameObject q = Reach(TestSystemEnum.TestSystem0_1, "3-100");
             Tap(q, item);
             Assert.True(q.transform.Find("quan").gameObject.activeSelf);
             Ok(q);

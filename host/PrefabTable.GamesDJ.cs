@@ -45,7 +45,8 @@ public static partial class PrefabTable
         farm.Add("@HappyFarmCtl.mSuccessTag=" + string.Join("|", System.Linq.Enumerable.Range(0, 11).Select(n => "tag/" + n)));
         yield return farm.ToArray();
         // HappyFarm's number n (happyfarm_prefab/<n>): the digit model, n items to count (the last becomes the pen) and one stroke of
-        // four markers 0-3 the pen is drawn along (the real digits' strokes are art not in the repository).
+        // four markers 0-3 the pen is drawn along, each an Image (its sprite's name is read when the stroke starts and when the
+        // pen reaches it; the real digits' strokes are art not in the repository).
         for (int n = 0; n <= 10; n++)
         {
             var w = new List<string> { "happyfarm_prefab/" + n, "+.:HappyFarmWrite(mNum=" + n + ";mNumBihua=1;mBiHuaCoherent=True)", "+model", "+model/mask", "+raw:RawImage",
@@ -53,7 +54,7 @@ public static partial class PrefabTable
             // for 0 the single item already lies on the stroke's start with its collider
             if (n == 0) w.Add("+bitou0:Image,BoxCollider(size=100 100 1),RectTransform(localPosition=0 150 0)");
             for (int i = 0; i < n; i++) w.Add("+bitou" + i + ":Image,RectTransform(localPosition=" + (i * 110 - 550) + " -280 0)");
-            for (int j = 0; j < 4; j++) w.Add("+0-bihua/" + j + ":SphereCollider(radius=20),RectTransform(localPosition=0 " + (150 - j * 100) + " 0)");
+            for (int j = 0; j < 4; j++) w.Add("+0-bihua/" + j + ":Image(sprite=mirror_1),SphereCollider(radius=20),RectTransform(localPosition=0 " + (150 - j * 100) + " 0)");
             yield return w.ToArray();
         }
     }

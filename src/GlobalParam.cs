@@ -38,8 +38,7 @@ public class GlobalParam {
 
 
     /// <summary>
-    /// Writes this round into the mDataGame entry for g_begin_scene, which must exist. Training
-    /// games never get an entry.
+    /// Writes this round into the mDataGame entry for g_begin_scene, which must exist.
     /// </summary>
     public static void SaveGameData(bool is_complete_game)
     {

@@ -24,11 +24,11 @@ public class ShapeLogicCtl : BaseScene
         mSceneType = ApkInfo.g_begin_scene;
         CallLoadFinishEvent();
         mSound.PlayBgAsync("bgmusic_loop3", "bgmusic_loop3", 0.1f);
-        TopTitleCtl.instance.Reset();
         Reset();
     }
     public void Reset()
     {
+        TopTitleCtl.instance.Reset();
         if (null == mGuankaCtl13)
         {
             mGuankaCtl13 = UguiMaker.newGameObject("guanka13", transform).AddComponent<ShapeLogicGuanka13>();
@@ -46,7 +46,6 @@ public class ShapeLogicCtl : BaseScene
     IEnumerator TGameOver()
     {
         yield return new WaitForSeconds(2);
-        TopTitleCtl.instance.Reset();
         GameOverCtl.GetInstance().Show(1, Reset);
     }
     public void ShowClickHand(Vector3 pos)

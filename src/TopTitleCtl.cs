@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 游戏内标题栏：返回按钮 return、提示按钮 tip（重播当前提示音）、星星 stars、标题文字 title。
-/// 游戏运行时显示，HideTitle 后隐藏到下一个游戏。
+/// 游戏运行时显示，HideTitle 后隐藏到下一个游戏或 Reset（重玩时游戏会调用）。
 /// </summary>
 public class TopTitleCtl : MonoBehaviour
 {
@@ -73,16 +73,12 @@ public class TopTitleCtl : MonoBehaviour
         mStarNum++;
     }
 
-    public int GetStarNum()
-    {
-        return mStarNum;
-    }
-
     /// <summary>
     /// 清空星星
     /// </summary>
     public void Reset()
     {
+        mHide = false;
         mStarNum = 0;
         for (int i = mStars.childCount - 1; i >= 0; i--)
             Destroy(mStars.GetChild(i).gameObject);

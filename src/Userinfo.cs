@@ -256,7 +256,7 @@ public class StudentInfo
     }
 
     /// <summary>
-    /// Creates one entry per SceneEnum except OnePack, None, Training and the training games.
+    /// Creates one entry per SceneEnum except OnePack, None and Training.
     /// Dictionary.Add throws on a repeated key, so this runs once per instance.
     /// </summary>
     public void InitFromAndroid_GameData()
@@ -272,8 +272,6 @@ public class StudentInfo
                 || enum_names[i].Equals(SceneEnum.None.ToString())
                 || enum_names[i].Equals(SceneEnum.Training.ToString())) continue;
             _enum = (SceneEnum)Enum.Parse(typeof(SceneEnum), enum_names[i], true);
-            //跳过练习田里的游戏
-            if (GlobalParam.training_game.Contains(_enum)) continue;
             gd = GameData.GetData(_enum);
 
             AndroidGameData _gd_data = null;

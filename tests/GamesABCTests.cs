@@ -14,7 +14,6 @@ public class GamesABCTests
     static void Wait(float s) { StandIn.Run(s); }
     static bool Until(Func<bool> done, float s = 30) { StandIn.RunUntil(done, s); return done(); }
     static int Errors { get { return GlobalParam.count_error; } }
-    static int Stars { get { return TopTitleCtl.instance.GetStarNum(); } }
     static Vector2 Screen(Vector3 world) { var p = Camera.main.WorldToScreenPoint(world); return new Vector2(p.x, p.y); }
     // A press and release at a screen point, for games that poll the mouse and raycast colliders.
     static void TapAt(Vector3 world)
@@ -70,7 +69,7 @@ public class GamesABCTests
             if (round < 2) Assert.True(Until(() => !groups[0].gameObject.activeSelf, 10));
         }
         Assert.True(Until(() => ctl.mCtlGuanka2 != null, 40));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -96,7 +95,7 @@ public class GamesABCTests
             Wait(round == 0 ? 1 : 0);
         }
         Assert.True(Until(() => ctl.AA2 != null, 40));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -122,7 +121,7 @@ public class GamesABCTests
             Wait(1);
         }
         Assert.True(Until(() => ctl.AD2 != null, 40));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -141,7 +140,7 @@ public class GamesABCTests
         foreach (var a in ctl.mAnimals)
             GameHost.Tap(a.mPoints[a.mEatApple.mdata_num - 1].gameObject);
         GameHost.Tap(ctl.mOK.gameObject);
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
         Assert.True(Until(() => (int)F(ctl, "mdata_guanka") == 2, 30));
     }
 
@@ -169,7 +168,7 @@ public class GamesABCTests
             Assert.True(Until(() => GlobalParam.count_correct == c + 1, 10));
             Wait(1);
         }
-        Assert.True(Until(() => Stars == 1, 20));
+        Assert.True(Until(() => Game.Stars() == 1, 20));
     }
 
     [Fact]
@@ -195,7 +194,7 @@ public class GamesABCTests
             Assert.True(Until(() => (int)F(level, "m_gameIndex") == i + 1, 5));
         }
         Assert.True(Until(() => Find<GameOverCtl>() != null && Find<GameOverCtl>().gameObject.activeInHierarchy, 10));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -209,7 +208,7 @@ public class GamesABCTests
         var btn = ctl.CAS1.transform.Find("btnUp");
         TapAt(BoxCenter(btn));
         Assert.True(Until(() => ctl.CAS2 != null && (bool)F(ctl.CAS2, "canClick"), 30));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
         // Level 2: circle every cylinder, then press the button; one sphere circled too is wrong.
         var objs = ctl.CAS2.GetComponentsInChildren<CASObject>();
         Wait(2);
@@ -240,7 +239,7 @@ public class GamesABCTests
         foreach (var l in locks) { TapAt(Box2DCenter(l)); Wait(0.2f); }
         Assert.Equal(locks.Count, locks.Count(l => l.mIsOk));
         Assert.True(Until(() => ctl.mGuanka.guanka == 2 && !(bool)F(ctl, "inPass"), 40));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -262,7 +261,7 @@ public class GamesABCTests
             GameHost.Tap(woods.First(w => w.mdata_size == size).mWood.gameObject);
             Assert.True(Until(() => GlobalParam.count_correct == c + 1 && !ctl.mTool.mdata_busy, 20));
         }
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
         Assert.True(Until(() => ctl.mdata_rule.Count == 6, 30));
         Wait(4);                                                  // round 2, thick to thin, then game over
         while (ctl.mdata_rule.Count > 0)
@@ -341,7 +340,7 @@ public class GamesABCTests
             Assert.Equal(c + 1, GlobalParam.count_correct);
         }
         Assert.True(Until(() => ctl.CA2 != null, 40));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -390,7 +389,7 @@ public class GamesABCTests
             Assert.Equal(c + 1, GlobalParam.count_correct);
         }
         Assert.True(Until(() => ctl.CS2 != null, 60));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -420,7 +419,7 @@ public class GamesABCTests
             }
         }
         Assert.True(Until(Over, 30));
-        Assert.Equal(2, Stars);
+        Assert.Equal(2, Game.Stars());
     }
 
     [Fact]
@@ -446,7 +445,7 @@ public class GamesABCTests
         int c0 = GlobalParam.count_correct;
         paint(last, false);
         Assert.Equal(c0 + 1, GlobalParam.count_correct);
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
         Assert.True(Until(() => ctl.mdata_guanka == 2, 30));
     }
 
@@ -490,7 +489,7 @@ public class GamesABCTests
             Wait(1);
         }
         Assert.True(Until(() => ctl.mGuanka.guanka == 2, 40));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -514,13 +513,14 @@ public class GamesABCTests
         TapAt(submit());
         Assert.Equal(c + 1, GlobalParam.count_correct);
         Assert.True(Until(() => ctl.mGuanka.guanka == 2, 20));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
     public void ClassifyFruit()
     {
         Open(SceneEnum.ClassifyFruit);
+        GlobalParam.ResetQuesCount();                             // the counts are static across the tests' games
         var ctl = Find<ClassifyFruitCtr>();
         var desks = (System.Collections.Generic.List<ClassifyFruitDesk>)F(ctl, "desks");
         for (int level = 1; level <= 2; level++)
@@ -544,7 +544,19 @@ public class GamesABCTests
             Assert.Equal(c + 1, GlobalParam.count_correct);
         }
         Assert.True(Until(Over, 20));
-        Assert.Equal(2, Stars);
+        Assert.Equal(2, Game.Stars());
+        // A practice-field game: its results show (the first pass's medal first) and the replay starts level 1 again.
+        Assert.True(Until(() => Game.Find("Canvas/GameOver/reward") != null, 5));
+        Wait(3);
+        GameHost.Tap(Game.Find("Canvas/GameOver/mBtnBg"));
+        var reset = Game.Find("Canvas/GameOver/mBtnReset");
+        Assert.True(Until(() => reset.activeInHierarchy && reset.transform.localScale.x == 1, 30));
+        Func<int, string> digit = i => Game.Find("Canvas/GameOver/over/root/mRtranScore/" + i).GetComponent<UnityEngine.UI.Image>().sprite.name;
+        Assert.Equal("gameovernew_type0_6gameovernew_type0_7", digit(0) + digit(1));   // 2 right, 1 wrong: 67
+        GameHost.Tap(reset);
+        Assert.True(Until(() => ctl.mGuanka.guanka == 1 && F(ctl, "submit") != null && !ctl.inPass, 30));
+        Assert.Equal(0, Game.Stars());
+        Assert.True(Game.Find("Canvas/top/TopTitle/root").activeInHierarchy);
     }
 
     [Fact]
@@ -580,7 +592,7 @@ public class GamesABCTests
         Assert.Equal(c + 1, GlobalParam.count_correct);
         // Round 2: count each category on its up button.
         Assert.True(Until(() => ctl.mGuanka.guanka == 2 && ready(), 60));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
         Wait(1);
         foreach (var kv in (System.Collections.Generic.Dictionary<string, int>)F(ctl, "goodsDic"))
             for (int i = 0; i < kv.Value; i++) TapAt(Box2DCenter(Named(ctl, "mirr_up_" + kv.Key)));
@@ -617,6 +629,6 @@ public class GamesABCTests
             Wait(4);
         }
         Assert.True(Until(() => ctl.mGuanka.guanka == 2, 20));
-        Assert.Equal(1, Stars);
+        Assert.Equal(1, Game.Stars());
     }
 }

@@ -37,7 +37,7 @@ public class GamesDJTests
         GameHost.Tap(g1.GetComponentsInChildren<GraphicChangeGuanka1_Option>().Where(o => o.mBtn.enabled).First(o => { var w = g1.GetMuteData(g1.GetComponentsInChildren<GraphicChangeGuanka1_Option>().Where(x => !x.mBtn.enabled).ToList()[2].mData); return o.mData.shape == w.shape && o.mData.leg_num == w.leg_num && o.mData.leg_type == w.leg_type && o.mData.dot_num == w.dot_num; }).mBtn.gameObject);
         StandIn.Run(15f);
         Assert.NotNull(game.GetComponentInChildren<GraphicChangeGuanka2>());
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
     }
 
     static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o); }
@@ -64,7 +64,7 @@ public class GamesDJTests
         StandIn.RunUntil(Over, 30);
         Assert.True(Over());
         Assert.Equal(6, Correct);
-        Assert.Equal(2, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(2, Game.Stars());
     }
 
     // Counts each kind in its box and presses OK, then taps a fish of the kind with fewer; true when the level is left.
@@ -113,7 +113,7 @@ public class GamesDJTests
         Assert.Equal(1, Correct);
         HappyFishMoreThenFewer(lv);
         StandIn.Run(10f);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         lv = game.GetComponent<HappyFishCtrl>().HF2.transform;
         StandIn.Run(10f);
         HappyFishRound(lv, false);
@@ -175,7 +175,7 @@ public class GamesDJTests
             StandIn.Run(6f);
         }
         StandIn.RunUntil(() => ctl.mGuanka2 != null, 30);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         for (int round = 0; round < 2; round++)
         {
             StandIn.Run(12f);
@@ -263,7 +263,7 @@ public class GamesDJTests
         Assert.Equal(1, Error);
         GageAnswer(ctl.mCtlGuanka1, k * 2, k);
         StandIn.RunUntil(() => ctl.mCtlGuanka2 != null, 60);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         for (int i = 0; i < 4; i++)
         {
             StandIn.Run(6f);
@@ -307,7 +307,7 @@ public class GamesDJTests
             StandIn.Run(3f);
         }
         StandIn.RunUntil(() => ctl.EF2 != null && F<bool>(ctl.EF2, "canClick"), 60);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         GameHost.Tap(Named(ctl.EF2, F<int>(ctl.EF2, "num").ToString()).gameObject);
         StandIn.RunUntil(Over, 30);
         Assert.True(Over());
@@ -335,7 +335,7 @@ public class GamesDJTests
         }
         StandIn.RunUntil(() => ctl.mCtlGuanka2 != null, 30);
         Assert.Equal(6, Correct);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         var g2 = ctl.mCtlGuanka2;
         for (int round = 0; round < 3; round++)
         {
@@ -388,7 +388,7 @@ public class GamesDJTests
             StandIn.Run(6f);
         }
         StandIn.RunUntil(() => ctl.FRL2 != null, 30);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         for (int round = 0; round < 2; round++)
         {
             StandIn.RunUntil(() => ctl.FRL2 == null || F<bool>(ctl.FRL2, "canClick"), 30);
@@ -403,7 +403,7 @@ public class GamesDJTests
             StandIn.Run(10f);
         }
         StandIn.RunUntil(() => ctl.FRL3 != null, 30);
-        Assert.Equal(2, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(2, Game.Stars());
         for (int round = 0; round < 2; round++)
         {
             StandIn.RunUntil(() => ctl.FRL3 == null || F<bool>(ctl.FRL3, "canClick"), 30);
@@ -448,7 +448,7 @@ public class GamesDJTests
             StandIn.Run(8f);
         }
         StandIn.RunUntil(() => ctl.Eau_second != null, 40);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         for (int round = 0; round < 3; round++)
         {
             StandIn.RunUntil(() => Over() || ctl.Eau_second.transform.GetChild(0).Find("button_green") != null, 40);
@@ -505,7 +505,7 @@ public class GamesDJTests
             StandIn.Run(4f);
         }
         StandIn.RunUntil(() => ctl.DAC2 != null, 30);
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
         for (int round = 0; round < 3; round++)
         {
             StandIn.RunUntil(() => F<bool>(ctl.DAC2, "canClick"), 30);
@@ -660,7 +660,7 @@ public class GamesDJTests
             }
             GameHost.Drag(pen, end.gameObject, Vector2.zero);
             StandIn.RunUntil(() => write == null, 30);
-            Assert.Equal(n + 1, TopTitleCtl.instance.GetStarNum());
+            Assert.Equal(n + 1, Game.Stars());
             StandIn.Run(2f);
         }
         StandIn.RunUntil(Over, 30);
@@ -695,7 +695,7 @@ public class GamesDJTests
         StandIn.Run(4f);
         Assert.Equal(4, Correct);
         Assert.NotNull(game.GetComponentInChildren<GAScene>());
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
     }
 
     [Fact]
@@ -722,6 +722,6 @@ public class GamesDJTests
         StandIn.Run(1f);
         Assert.Equal(3, Correct);
         Assert.NotNull(game.GetComponentInChildren<EasyLenthMensGuanka2>());
-        Assert.Equal(1, TopTitleCtl.instance.GetStarNum());
+        Assert.Equal(1, Game.Stars());
     }
 }

@@ -46,6 +46,7 @@ public static class CheckMedal
         int[,] group_pass = new int[3, 6];//班级*领域 已通关的游戏个数
         foreach (KeyValuePair<SceneEnum, AndroidGameData> item in info.mDataGame)
         {
+            if (GlobalParam.training_game.Contains(item.Key)) continue;//练习田的游戏不算勋章
             AndroidGameData data = item.Value;
             int ablity = Array.IndexOf(ablitys, data.mAblity);
             bool in_group = 0 <= data.mClass && data.mClass < 3 && 0 <= ablity;

@@ -545,10 +545,7 @@ public class GamesABCTests
         }
         Assert.True(Until(Over, 20));
         Assert.Equal(2, Game.Stars());
-        // A practice-field game: its results show (the first pass's medal first) and the replay starts level 1 again.
-        Assert.True(Until(() => Game.Find("Canvas/GameOver/reward") != null, 5));
-        Wait(3);
-        GameHost.Tap(Game.Find("Canvas/GameOver/mBtnBg"));
+        // A practice-field game (no medal): its results show and the replay starts level 1 again.
         var reset = Game.Find("Canvas/GameOver/mBtnReset");
         Assert.True(Until(() => reset.activeInHierarchy && reset.transform.localScale.x == 1, 30));
         Func<int, string> digit = i => Game.Find("Canvas/GameOver/over/root/mRtranScore/" + i).GetComponent<UnityEngine.UI.Image>().sprite.name;

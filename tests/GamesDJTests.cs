@@ -88,19 +88,33 @@ public class GamesDJTests
     // The question asks for the kind with more (FishPlay.fishName), then the kind with fewer (FishPlay.fishLess).
     static void HappyFishMoreThenFewer(Transform lv)
     {
-        GameHost.Tap(Unhidden(lv.Find("fishParent/" + FishPlay.fishName)));
+        TapAt(Unhidden(lv.Find("fishParent/" + FishPlay.fishName)));
         StandIn.Run(8f);
         Assert.Equal(FishPlay.fishLess, FishPlay.fishName);
-        GameHost.Tap(Unhidden(lv.Find("fishParent/" + FishPlay.fishLess)));
+        TapAt(Unhidden(lv.Find("fishParent/" + FishPlay.fishLess)));
     }
 
-    // A fish of the group that no other fish covers (the tap's raycast takes the nearest collider).
-    static GameObject Unhidden(Transform group)
+    // A point on a fish of the group where no other fish covers it (the tap's raycast takes the nearest collider).
+    static Vector2 Unhidden(Transform group)
+    {
+        Vector2 at = Vector2.zero;
+        StandIn.RunUntil(() => group.Cast<Transform>().Any(f => Uncovered(f, out at)), 10);
+        Assert.NotEqual(Vector2.zero, at);
+        return at;
+    }
+    static bool Uncovered(Transform f, out Vector2 at)
     {
         RaycastHit hit;
-        StandIn.RunUntil(() => group.Cast<Transform>().Any(f => Physics.Raycast(Camera.main.ScreenPointToRay(Screen(f)), out hit) && hit.transform == f), 10);
-        return group.Cast<Transform>().First(f => Physics.Raycast(Camera.main.ScreenPointToRay(Screen(f)), out hit) && hit.transform == f).gameObject;
+        Bounds b = f.GetComponent<Collider>().bounds;
+        for (int i = 0; i < 25; i++)
+        {
+            at = Screen(b.min + Vector3.Scale(b.size, new Vector3((i % 5 + 0.5f) / 5, (i / 5 + 0.5f) / 5, 0.5f)));
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(at), out hit) && hit.transform == f) return true;
+        }
+        at = Vector2.zero;
+        return false;
     }
+    static void TapAt(Vector2 at) { StandIn.SetPointer(at, true); StandIn.Step(); StandIn.SetPointer(at, false); StandIn.Step(); }
 
     [Fact]
     public void HappyFishRightCountsAndFewerFishGoOnAndWrongCountShakes()

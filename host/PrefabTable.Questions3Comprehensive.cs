@@ -23,7 +23,7 @@ public static partial class PrefabTable
         yield return e.ToArray();
 
         // 3-4: three plates desk/0..2/bgyuan; a tap on a plate shows its next dot (ten children "point" around the rim,
-        // its middle left free; each made under its own name, then named "point"), a tap on a dot hides it.
+        // its middle left free), a tap on a dot hides it.
         e = Question0_5("3-4", "+desk:" + Rect0_5(0, -50, 0, 0));
         for (int i = 0; i < 3; i++)
         {
@@ -33,7 +33,7 @@ public static partial class PrefabTable
             {
                 double a = 2 * System.Math.PI * k / 10;
                 string at = Rect0_5((int)(220 * System.Math.Sin(a)), (int)(220 * System.Math.Cos(a)), 80, 80);
-                e.Add("+desk/" + i + "/bgyuan/point" + k + ":Image," + at.Replace("(", "(name=point;"));
+                e.Add((k == 0 ? "+" : "++") + "desk/" + i + "/bgyuan/point:Image," + at);
             }
         }
         yield return e.ToArray();

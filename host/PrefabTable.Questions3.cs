@@ -134,18 +134,6 @@ public static partial class PrefabTable
         yield return Question("3-404", q404);
 
         // The layout helpers of this file.
-        // A question prefab "<id>/<id>" with its Game<id> and the given layout (strings or lists of them).
-        string[] Question(string id, params object[] parts)
-        {
-            var e = new List<string> { id + "/" + id, "Game" + id.Replace('-', '_') };
-            foreach (var part in parts)
-            {
-                if (part is string s) e.Add(s);
-                else e.AddRange((IEnumerable<string>)part);
-            }
-            return e.ToArray();
-        }
-
         // An image ("image" gives its own values) at (x, y) of w x h, with more components and more RectTransform values;
         // a path "-a/b" is inactive.
         string Pic(string path, int x, int y, int w, int h, string more = "", string image = "Image", string rect = "")

@@ -238,6 +238,19 @@ public static partial class PrefabTable
         foreach (var e in Questions5Level4AndComprehensiveEntries()) Add(game, e);
     }
 
+    // A test question prefab <id>/<id> carrying its Game<x>_<y>, with its layout lines (strings, or lists of them).
+    static string[] Question(string id, params object[] parts)
+    {
+        var e = new List<string> { id + "/" + id, "Game" + id.Replace('-', '_') };
+        foreach (var p in parts)
+            if (p is string s) e.Add(s); else e.AddRange((IEnumerable<string>)p);
+        return e.ToArray();
+    }
+
+    // A RectTransform at (x, y) of w x h; without a size, only at (x, y).
+    static string Rect(int x, int y, int w, int h) { return "RectTransform(localPosition=" + x + " " + y + " 0;sizeDelta=" + w + " " + h + ")"; }
+    static string Rect(int x, int y) { return "RectTransform(localPosition=" + x + " " + y + " 0)"; }
+
     static string[] Concat(this string[] a, string[] b, int from)
     {
         var l = new List<string>(a);

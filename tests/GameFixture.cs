@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -50,27 +51,30 @@ public static class Game
     public static void EnterAsUser()
     {
         Boot(0.1f);
-        bool sent = false;
-        Action<string> listen = s => { if (s.Contains("Callback_VerifyCode")) sent = true; };
-        Debug.Printed += listen;
         StandIn.RunUntil(() => Find("Canvas/top/Contract/yes") != null, 60);
-        GameHost.Tap(Find("Canvas/top/Contract/yes"));
-        string phone = "139" + new System.Random().Next(10000000, 99999999);
-        string lr = "Canvas/scene/LoginCtl/login_register/";
-        GameHost.Type(Find(lr + "phone_number"), phone);
-        GameHost.Tap(Find(lr + "get_number"));
-        StandIn.RunUntil(() => sent, 10);
-        Debug.Printed -= listen;
-        toc_default<string> code = ServerManager.Instance.Get<string>(ServerUrl.VerifyCode, tos_default.New().AddPhone(phone));
-        GameHost.Type(Find(lr + "phone_accept"), JsonManager.Json2Object<toc_verifycode>(code.Data).VerifyCode);
-        GameHost.Tap(Find(lr + "Button"));
-        StandIn.Run(3f);
-        GameHost.Tap(Find(lr + "Button"));
+        LoginTests.Register(LoginTests.NewPhone(), null, 3f);
+        GameHost.Tap(Find("Canvas/scene/LoginCtl/login_register/Button"));
         StandIn.Run(0.5f);
         GameHost.Tap(Find("Canvas/top/YesNo/yes"));
         StandIn.RunUntil(() => Find("Canvas/scene/TwoPack") != null && Find("Canvas/scene/TwoPack").activeSelf, 30);
         StandIn.Run(1f);
         Xunit.Assert.NotEqual(-1, StudentInfo.Get().userid);
+    }
+
+    // The last test result the server holds for the child (Records and Report), its records checked against the
+    // questions asked and each one's right/wrong counts.
+    public static JsonData PostedTest(string[] ids, int[,] counts)
+    {
+        var toc = JsonMapper.ToObject(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }
+            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=" + StudentInfo.Get().userid));
+        var up = JsonMapper.ToObject((string)toc["JsonValue"]);
+        Assert.Equal(ids.Length, up["Records"].Count);
+        for (int i = 0; i < ids.Length; i++)
+        {
+            JsonData r = up["Records"][i];
+            Assert.Equal(ids[i] + " " + counts[i, 0] + "/" + counts[i, 1], (string)r["question_id"] + " " + (int)r["correct_count"] + "/" + (int)r["error_count"]);
+        }
+        return up;
     }
 
     // A registered child on the lesson map opens a test the way its tile does once the buy check has passed: the

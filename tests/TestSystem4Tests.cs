@@ -1,5 +1,4 @@
 using System.Linq;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -65,18 +64,9 @@ public class TestSystem4Tests
         StandIn.RunUntil(() => rank.text.StartsWith("排名"), 20);
         Assert.StartsWith("排名第", rank.text);
 
-        var toc = JsonMapper.ToObject(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }
-            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=" + StudentInfo.Get().userid));
-        var up = JsonMapper.ToObject((string)toc["JsonValue"]);
         string[] ids = { "4-300", "4-301", "4-302", "4-303", "4-304", "4-305" };
         int[,] counts = { { 2, 0 }, { 1, 0 }, { 1, 0 }, { 1, 0 }, { 0, 1 }, { 0, 1 } };
-        Assert.Equal(ids.Length, up["Records"].Count);
-        for (int i = 0; i < ids.Length; i++)
-        {
-            Assert.Equal(ids[i], (string)up["Records"][i]["question_id"]);
-            Assert.Equal(counts[i, 0], (int)up["Records"][i]["correct_count"]);
-            Assert.Equal(counts[i, 1], (int)up["Records"][i]["error_count"]);
-        }
+        var up = Game.PostedTest(ids, counts);
         Assert.Equal(3, (int)up["Report"]["m_level"]);
         Assert.Equal(Game.Find("Canvas/scene/ChildSceneCtl/result/score").GetComponent<Text>().text, (int)up["Report"]["m_score"] + "分");
     }

@@ -1,4 +1,3 @@
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -63,18 +62,9 @@ public class TestSystem5Tests
         Text rank = sQ.Find("rank").GetComponent<Text>();
         StandIn.RunUntil(() => rank.text.StartsWith("排名"), 20);
         Assert.StartsWith("排名第", rank.text);
-        var toc = JsonMapper.ToObject(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }
-            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=" + StudentInfo.Get().userid));
-        var up = JsonMapper.ToObject((string)toc["JsonValue"]);
         string[] ids = { "5-100", "5-101", "5-102", "5-103", "5-104", "5-106", "5-107", "5-108", "5-202", "5-307" };
         int[,] counts = { { 1, 0 }, { 3, 0 }, { 0, 1 }, { 1, 0 }, { 9, 1 }, { 1, 1 }, { 2, 3 }, { 2, 0 }, { 0, 1 }, { 0, 2 } };
-        Assert.Equal(ids.Length, up["Records"].Count);
-        for (int i = 0; i < ids.Length; i++)
-        {
-            JsonData r = up["Records"][i];
-            Assert.Equal(ids[i], (string)r["question_id"]);
-            Assert.Equal(counts[i, 0] + "/" + counts[i, 1], (int)r["correct_count"] + "/" + (int)r["error_count"]);
-        }
+        var up = Game.PostedTest(ids, counts);
         Assert.Equal(2, (int)up["Report"]["m_class"]);
         Assert.Equal(1, (int)up["Report"]["m_level"]);
         Assert.Equal((int)up["Report"]["m_score"] + "分", sQ.Find("score").GetComponent<Text>().text);

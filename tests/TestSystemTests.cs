@@ -1,5 +1,4 @@
 using System.Reflection;
-using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -85,18 +84,9 @@ public class TestSystemTests
         Text rank = Game.Find("Canvas/scene/ChildSceneCtl/result/rank").GetComponent<Text>();
         StandIn.RunUntil(() => rank.text.StartsWith("排名"), 20);
         Assert.Equal("排名第1名", rank.text);
-        var toc = JsonMapper.ToObject(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }
-            .DownloadString(ServerManager.urlHead + "/api/MathEvaluate/GetEvaluateByUserId?userId=" + StudentInfo.Get().userid));
-        var up = JsonMapper.ToObject((string)toc["JsonValue"]);
         string[] ids = { "3-400", "3-401", "3-402", "3-403", "3-404" };
         int[,] counts = { { 2, 0 }, { 1, 2 }, { 0, 1 }, { 0, 1 }, { 1, 2 } };
-        Assert.Equal(5, up["Records"].Count);
-        for (int i = 0; i < 5; i++)
-        {
-            Assert.Equal(ids[i], (string)up["Records"][i]["question_id"]);
-            Assert.Equal(counts[i, 0], (int)up["Records"][i]["correct_count"]);
-            Assert.Equal(counts[i, 1], (int)up["Records"][i]["error_count"]);
-        }
+        var up = Game.PostedTest(ids, counts);
         Assert.Equal(4, (int)up["Report"]["m_level"]);
         int score = (int)up["Report"]["m_score"];
         Assert.InRange(score, 1, 99);

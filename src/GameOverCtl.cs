@@ -241,6 +241,7 @@ public class GameOverCtl : MonoBehaviour {
 	public void ClkReset () {
 		SoundManager.instance.PlayShort ("音效0");
 		Close ();
+		GlobalParam.ResetQuesCount ();
 		if (null != callback_func) {
 			callback_func ();
 		}

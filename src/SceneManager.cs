@@ -285,6 +285,7 @@ public class SceneManager : MonoBehaviour
     }
     public void OpenGame()
     {
+        GlobalParam.ResetQuesCount();
         Transform root = Global.instance.mCanvasScene.Find("scene/gameParent");
         if (null == root)
         {

@@ -520,7 +520,6 @@ public class GamesABCTests
     public void ClassifyFruit()
     {
         Open(SceneEnum.ClassifyFruit);
-        GlobalParam.ResetQuesCount();                             // the counts are static across the tests' games
         var ctl = Find<ClassifyFruitCtr>();
         var desks = (System.Collections.Generic.List<ClassifyFruitDesk>)F(ctl, "desks");
         for (int level = 1; level <= 2; level++)
@@ -551,6 +550,7 @@ public class GamesABCTests
         Func<int, string> digit = i => Game.Find("Canvas/GameOver/over/root/mRtranScore/" + i).GetComponent<UnityEngine.UI.Image>().sprite.name;
         Assert.Equal("gameovernew_type0_6gameovernew_type0_7", digit(0) + digit(1));   // 2 right, 1 wrong: 67
         GameHost.Tap(reset);
+        Assert.Equal("correct=0|error=0", GlobalParam.QuesToString());   // the replayed round counts only its own answers
         Assert.True(Until(() => ctl.mGuanka.guanka == 1 && F(ctl, "submit") != null && !ctl.inPass, 30));
         Assert.Equal(0, Game.Stars());
         Assert.True(Game.Find("Canvas/top/TopTitle/root").activeInHierarchy);

@@ -15,7 +15,6 @@ public class GamesDJTests
         var game = Game.Launch(SceneEnum.GraphicChange);
         var g1 = game.GetComponentInChildren<GraphicChangeGuanka1>();
         StandIn.Run(3f);
-        GlobalParam.ResetQuesCount();
         for (int round = 0; round < 2; round++)
         {
             var opts = g1.GetComponentsInChildren<GraphicChangeGuanka1_Option>();
@@ -49,7 +48,6 @@ public class GamesDJTests
         var game = Game.Launch(SceneEnum.DuangBall);
         var ctl = game.GetComponent<DuangBallCtl>();
         StandIn.Run(6f);
-        GlobalParam.ResetQuesCount();
         var btns = game.GetComponentsInChildren<DuangBallBtn>();
         for (int n = 0; n < 40 && !Over(); n++)
         {
@@ -121,7 +119,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.HappyFish);
         StandIn.Run(10f);
-        GlobalParam.ResetQuesCount();
         var lv = game.GetComponent<HappyFishCtrl>().HF1.transform;
         HappyFishRound(lv, true);
         Assert.Equal(1, Correct);
@@ -140,7 +137,6 @@ public class GamesDJTests
     public void FavoriteFoodLikedFoodFeedsEachAnimalToGameOverAndOtherFoodIsRefused()
     {
         var game = Game.Launch(SceneEnum.FavoriteFood);
-        GlobalParam.ResetQuesCount();
         var lv = game.GetComponentInChildren<FavoriteFoodGuanka1>();
         for (int n = 0; n < 5; n++)
         {
@@ -172,7 +168,6 @@ public class GamesDJTests
     public void FindSameAndUnSameMatchingAndOddAnimalsGoOnToGameOverAndWrongPickFails()
     {
         var game = Game.Launch(SceneEnum.FindSameAndUnSame);
-        GlobalParam.ResetQuesCount();
         var ctl = game.GetComponent<FindSameAndUnSameCtl>();
         for (int round = 0; round < 2; round++)
         {
@@ -209,7 +204,7 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.FruitParty);
         var ctl = game.GetComponent<FruitPartyCtl>();
-        GlobalParam.ResetQuesCount();
+        int start = Correct;                                      // FruitPartyCtl.Start counts one of each
         for (int n = 0; n < 6 && ctl.mCtlGuanka2 == null; n++)
         {
             StandIn.RunUntil(() => ctl.mCtlGuanka2 != null || F<bool>(ctl.mCtlGuanka1, "can_update") && ctl.mCtlGuanka1.transform.Find("mRtranSelect/rtran_fruit") != null, 40);
@@ -237,13 +232,13 @@ public class GamesDJTests
                 GameHost.Tap(g2.transform.Find(want[0] == left.mdata_num ? "mBtnLeftUp" : "mBtnRightUp").gameObject);
                 GameHost.Tap(g2.transform.Find("mOk").gameObject);
                 StandIn.Run(3f);
-                Assert.Equal(0, Correct);
+                Assert.Equal(start, Correct);
             }
             while (left.mdata_num != want[0]) { GameHost.Tap(g2.transform.Find(left.mdata_num < want[0] ? "mBtnLeftUp" : "mBtnLeftDown").gameObject); StandIn.Run(0.3f); }
             while (right.mdata_num != want[2]) { GameHost.Tap(g2.transform.Find(right.mdata_num < want[2] ? "mBtnRightUp" : "mBtnRightDown").gameObject); StandIn.Run(0.3f); }
             GameHost.Tap(g2.transform.Find("mOk").gameObject);
             StandIn.Run(3f);
-            Assert.Equal(round + 1, Correct);
+            Assert.Equal(start + round + 1, Correct);
         }
         StandIn.RunUntil(Over, 40);
         Assert.True(Over());
@@ -269,7 +264,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.GageHome);
         var ctl = game.GetComponent<GageHomeCtl>();
-        GlobalParam.ResetQuesCount();
         StandIn.Run(6f);
         int k = F<int>(ctl.mCtlGuanka1, "mdata_beishu");
         GageAnswer(ctl.mCtlGuanka1, k * 2 + 1, k);
@@ -299,7 +293,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.ExchangeFood);
         var ctl = game.GetComponent<ExchangeFoodCtrl>();
-        GlobalParam.ResetQuesCount();
         var l1 = ctl.EF1;
         for (int n = 0; n < 30 && ctl.EF2 == null; n++)
         {
@@ -333,7 +326,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.FindTheHouseNumber);
         var ctl = game.GetComponent<FindTheHouseNumberCtl>();
-        GlobalParam.ResetQuesCount();
         StandIn.Run(6f);
         var g1 = ctl.mCtlGuanka1;
         var animals = g1.GetComponentsInChildren<FindTheHouseNumberAnimal>();
@@ -394,7 +386,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.FormRelationship);
         var ctl = game.GetComponent<FormRelationshipCtrl>();
-        GlobalParam.ResetQuesCount();
         for (int pass = 0; pass < 2; pass++)
         {
             StandIn.RunUntil(() => ctl.FRL1 != null && F<bool>(ctl.FRL1, "canClick"), 30);
@@ -442,7 +433,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.EqualAndUnEqual);
         var ctl = game.GetComponent<EqualAndUnequalCtrl>();
-        GlobalParam.ResetQuesCount();
         for (int round = 0; round < 5 && ctl.Eau_second == null; round++)
         {
             StandIn.RunUntil(() => ctl.Eau_second != null || ctl.Eau_first.GetComponentsInChildren<Transform>().Any(t => t.name == "dashParent"), 30);
@@ -496,7 +486,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.DividingACake);
         var ctl = game.GetComponent<DividingACakeCtrl>();
-        GlobalParam.ResetQuesCount();
         // each cake takes a way of cutting not yet rewarded: the four two-cut ways, then a three-cut way
         var ways = new[] { new[] { 1, 2, 0, 3 }, new[] { 5, 8, 11, 14 }, new[] { 6, 7, 10, 15 }, new[] { 4, 9, 12, 13 }, new[] { 10, 13, 11, 14, 12, 15 } };
         for (int cake = 0; cake < 5; cake++)
@@ -536,7 +525,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.JuiceAndCup);
         var ctl = game.GetComponent<JuiceAndCupCtl>();
-        GlobalParam.ResetQuesCount();
         var g1 = ctl.mCtlGuanka1;
         var teacher = g1.GetComponentInChildren<JuiceAndCupTeacher>();
         for (int i = 0; i < 3; i++)
@@ -574,7 +562,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.DayAndNight);
         var ctl = game.GetComponent<DayAndNightCtl>();
-        GlobalParam.ResetQuesCount();
         StandIn.Run(4f);
         var cord = ctl.mCtlDay.transform.Find("mOnOff/box_on_off");
         GameHost.Drag(cord.gameObject, null, Screen(cord, -10)); // a short pull springs back
@@ -618,7 +605,6 @@ public class GamesDJTests
     public void HappySuperMarketFoodsWorthTenAndNotesInTheirSlotsGoOnToShoppingAndTooLittleIsRefused()
     {
         var game = Game.Launch(SceneEnum.HappySuperMarket);
-        GlobalParam.ResetQuesCount();
         StandIn.RunUntil(() => game.GetComponentsInChildren<HappySuperMarketFood>().Length == 5, 40);
         StandIn.Run(3f);
         var foods = game.GetComponentsInChildren<HappySuperMarketFood>().ToList();
@@ -689,7 +675,6 @@ public class GamesDJTests
     {
         var game = Game.Launch(SceneEnum.GroomAnimal);
         StandIn.Run(3f);
-        GlobalParam.ResetQuesCount();
         var animals = game.GetComponentsInChildren<GAnimal>();
         var shoes = game.GetComponentsInChildren<GShoes>();
         Assert.Equal(4, animals.Length);
@@ -716,7 +701,6 @@ public class GamesDJTests
     public void EasyLenthMensCountedLengthGoesOnAndWrongLengthShakes()
     {
         var game = Game.Launch(SceneEnum.EasyLenthMens);
-        GlobalParam.ResetQuesCount();
         for (int q = 0; q < 3; q++)
         {
             StandIn.RunUntil(() => game.transform.Find("guanka1").GetComponentsInChildren<Button>().Length == 3, 20);

@@ -170,7 +170,6 @@ public class MenuTests
         Guest();
         ApkInfo.g_begin_scene = SceneEnum.FindSameAndUnSame;
         SceneManager.Get().OpenGame();
-        GlobalParam.ResetQuesCount();
         for (int i = 0; i < 9; i++) GlobalParam.AddQuesCorrect();
         GlobalParam.AddQuesError();
         int coins = StudentInfo.Get().mDataReward.coin, replays = 0;
@@ -187,16 +186,20 @@ public class MenuTests
         Assert.Contains("\"mCurrentScore\":90", PlayerPrefs.GetString("userid=-1/AndroidGameData-FindSameAndUnSame"));
         Tap("Canvas/GameOver/mBtnReset");
         Assert.Equal(1, replays);
+        // the replayed round scores only its own answers: 4 right, 1 wrong
+        for (int i = 0; i < 4; i++) GlobalParam.AddQuesCorrect();
+        GlobalParam.AddQuesError();
         GameOverCtl.GetInstance().Show(3, () => replays++);
         StandIn.Run(4);
         if (Game.Find("Canvas/GameOver/reward") != null) Tap("Canvas/GameOver/mBtnBg");
-        StandIn.RunUntil(() => Shown("Canvas/GameOver/mBtnReturn") && StudentInfo.Get().mDataReward.coin == coins + 18, 30);
+        StandIn.RunUntil(() => Shown("Canvas/GameOver/mBtnReturn") && StudentInfo.Get().mDataReward.coin == coins + 17, 30);
+        Assert.Equal(80, data.mCurrentScore);
         Tap("Canvas/GameOver/mBtnReturn");
         Assert.Null(Global.instance.mCurrentGame);
         Assert.True(Game.Find("Canvas/scene/TwoPack").activeSelf);
         // the coin counter on TwoPack shows the new total (GlobalParam.ComMoney)
         Func<int, string> digit = i => Game.Find("Canvas/scene/TwoPack/UI/mImgCoin/mImg" + i).GetComponent<Image>().sprite.name;
-        Assert.Equal((coins + 18).ToString(), digit(0) + digit(1));
+        Assert.Equal((coins + 17).ToString(), digit(0) + digit(1));
     }
 
     [Fact]

@@ -80,6 +80,8 @@ public class Within20_SeaAdventrueCtl : MonoBehaviour
             mStones[i].Clear();
         }
         mStones.Clear();
+        if (null != mAnimal)
+            Destroy(mAnimal.gameObject);
         TopTitleCtl.instance.Reset();
         StartCoroutine("TBegin");
     }

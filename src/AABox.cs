@@ -276,7 +276,7 @@ public class AABox : MonoBehaviour
         List<Vector3> posList = SInitFormLeft(fishNum);
         for (int i = 0; i < aafArr.Length; i++)
         {
-            aafArr[i].SCtrlChangeQueue(posList[i]);
+            aafArr[i].SCtrlChangeQueue(posList[i % posList.Count]);
         }
     }
     #endregion

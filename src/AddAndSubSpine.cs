@@ -606,6 +606,10 @@ public class AddAndSubSpine : MonoBehaviour
     /// </summary>
     public void showZheng()
     {
+        if (null != mSpine && mSpine != mSpinez)
+        {
+            mSpine.gameObject.active = false;
+        }
         mSpine = mSpinez;
         mSpine.transform.localPosition = new Vector3(10000F, 0F, 0F);
         mSpine.gameObject.active = true;

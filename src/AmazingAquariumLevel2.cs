@@ -327,7 +327,7 @@ public class AmazingAquariumLevel2 : MonoBehaviour {
 				RaycastHit hit;
 				// Releasing over a point on the same layer as the start point, meaning the same
 				// row, is refused below and the line shrinks back.
-				if (Physics.Raycast (ray, out hit, 1000, 3 << 10)) {
+				if (mSelect.gameObject.layer != 12 && Physics.Raycast (ray, out hit, 1000, 3 << 10)) {
 					RectTransform rt = hit.transform.GetComponent<RectTransform> ();
 					mEnd = rt;
 					int eLayer = hit.transform.gameObject.layer;

@@ -304,9 +304,9 @@ public class AnimalCompSpine : MonoBehaviour
     public void setData(string _prefab, int id,string _comType)
     {
         comType = _comType;
-        bool hasfz = true;
-        // hasfz is reset to true on every call, but it is only cleared inside this first-call
-        // block. On a second call with spine_z present, Find("spine") is tried instead.
+        bool hasfz = null == mSpinez;
+        // hasfz starts false on a later call when spine_z was found before. On the first call it
+        // is cleared inside this first-call block.
         if (null == mSpine)
         {
             mrtran = GetComponent<RectTransform>();
@@ -389,8 +389,15 @@ public class AnimalCompSpine : MonoBehaviour
     private IEnumerator TDelayShowZ()
     {
         yield return new WaitForSeconds(0.02f);
-        mSpine.transform.localPosition = new Vector3(0, 0, 0);
-        mSpinec.gameObject.active = false;
+        mSpinez.transform.localPosition = new Vector3(0, 0, 0);
+        if (mSpine != mSpinez)
+        {
+            yield break;
+        }
+        if (null != mSpinec)
+        {
+            mSpinec.gameObject.active = false;
+        }
         if (null != mSpineb)
         {
             mSpineb.gameObject.active = false;

@@ -96,11 +96,11 @@ public class ADbg : MonoBehaviour {
         {
             p = Mathf.Sin(0.5f * Mathf.PI * i);
             lzl.localPosition = Vector3.Lerp(inLeft, outLeft, p);
-            lzr.localPosition = Vector3.Lerp(inRight, inRight, p);
+            lzr.localPosition = Vector3.Lerp(inRight, outRight, p);
             yield return wf;
         }
         lzl.localPosition = outLeft;
-        lzr.localPosition = inRight;
+        lzr.localPosition = outRight;
     }
 }
 

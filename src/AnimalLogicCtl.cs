@@ -452,7 +452,7 @@ public class AnimalLogicCtl : BaseScene
             mFrames[i + 6].transform.localScale = new Vector3(0.7f, 0.7f, 1f);
             mFrames[i + 6].mRtran.anchoredPosition3D = answer_poss[i] + new Vector3(480, -30, 0);
             mFrames[i + 6].SetColor(1);
-            mFrames[i + 6].mFrame.enabled = true;
+            mFrames[i + 6].mFrame.enabled = false;
 
         }
     }

@@ -818,7 +818,7 @@ public class AnimalPlace2 : MonoBehaviour
 
             LittleAnimalFriendsCtrl.gInstanse.LA2.ResetData();
         }
-        else
+        else if (name != "left" || !clickLeft)
         {
             // A wrong answer changes no counts. Every animal plays its fail animation and the
             // child can keep adjusting.

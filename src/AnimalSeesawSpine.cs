@@ -639,6 +639,14 @@ public class AnimalSeesawSpine : MonoBehaviour {
         {
             mSpinec.gameObject.active = false;
         }
+        if (null != mSpinec1)
+        {
+            mSpinec1.gameObject.active = false;
+        }
+        if (null != mSpinec2)
+        {
+            mSpinec2.gameObject.active = false;
+        }
         PlayIdle();
     }
     /// <summary>

@@ -289,7 +289,7 @@ public class AnimalSpineCtr : MonoBehaviour
 			gangY = 128;
 
 			break;
-		case "bear":
+		case "bruin":
 			gangY = 139;
 
 			break;
@@ -569,7 +569,7 @@ public class AnimalSpineCtr : MonoBehaviour
 		case "pig":
 			vtemp = new Vector3 (0, 81, 0);
 			break;
-		case "bear":
+		case "bruin":
 			vtemp = new Vector3 (0, 71, 0);
 			break;
 		case "leopard":
@@ -682,7 +682,7 @@ public class AnimalSpineCtr : MonoBehaviour
 		}
 		mSpine.AnimationState.ClearTracks ();
 		TrackEntry t = mSpine.AnimationState.SetAnimation (1, spine_name[1], true);
-		currAn = "left";
+		currAn = "right";
 	}
 	///播放天平右拉
 	public void playToLeftWeight(){
@@ -691,7 +691,7 @@ public class AnimalSpineCtr : MonoBehaviour
 		}
 		mSpine.AnimationState.ClearTracks ();
 		TrackEntry t = mSpine.AnimationState.SetAnimation (1, spine_name[2], true);
-		currAn = "right";
+		currAn = "left";
 	}
 
 	public void playToBothWeight(bool isplay){

@@ -659,7 +659,7 @@ public class AnimalsPlace : MonoBehaviour
 			clickLeft = clickRight = false;
 			LittleAnimalFriendsCtrl.gInstanse.LA1.ResetData();
 		}
-		else{
+		else if (!(name == "left" && clickLeft)){
 			// A wrong answer changes no state, so the child can adjust the counts and confirm
 			// again.
 			Transform animalChild = null;

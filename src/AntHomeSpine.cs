@@ -478,6 +478,7 @@ public class AntHomeSpine : MonoBehaviour
         PlayWalk();
         for (int i = currIndex; i < roadPoss.Count; i++)
         {
+            currIndex = i - 1;
             Vector3 startPos = transform.localPosition;
             Vector3 endPos = roadPoss[i];
             while (true)
@@ -603,6 +604,10 @@ public class AntHomeSpine : MonoBehaviour
             mSpineb.gameObject.active = false;
         if (null != mSpinec)
             mSpinec.gameObject.active = false;
+        if (null != mSpinec1)
+            mSpinec1.gameObject.active = false;
+        if (null != mSpinec2)
+            mSpinec2.gameObject.active = false;
         PlayIdle();
     }
 

@@ -124,6 +124,7 @@ public class CANumber : MonoBehaviour
             // 1 is always shown as a fixed digit; 0 gets neither digits nor a collider.
             if(num == 1)
             {
+                check = 1;
                 _num = 1;
                 numImg2 = UguiMaker.newImage("",transform,"canyonadventure_sprite",_num+"",false,LoadResourcesEnum.Ab);
 

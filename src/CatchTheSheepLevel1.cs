@@ -759,6 +759,8 @@ public class CatchTheSheepLevel1:MonoBehaviour
             child.rotation = Quaternion.identity;
             rd2 = child.GetComponent<Rigidbody2D>();
             rd2.isKinematic = true;
+            rd2.velocity = Vector2.zero;
+            rd2.angularVelocity = 0f;
             child.SetParent(ballP);
             child.localPosition = Vector3.zero;
             child.localScale = Vector3.one;

@@ -126,6 +126,7 @@ public class ClassifyFruitCtr : MonoBehaviour {
 	private List<int> dengShiIndexToPrefabs{ get; set; }
 
 	private IEnumerator TCreateGame1(){
+		inPass = true;
 		Game1 = UguiMaker.newGameObject("Game1",transform);
 		GameObject roleContain = UguiMaker.newGameObject("roleContain",Game1.transform);
 		GameObject deskContain = UguiMaker.newGameObject("deskContain",Game1.transform);

@@ -327,8 +327,8 @@ public class ClassifyFruitSpine : MonoBehaviour
     int currIndex = 0;
     public void stopMove()
     {
-        // Must run before StopCoroutine so that a later continueMove skips the node that was being
-        // approached when stopped.
+        // Must run before StopCoroutine so that a later continueMove resumes at the node that was
+        // being approached when stopped.
         currIndex++;
         StopCoroutine("TGoToNextNodle");
     }
@@ -344,6 +344,7 @@ public class ClassifyFruitSpine : MonoBehaviour
         {
             Vector3 startPos = transform.localPosition;
             Vector3 endPos = roadPoss[i];
+            currIndex = i - 1;
             while (true)
             {
                 // Moves a fixed speedcurr units per 0.01 s step toward the node; with speed 5 and
@@ -493,6 +494,14 @@ public class ClassifyFruitSpine : MonoBehaviour
         if (null != mSpinec)
         {
             mSpinec.gameObject.active = false;
+        }
+        if (null != mSpinec1)
+        {
+            mSpinec1.gameObject.active = false;
+        }
+        if (null != mSpinec2)
+        {
+            mSpinec2.gameObject.active = false;
         }
 
         PlayIdle();

@@ -1172,6 +1172,7 @@ public class CountAndClassifyCtr : MonoBehaviour
         {
             submit.sprite = ResManager.GetSprite("countandclassify_sprite", "btn_ok_up", LoadResourcesEnum.Ab);
             submit.enabled = true;
+            submit.gameObject.GetComponent<BoxCollider2D>().enabled = true;
         }
         if (null != mirr_up)
         {
@@ -1183,6 +1184,7 @@ public class CountAndClassifyCtr : MonoBehaviour
         if (null != submit)
         {
             submit.enabled = false;
+            submit.gameObject.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
 

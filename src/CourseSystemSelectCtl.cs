@@ -103,7 +103,10 @@ public class CourseSystemSelectCtl : PopBase
             TwoPackCtl.instance.ReflushAge(selectIndex, false);
         }
         //刷新站点
-        TwoPackCtl.instance.FlushStation(selectIndex);
+        if (TwoPackCtl.instance)
+        {
+            TwoPackCtl.instance.FlushStation(selectIndex);
+        }
         if(StudentInfo.Get().exchange)
         {
             PopUIManager.Open(PopEnum.ActivityConvert);
@@ -130,7 +133,10 @@ public class CourseSystemSelectCtl : PopBase
             ThreePackCtl.instance.FlushItem(0);
         }
         //刷新站点
-        TwoPackCtl.instance.FlushStation(0);
+        if (TwoPackCtl.instance)
+        {
+            TwoPackCtl.instance.FlushStation(0);
+        }
         if (StudentInfo.Get().exchange)
         {
             PopUIManager.Open(PopEnum.ActivityConvert);

@@ -104,9 +104,10 @@ public class DACBtn : MonoBehaviour
 
     public void CtrlScale()
     {
-        // Stops every running animation on this object, including a shake, which leaves isShake
-        // true.
+        // Stops every running animation on this object, including a shake, so isShake is
+        // cleared.
         StopAllCoroutines();
+        isShake = false;
         initScale = transform.localScale;
         StartCoroutine(Scale());
     }
@@ -128,5 +129,6 @@ public class DACBtn : MonoBehaviour
     void OnDisable()
     {
         StopAllCoroutines();
+        isShake = false;
     }
 }

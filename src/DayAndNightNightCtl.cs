@@ -34,6 +34,12 @@ public class DayAndNightNightCtl : MonoBehaviour {
     public void Init() {
 		StopAllCoroutines ();
 
+        // Objects from an earlier Init are removed; the cord is kept and reused below.
+        foreach (Transform child in transform)
+        {
+            if (null == mOnOff || child != mOnOff.transform) Destroy(child.gameObject);
+        }
+
         mRtran = GetComponent<RectTransform>();
 
         mBg0 = UguiMaker.newRawImage("mBg0", transform, "dayandnight_texture", "night_bg0", false);
@@ -141,6 +147,7 @@ public class DayAndNightNightCtl : MonoBehaviour {
 			rt.anchorMax = new Vector2 (0.5f, 0);
 			rt.anchoredPosition = new Vector2 (0, 75);
 		}
+        mOnOff.transform.SetAsLastSibling();
         // A length of 300 is the resting length. TOnOffReset shrinks back to it and treats
         // anything over 320 as a pull.
         mOnOff.rectTransform.sizeDelta = new Vector2(80, 300);

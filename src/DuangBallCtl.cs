@@ -294,12 +294,13 @@ public class DuangBallCtl : BaseScene {
                 }
                 yield return new WaitForSeconds(0.01f);
             }
-            // This returns the balls to the pool without clearing their mdata_rule_num entry, so
-            // later entries can stop matching their rows.
+            // This returns the balls to the pool and drops their mdata_rule_num entry, so later
+            // entries keep matching their rows.
             for (int i = 0; i < 12; i++) {
                 mBallsQue[0].Show(false); mBallsQue[0].ShowFame(false);
                 mAllBalls.Add(mBallsQue[0]); mBallsQue.RemoveAt(0);
             }
+            mdata_rule_num.RemoveAt(0);
             StartCoroutine("TCreateBall");
             yield return new WaitForSeconds(0.5f);
             List<int> colors = GetCurrentColor();

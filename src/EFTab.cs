@@ -99,6 +99,7 @@ public class EFTab : MonoBehaviour {
 		// Stops any running move so it cannot fight this scale tween. Scale starts from the
 		// current scale, not from the initScale set earlier.
 		StopAllCoroutines ();
+		blinkCo = null;
 		initScale = transform.localScale;
 		StartCoroutine (Scale());
 	}
@@ -112,21 +113,30 @@ public class EFTab : MonoBehaviour {
 			yield return wf;
 		}
 	}
+	private Vector3 blinkBase;
+	private Coroutine blinkCo;
 	public void CtrlBlinkScale(){
+		if (blinkCo != null) {
+			StopCoroutine (blinkCo);
+			transform.localScale = blinkBase;
+		}
 		initScale = transform.localScale;
-		StartCoroutine (BlinkScale());
+		blinkBase = initScale;
+		blinkCo = StartCoroutine (BlinkScale());
 	}
 	IEnumerator BlinkScale(){
 		float p = 0;
 		float k = 0.3f;
 		WaitForSeconds wf = new WaitForSeconds (0.01f);
 		for (float i = 0; i <= 1; i = i + 0.08f) {
-			// Abs of sin(pi*i) goes 0 to 1 and back, so with k = 0.3 the scale peaks near 1.3x and
-			// ends close to its start.
+			// Abs of sin(pi*i) goes 0 to 1 and back, so with k = 0.3 the scale peaks near 1.3x; it is
+			// set back to its start after the loop.
 			p = Mathf.Abs(Mathf.Sin (Mathf.PI  * i));
-			transform.localScale =  initScale * (1+p*k);
+			transform.localScale =  blinkBase * (1+p*k);
 			yield return wf;
 		}
+		transform.localScale = blinkBase;
+		blinkCo = null;
 	}
 	public void CtrlChangePos(){
 		StartCoroutine (ChangePos());
@@ -169,5 +179,6 @@ public class EFTab : MonoBehaviour {
 	}
 	void OnDisable(){
 		StopAllCoroutines ();
+		blinkCo = null;
 	}
 }

@@ -46,7 +46,10 @@ public class FeedBackQuestionItem:MonoBehaviour {
             // Content is built only on the first open. Later opens just show the stored pieces,
             // because a second load would add duplicates.
             if (this.mContext.Count == 0)
+            {
+                this.StopCoroutine("TLoadContext");
                 this.StartCoroutine("TLoadContext");
+            }
             else
             {
                 this.ReCalculateSize();
@@ -89,9 +92,10 @@ public class FeedBackQuestionItem:MonoBehaviour {
                 raw.rectTransform.anchorMin = new Vector2(0.5f, 1);
                 // Images are scaled to a width of 852 while keeping their aspect ratio. A 400x200
                 // image becomes 852x426.
-                raw.rectTransform.sizeDelta = new Vector2(852, 852f * www.texture.height / www.texture.width);
+                var tex = www.texture;
+                raw.rectTransform.sizeDelta = new Vector2(852, 852f * tex.height / tex.width);
                 raw.rectTransform.anchoredPosition = pos;
-                raw.texture = www.texture;
+                raw.texture = tex;
                 pos.y = raw.rectTransform.anchoredPosition.y - raw.rectTransform.sizeDelta.y - 15;
                 this.mContext.Add(raw.rectTransform);
             }
@@ -119,7 +123,10 @@ public class FeedBackQuestionItem:MonoBehaviour {
                 pos.y = txt.rectTransform.anchoredPosition.y - txt.rectTransform.sizeDelta.y - 15;
                 this.mContext.Add(txt.rectTransform);
             }
-            this.ReCalculateSize();
+            var open = Mathf.Approximately(180, this.transform.Find("up/icon").localEulerAngles.z);
+            this.mContext[this.mContext.Count - 1].gameObject.SetActive(open);
+            if (open)
+                this.ReCalculateSize();
             if (this.funcFlushScroll != null)
                 this.funcFlushScroll(this);
             // Building one piece per frame lets the list relayout step by step instead of

@@ -176,6 +176,7 @@ public class FindSameAndUnSameGuanka2 : MonoBehaviour
     {
         if (obj.name.Equals(m_same_id))
         {
+            foreach (RawImage b in mSelectBtnFrame.GetComponentsInChildren<RawImage>()) b.raycastTarget = false;
             GlobalParam.AddQuesCorrect();
             FindSameAndUnSameCtl.Get().mSound.PlayShort("按钮点击正确");
             FindSameAndUnSameCtl.Get().mSound.PlayTipDefaultAb("谢谢你，它们终于能顺利演出了", 1f, false);

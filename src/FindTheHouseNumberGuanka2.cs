@@ -127,6 +127,7 @@ public class FindTheHouseNumberGuanka2 : MonoBehaviour
             // The hand is placed at a fixed offset inside the first animal, converted to world
             // space.
             mGuide.SetClickTipPos(mAnimal[0].transform.localToWorldMatrix.MultiplyPoint(new Vector3(-119f, 45f, 0f)));
+            mGuide.gameObject.SetActive(mdata_scene == 1);
         }
 
         FindTheHouseNumberCtl.instance.mSound.PlayTipDefaultAb("tip规则2-0" + ApkInfo.GetTipsLastName(), 1f, true);
@@ -314,9 +315,10 @@ public class FindTheHouseNumberGuanka2 : MonoBehaviour
                 FindTheHouseNumberCtl.instance.mSound.PlayShort("按钮0");
                 StartCoroutine("TBeginScene2");
 
-                // The hand guide is hidden once an animal is chosen. It exists from TBegin, which
-                // runs before this scene.
-                mGuide.gameObject.SetActive(false);
+                // The hand guide is hidden once an animal is chosen. TBegin creates it only after
+                // its first wait, so it may not exist yet.
+                if (null != mGuide)
+                    mGuide.gameObject.SetActive(false);
             }
         }
     }

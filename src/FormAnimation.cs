@@ -123,11 +123,9 @@ public class FormAnimation : MonoBehaviour {
     public void CtrlShake()
     {
         FormRelationshipCtrl.gInstanse.mSound.PlayShortDefaultAb("shapeShake");
-        // Stops every coroutine on this object, including an unfinished entry or a pending
-        // CallBack, so tapping mid-animation can leave the shape part way and skip the controller
-        // report.
-        StopAllCoroutines();
-        StartCoroutine(Shake());
+        // Stops only a running shake, so an unfinished entry or a pending CallBack keeps going.
+        StopCoroutine("Shake");
+        StartCoroutine("Shake");
     }
     protected IEnumerator Shake()
     {

@@ -116,12 +116,17 @@ public class FruitPartyPan : MonoBehaviour
                 {
                     float time1 = 0;
                     // Runs six steps, reaching a scale of 0.4 at time1 = 0.5, before snapping to
-                    // zero.
-                    while (time1 < 0.6f)
+                    // zero, or back to full size if the slot is needed again meanwhile.
+                    while (time1 < 0.6f && i >= mdata_num)
                     {
                         mFruits[i].transform.localScale = Vector3.Lerp(new Vector3(0.8f, 0.8f, 1f), Vector3.zero, time1);
                         yield return new WaitForSeconds(0.01f);
                         time1 += 0.1f;
+                    }
+                    if (i < mdata_num)
+                    {
+                        mFruits[i].transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+                        break;
                     }
                     mFruits[i].transform.localScale = Vector3.zero;
                     mFruits[i].gameObject.SetActive(false);

@@ -114,7 +114,7 @@ public static partial class PrefabTable
         yield return Question("3-400", Title("title0"), Title("title1", 2732), "+layout", Wired(Row("layout/", 4, -100, 400, 400), "ClkFish(.)"),
             Pic("-select", 0, 0, 100, 100), "@Game3_400.mSelectImg=select");
         // 3-401: the slots 0..2 in a row (3D for the drop, 2D for the snap and the check) and the pieces of the same names
-        // in a column on their right, so the check's up-right ray from a piece meets no slot but the one it lies on.
+        // in a column on their right; the check tests the point under each piece for the slot it lies on.
         var q401 = new List<string> { Title("title") };
         for (int i = 0; i < 3; i++)
         {

@@ -106,7 +106,7 @@ public class Game3_401 : MonoBehaviour
 			string s = a[i].gameObject.name + "-";
 			// Casts from each piece's position, so a piece left off its matching slot scores
 			// false.
-			var ray = Physics2D.RaycastAll(a[i].transform.position, Vector2.one);
+			var ray = Physics2D.RaycastAll(a[i].transform.position, Vector2.zero);
 			foreach (RaycastHit2D hit in ray)
 			{
 				s += ", " + hit.collider.gameObject.name;

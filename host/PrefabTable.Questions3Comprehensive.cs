@@ -62,7 +62,7 @@ public static partial class PrefabTable
         yield return e.ToArray();
 
         // 3-8: a picture "bg" (a tap on it puts a ring) with the three places to ring, 2D colliders bg/0..2; OK counts
-        // the places a 2D ray from each ring up and to the right meets, so none lies on that diagonal of another.
+        // the places under each ring's point.
         e = Question0_5("3-8", "+bg:Image,BoxCollider(size=2200 1100 1)," + Rect(0, -80, 2200, 1100));
         int[,] spots = { { -600, 200 }, { 0, -250 }, { 700, 0 } };
         for (int i = 0; i < 3; i++) e.Add("+bg/" + i + ":BoxCollider2D(size=200 200)," + Rect(spots[i, 0], spots[i, 1], 200, 200));

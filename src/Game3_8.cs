@@ -103,7 +103,7 @@ public class Game3_8 : MonoBehaviour
                 continue;
             }
 
-            var hits = Physics2D.RaycastAll(mQuan[i].transform.position, Vector3.one);
+            var hits = Physics2D.RaycastAll(mQuan[i].transform.position, Vector2.zero);
             foreach (var v in hits)
             {
                 // A target hit by several circles is counted once.

@@ -40,9 +40,8 @@ public class Game5_104 : MonoBehaviour
         mIsClickOK = true;
         List<string> correctNames = new List<string>() { "s2", "s3", "s5", "s6", "s7", "s8", "s11", "s12", "s13" };
         List<string> selectNames = new List<string>();
-        // Selection is read from circle visibility and starts at s1, so s0 is never counted as
-        // selected.
-        for (int i = 1; i <= 13; i++)
+        // Selection is read from circle visibility.
+        for (int i = 0; i <= 13; i++)
         {
             if (transform.Find("s" + i + "/quan").gameObject.activeSelf)
             {

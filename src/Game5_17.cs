@@ -221,8 +221,9 @@ public class Game5_17 : MonoBehaviour
                 isSubmit = false;
             }
         }
-        if (isSubmit)
+        if (isSubmit && canUpdate)
         {
+            canUpdate = false;
             isSubmit = true;
             for (int i = 0; i < questionDay.Count; i++)
             {
@@ -258,6 +259,10 @@ public class Game5_17 : MonoBehaviour
     /// </summary>
     public bool ClkOK()
     {
+        if (!canUpdate)
+        {
+            return true;
+        }
         canUpdate = false;
         bool isSubmit = true;
         for (int i = 0; i < questionDay.Count; i++)

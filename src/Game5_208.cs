@@ -23,8 +23,10 @@ public class Game5_208 : MonoBehaviour
 
     public void Clk(string msg)
     {
-        // No guard stops further clicks, so each one within the delay adds a result and schedules
-        // another NextGame.
+        // Only the first click counts; later clicks within the delay are ignored.
+        if (m_clickok)
+            return;
+        m_clickok = true;
         Invoke("NextGame", 1);
 
         mGameStatistics.Add((msg.Equals("true")));

@@ -55,8 +55,10 @@ public class GangGan : MonoBehaviour {
             bg = UguiMaker.newRawImage("ganggan", this.transform, "animalseesaw_texture", "ganggan", true);
         }
 
-        // Calling setInit again discards both sides and their animals, but does not reset mNum1
+        // Calling setInit again discards both sides and their animals, and resets mNum1
         // and mNum2. Each call also makes another demo image without removing the previous one.
+        this.mNum1 = 0;
+        this.mNum2 = 0;
         if (null != contain1)
         {
             GameObject.Destroy(contain1);

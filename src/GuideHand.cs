@@ -53,9 +53,9 @@ public class GuideHand : MonoBehaviour
 
             // Moves a fixed number of units per frame, so drag duration depends on frame rate;
             // stops once within one step of endPos rather than landing exactly on it.
-            while (speed < Vector3.Distance(hand.transform.localPosition, endPos))
+            while (speed < Vector3.Distance(hand.transform.localPosition, endPos + offset))
             {
-                hand.transform.localPosition += (endPos - hand.transform.localPosition).normalized * speed;
+                hand.transform.localPosition += (endPos + offset - hand.transform.localPosition).normalized * speed;
                 yield return 1;
 
             }

@@ -303,7 +303,7 @@ public class HFLeve1 : MonoBehaviour {
             soundMgr.PlayShort("happyfish_sound", "bookBtn", 0.2f);
             img.color = new Color32(255, 255, 255, 255);
             // Opening again only reactivates the panel if it was already built and then hidden;
-            // otherwise the hand hint is hidden and the panel is built below.
+            // otherwise the hand hint is hidden and the panel is built below if none exists yet.
             if (BG_learnModel != null&&!BG_learnModel.gameObject.activeSelf) {
                 BG_learnModel.gameObject.SetActive(true);
                 img.color = new Color32(255, 255, 255, 250);
@@ -330,6 +330,9 @@ public class HFLeve1 : MonoBehaviour {
                     }
                 }
             }   
+            if (BG_learnModel != null) {
+                return;
+            }
             //未创建先创建一个弹出来的上层
             BG_learnModel = UguiMaker.newImage("BG_learnModel", img.transform, "happyfish_sprite", "bg_blue", result: false, resouceType: LoadResourcesEnum.Ab);
             BG_learnModel.SetNativeSize();

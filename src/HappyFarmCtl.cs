@@ -64,6 +64,8 @@ public class HappyFarmCtl : BaseScene {
     public void Reset()
     {
         TopTitleCtl.instance.Reset();
+        for (int i = 0; i < mIsAddStar.Count; ++i) mIsAddStar[i] = false;
+        for (int i = 0; i < mSuccessTag.Count; ++i) mSuccessTag[i].gameObject.SetActive(false);
         Debug.LogError("Reset");
         mSound.PlayTipDefaultAb("规则" + ApkInfo.GetTipsLastName(), 1f, true);
     }

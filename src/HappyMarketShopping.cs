@@ -1118,6 +1118,10 @@ public class HappyMarketShopping : MonoBehaviour {
         for (int i = 0; i < deskMoneyContainGo.transform.childCount; i++)
         {
             ShoppingMoney temp = deskMoneyContainGo.transform.GetChild(i).gameObject.GetComponent<ShoppingMoney>();
+            if (temp == _money)
+            {
+                continue;
+            }
             if (temp.mValue == _money.mValue)
             {
                 if (null == pmoney)

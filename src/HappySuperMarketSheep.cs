@@ -162,6 +162,7 @@ public class HappySuperMarketSheep : MonoBehaviour
         mSpine.gameObject.SetActive(true);
         mSpinec.gameObject.SetActive(false);
         mSpineb.gameObject.SetActive(false);
+        shadow.transform.localPosition = getShadowPos();
 
         PlayIdle();
     }
@@ -173,6 +174,7 @@ public class HappySuperMarketSheep : MonoBehaviour
         mSpine.gameObject.SetActive(true);
         mSpinez.gameObject.SetActive(false);
         mSpineb.gameObject.SetActive(false);
+        shadow.transform.localPosition = getShadowPos();
 
     }
 

@@ -128,7 +128,7 @@ public class JuiceAndCupAnimal : MonoBehaviour {
         JuiceAndCupCtl.instance.mSound.PlayShortDefaultAb("放下杯子", 1f);
     }
 
-    public void CallbackLayEnd(AnimationState state, int trackIndex)
+    public void CallbackLayEnd(Spine.AnimationState state, int trackIndex)
     {
         mHandFront.gameObject.SetActive(false);
         control_cup_lay = false;

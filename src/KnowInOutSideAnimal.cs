@@ -61,8 +61,12 @@ public class KnowInOutSideAnimal: MonoBehaviour
         mSpineBall.AnimationState.SetAnimation(1, "ball", true);
         mCurentAnimation = "ball";
 
-        // A new AudioSource is added on every call. Only PlayWalk destroys it, so the bounce loop
-        // keeps playing through eat, read and write.
+        // A new AudioSource is added on every call, replacing the previous one. Apart from that,
+        // only PlayWalk destroys it, so the bounce loop keeps playing through eat, read and write.
+        if (null != mAudioPiQiu)
+        {
+            Destroy(mAudioPiQiu);
+        }
         mAudioPiQiu =  gameObject.AddComponent<AudioSource>();
         mAudioPiQiu.clip = ResManager.GetClip("knowinoutside_sound", "拍皮球");
         mAudioPiQiu.loop = true;

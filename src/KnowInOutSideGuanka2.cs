@@ -298,10 +298,13 @@ public class KnowInOutSideGuanka2 : MonoBehaviour
             }
             else
             {
-                // Each drop that leaves the board not yet correct counts one error, even while
-                // other pieces are still in the tray.
-                GlobalParam.AddQuesError();
-                PlayTipSound();
+                // A drop that puts this piece on the wrong side counts one error and plays a hint.
+                bool flag4 = (mCurentSelect.mdata_inoutside == -1) == mdata_ids_inside.Contains(mCurentSelect.mdata_id);
+                if (!flag4)
+                {
+                    GlobalParam.AddQuesError();
+                    PlayTipSound();
+                }
                 // The "try again" line plays only when every piece has been placed and the result
                 // is still wrong.
                 bool flag3 = true;
@@ -383,8 +386,12 @@ public class KnowInOutSideGuanka2 : MonoBehaviour
             }
             else
             {
-                GlobalParam.AddQuesError();
-                PlayTipSound();
+                bool flag4 = (mCurentSelect.mdata_inoutside == -1) == mdata_ids_inside.Contains(mCurentSelect.mdata_id);
+                if (!flag4)
+                {
+                    GlobalParam.AddQuesError();
+                    PlayTipSound();
+                }
                 bool flag3 = true;
                 for (int k = 0; k < mSelects.Count; k++)
                 {
@@ -464,8 +471,12 @@ public class KnowInOutSideGuanka2 : MonoBehaviour
             }
             else
             {
-                GlobalParam.AddQuesError();
-                PlayTipSound();
+                bool flag4 = (mCurentSelect.mdata_inoutside == -1) == mdata_ids_inside.Contains(mCurentSelect.mdata_id);
+                if (!flag4)
+                {
+                    GlobalParam.AddQuesError();
+                    PlayTipSound();
+                }
                 bool flag3 = true;
                 for (int k = 0; k < mSelects.Count; k++)
                 {

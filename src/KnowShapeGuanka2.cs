@@ -41,7 +41,7 @@ public class KnowShapeGuanka2 : MonoBehaviour
 
     public void Begin()
     {
-        KnowShapeCtl.instance.mSound.PlayTipDefaultAb("规则2" + ApkInfo.GetTipsLastName() + ApkInfo.GetTipsLastName(), 1, true);
+        KnowShapeCtl.instance.mSound.PlayTipDefaultAb("规则2" + ApkInfo.GetTipsLastName(), 1, true);
         // Shuffles the four scenes so each round shows a different one; mdata_process starts at -1
         // because Flush increments before reading mdata_index.
         this.mdata_indexs = Common.BreakRank(new List<int> { 0, 1, 2, 3, });

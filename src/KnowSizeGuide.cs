@@ -271,9 +271,15 @@ public class KnowSizeGuide : MonoBehaviour
 		}
 		mCtrl.SoundCtrl.StopSound ();
 		mCtrl.SoundCtrl.PlaySortSound (ResManager.GetClip ("a_default_sound", "button_down"));
-		mBigObj.ButtonActive (false);
-		mSmallObj.ButtonActive (false);
-		ToDoScale (false);
+		if (mBigObj != null) {
+			mBigObj.ButtonActive (false);
+		}
+		if (mSmallObj != null) {
+			mSmallObj.ButtonActive (false);
+		}
+		if (mBigObj != null && mSmallObj != null) {
+			ToDoScale (false);
+		}
 		if (theIEForNext != null) {
 			mCtrl.StopCoroutine (theIEForNext);
 		}

@@ -200,9 +200,9 @@ public class KnowSizeLevel1 : UnityEngine.MonoBehaviour
 		{
 			PlayWenhaoEffect(false);
 			nCount++;
-			// Only after the last question is clicking shut off here; between questions both
-			// buttons are disabled instead and fresh objects replace them in SetData.
-			if(nCount >= nToCount){bCanClick = false;}
+			// Clicking is shut off on every correct answer and turned back on by SetData once
+			// the next pair is fully shown; both buttons are disabled as well.
+			bCanClick = false;
 			mBigObj.ButtonActive(false);
 			mSmallObj.ButtonActive(false);
 			mCtrl.StartCoroutine(ieForNext());
@@ -288,9 +288,6 @@ public class KnowSizeLevel1 : UnityEngine.MonoBehaviour
 			SetData();
 		}
 
-		// Runs after the branch above, so each correct answer is counted here as well as in
-		// ClickObjCall.
-		GlobalParam.AddQuesCorrect();
 	}
 
 
@@ -423,10 +420,6 @@ public class KnowSizeLevel1 : UnityEngine.MonoBehaviour
 			mCtrl.SoundCtrl.PlaySound(mcpList[a]);
 			yield return new WaitForSeconds(mcpList[a].length);
 		}
-
-		// Runs only if the prompt plays to the end without being stopped; the click handler has
-		// already counted this error once.
-		GlobalParam.AddQuesError();
 		
 	}
 

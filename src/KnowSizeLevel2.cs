@@ -341,7 +341,6 @@ public class KnowSizeLevel2 : MonoBehaviour
         mCtrl.SoundCtrl.PlaySound(mcp, 1f);
         // Waits for the praise clip's own length before moving on.
         yield return new WaitForSeconds(mcp.length);
-        GlobalParam.AddQuesCorrect();
 
         if (nCount >= 2)
         {
@@ -768,8 +767,6 @@ public class KnowSizeLevel2 : MonoBehaviour
             mCtrl.SoundCtrl.PlaySound(mcpList[i], 1f);
             yield return new WaitForSeconds(mcpList[i].length);
         }
-
-        GlobalParam.AddQuesError();
     }
     #endregion
 

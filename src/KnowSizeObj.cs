@@ -207,7 +207,7 @@ public class KnowSizeObj : MonoBehaviour
             fdelay = aanimation.duration;
         }
         yield return new WaitForSeconds(fdelay);
-        mSpine.AnimationState.SetAnimation(1, "Idle", false);
+        mSpine.AnimationState.SetAnimation(1, "Idle", true);
         bPlay = false;
     }
     IEnumerator iePlayDaJiDan()

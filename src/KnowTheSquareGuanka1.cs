@@ -23,6 +23,7 @@ public class KnowTheSquareGuanka1 :MonoBehaviour {
 	}
 
 	private void ClkSquare(){
+        if (!mSquare.raycastTarget) return;
         // Disables further taps until TCreateQizi finishes, so m_progress advances once per
         // object.
         mSquare.raycastTarget = false;

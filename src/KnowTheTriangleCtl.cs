@@ -70,6 +70,7 @@ public class KnowTheTriangleCtl : MonoBehaviour
 	IEnumerator	TKillGuanka(int _guanka)
 	{
 		guanka = _guanka;
+		KnowTheTriangleGuanka1 oldGuanka1 = mGuanka1;
 		switch(guanka)
 		{
 		case 1:
@@ -92,6 +93,7 @@ public class KnowTheTriangleCtl : MonoBehaviour
 		switch(guanka)
 		{
 		case 1:
+			if(null != oldGuanka1)	Destroy(oldGuanka1.gameObject);
 			if(null != mGuanka2)	Destroy(mGuanka2.gameObject);
 			if(null != mGuanka3)	Destroy(mGuanka3.gameObject);
 			break;

@@ -42,6 +42,7 @@ public class KnowledgeModleLittleFish : MonoBehaviour
             p = Mathf.Sin((Mathf.PI / 2) * i);
             _c.a = Mathf.Lerp(0, 1, p);
             skg.color = _c;
+            yield return null;
         }
         yield break;
     }

@@ -366,7 +366,7 @@ public class LAnimal : MonoBehaviour
         float speed = 5f;
         while(true)
         {
-            if(Vector3.Distance(init,targetPos) < speed * dir.magnitude)
+            if(Vector3.Distance(init,targetPos) < speed)
             {
                 _rt.anchoredPosition3D = targetPos;
                 break;
@@ -420,7 +420,7 @@ public class LAnimal : MonoBehaviour
                 p = Mathf.Sin(Mathf.PI / 2 * i);
             _rt.localScale = Vector3.one * p;
 
-            if (Vector3.Distance(init, targetPos) < speed * dir.magnitude)
+            if (Vector3.Distance(init, targetPos) < speed)
             {
                 _rt.anchoredPosition3D = targetPos;
                 break;
@@ -452,7 +452,7 @@ public class LAnimal : MonoBehaviour
         float speed = 5f;
         while (true)
         {
-            if (Vector3.Distance(init, targetPos) < speed * dir.magnitude)
+            if (Vector3.Distance(init, targetPos) < speed)
             {
                 _rt.anchoredPosition3D = targetPos;
                 break;

@@ -97,10 +97,8 @@ public class LFood : MonoBehaviour
 		yield return new WaitForSeconds (0.1f);
 
 		float p = 0;
-		// The eat point is converted into this object's own local space but then assigned as
-		// localPosition, which is in the parent's space. The two agree only when this transform
-		// has identity scale and rotation and no offset.
-		Vector3 eatpos = this.transform.InverseTransformPoint (_eat.position);
+		// The eat point is converted into the parent's space, which is the space of localPosition.
+		Vector3 eatpos = this.transform.parent != null ? this.transform.parent.InverseTransformPoint (_eat.position) : _eat.position;
 		this.transform.localPosition = eatpos;
 		Vector3 eatInit = eatpos;
 		eatInit.y += 70;
@@ -140,7 +138,7 @@ public class LFood : MonoBehaviour
         Vector3 current = this.transform.localPosition;
         if(_eat != null)
         {
-            current = this.transform.InverseTransformPoint(_eat.position);
+            current = this.transform.parent != null ? this.transform.parent.InverseTransformPoint(_eat.position) : _eat.position;
         }
         this.transform.localPosition= current;
         this.transform.localScale = Vector3.one;
@@ -148,13 +146,13 @@ public class LFood : MonoBehaviour
 
         Vector3 dir = Vector3.Normalize(target - current);
         WaitForSeconds wf = new WaitForSeconds(0.01f);
-        // Moves 15 units per step and snaps to initPos once it is less than one step away. A start
+        // Moves 15 units per step and snaps to initPos once it is at most one step away. A start
         // already at home yields a zero direction and snaps at once.
         float speed = 15f;
 
         while (true)
         {
-            if(Vector3.Distance(current,target) < speed * dir.magnitude)
+            if(Vector3.Distance(current,target) <= speed * dir.magnitude)
             {
                 this.transform.localPosition = target;
                 break;

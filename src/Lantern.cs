@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One lantern on a string: it flies in, then bobs between uplimit and downlimit for as long as it
-/// exists, and the string height follows its y.
+/// One lantern on a string: it flies in, then bobs between uplimit and downlimit until it flies
+/// off, and the string height follows its y.
 /// </summary>
 public class Lantern : MonoBehaviour
 {
@@ -16,6 +16,7 @@ public class Lantern : MonoBehaviour
     private Vector3 pause = Vector2.zero;
     private Vector2 init_line = Vector2.zero;
     private Transform mlantern { get; set; }
+    private Coroutine mbob;
     [HideInInspector]
     public bool isFlyOff;
 
@@ -40,21 +41,23 @@ public class Lantern : MonoBehaviour
 
         mline = line.sizeDelta;
         speed = _speed;
-        StartCoroutine(Fly(targetPos));
+        mbob = StartCoroutine(Fly(targetPos));
     }
 
     /// <summary>
-    /// Starts another Fly, which on finishing starts another endless bob, so each call adds one
-    /// more up/down loop.
+    /// Stops the running bob and starts a new Fly, which on finishing starts the endless bob
+    /// again, so only one up/down loop runs.
     /// </summary>
     public void FlyCtrl(Vector3 _tar) 
     {
-        StartCoroutine(Fly(_tar));
+        if (mbob != null) StopCoroutine(mbob);
+        mbob = StartCoroutine(Fly(_tar));
     }
 
     public void UpDownCtrl() 
     {
-        StartCoroutine(FlyUp());
+        if (mbob != null) StopCoroutine(mbob);
+        mbob = StartCoroutine(FlyUp());
     }
 
     public void ShakeCtrl() 
@@ -65,6 +68,8 @@ public class Lantern : MonoBehaviour
 
     public void FlyOffCtrl() 
     {
+        if (mbob != null) StopCoroutine(mbob);
+        mbob = null;
         StartCoroutine(FlyOff());
     }
 
@@ -94,7 +99,7 @@ public class Lantern : MonoBehaviour
         mlantern.localPosition = Vector3.zero;
         mline.y = Mathf.Abs(mlantern.localPosition.y - (Vector3.zero).y) + 1;
         line.sizeDelta = mline;
-        StartCoroutine(FlyDown());
+        mbob = StartCoroutine(FlyDown());
     }
 
     IEnumerator FlyUp() 
@@ -125,7 +130,7 @@ public class Lantern : MonoBehaviour
         }
         mlantern.localPosition = up;
 
-        StartCoroutine(FlyDown());
+        mbob = StartCoroutine(FlyDown());
     }
 
     IEnumerator FlyDown() 
@@ -152,9 +157,9 @@ public class Lantern : MonoBehaviour
         }
         mlantern.localPosition = down;
 
-        // FlyDown and FlyUp restart each other, so the bob never stops on its own; only disabling
-        // the object ends it.
-        StartCoroutine(FlyUp());
+        // FlyDown and FlyUp restart each other, so the bob never stops on its own; only stopping
+        // mbob or disabling the object ends it.
+        mbob = StartCoroutine(FlyUp());
     }
 
     IEnumerator Shake() 

@@ -273,7 +273,7 @@ public class LearnFLSpine : MonoBehaviour {
 	}
 	public void setData(string _prefab,int id,string _posType){
 		setPosType (_posType);
-		bool isOnePart = true;
+		bool isOnePart = null == mSpinez;
 		// Child lookups run only on the first call, while mSpine is still null.
 		if ((null == mSpine)) {
 			mrtran = base.GetComponent<RectTransform>();

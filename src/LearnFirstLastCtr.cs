@@ -117,7 +117,7 @@ public class LearnFirstLastCtr:MonoBehaviour {
 					// on the submit image, so more than one animal under the pointer can each be
 					// judged.
 					Image img = t_go.GetComponent<Image>();
-					if(null != img && img.name == "submit"){
+					if(null != img && img.name == "submit" && img.enabled){
 						isdown = true;
 						mSound.PlayShort("button_down");
 						submit.sprite = ResManager.GetSprite("learnfirstlast_sprite","btn_ok_down");

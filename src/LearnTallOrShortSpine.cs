@@ -199,7 +199,11 @@ public class LearnTallOrShortSpine : MonoBehaviour
     BoxCollider2D mBox { get; set; }
     void setBox()
     {
-        this.mBox = this.gameObject.AddComponent<BoxCollider2D>();
+        if (null == this.mBox)
+        {
+            this.mBox = this.gameObject.AddComponent<BoxCollider2D>();
+        }
+        this.mBox.enabled = true;
         // Keys that are not listed get a collider of zero width.
         Vector2 pos = new Vector2(0, 20);
         Vector2 size = new Vector2(0, 20);
@@ -490,7 +494,7 @@ public class LearnTallOrShortSpine : MonoBehaviour
 
         // With a "spine_z" child the rig has separate views and mSpine starts as the front view.
         // Otherwise the single "spine" child is used.
-        bool ishaveAB = true;
+        bool ishaveAB = null == this.mSpinez;
         // Child lookup runs only on the first call, while mSpine is still null.
         if (null == mSpine)
         {

@@ -106,7 +106,7 @@ public class LearnUpDownGuanka3 : MonoBehaviour
             // The collider takes the sprite's size before the resize below, so for index 4
             // ("shoes") the hit area keeps the original sprite size, not 100 by 80.
             thing.gameObject.AddComponent<BoxCollider>().size = new Vector3(thing.rectTransform.sizeDelta.x, thing.rectTransform.sizeDelta.y, 0f);
-            mdata_things.Add(i, thing);
+            mdata_things[i] = thing;
             thing.rectTransform.localScale = Vector3.zero;
             thing.rectTransform.pivot = new Vector2(0.5f, 0.5f);
 

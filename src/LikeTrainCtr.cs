@@ -897,12 +897,14 @@ public class LikeTrainCtr : MonoBehaviour {
         {
 			submit.sprite=  ResManager.GetSprite("liketrain_sprite","btn_ok_up", LoadResourcesEnum.Ab);
             submit.enabled = true;
+            submit.GetComponent<BoxCollider2D>().enabled = true;
         }
     }
     void closeSub()
 	{
 		if (null != this.submit) {
 			submit.enabled = false;
+			submit.GetComponent<BoxCollider2D>().enabled = false;
 		}
 	}
 	

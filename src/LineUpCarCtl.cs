@@ -384,6 +384,8 @@ public class LineUpCarCtl : BaseScene
 
     IEnumerator TOnClkOk()
     {
+        // Ignored until the car has driven in, the same gate the drag input uses.
+        if(false == temp_control) { yield break; }
         // Disables the flag so it cannot be clicked again while the check runs; re-enabled at the
         // end on both paths.
         mTip.enabled = false;

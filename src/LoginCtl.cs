@@ -413,6 +413,11 @@ public class LoginCtl : SceneBase
         Debug.Log(e);
         toc_default<string> toc = JsonManager.Json2Object<toc_default<string>>(e);
         toc_verifycode verifyCode = JsonManager.Json2Object<toc_verifycode>(toc.Data);
+        if (verifyCode == null)
+        {
+            TipServer.Create().SetMsg(toc.Message);
+            return;
+        }
         var needLogin = false;
         var ret = ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(verifyCode.Phone).AddMachineld());
         if (ret != null)

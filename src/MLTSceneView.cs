@@ -562,6 +562,14 @@ public class MLTSceneView : MonoBehaviour
         img0.enabled = false;
         Image img1 = go.transform.Find("num2").gameObject.GetComponent<Image>();
         img1.enabled = false;
+        if (_type == "himage")
+        {
+            inputH = -1;
+        }
+        else if (_type == "mimage")
+        {
+            inputM = -1;
+        }
     }
     public void closeMirr()
     {

@@ -675,6 +675,10 @@ public class MLTSpine : MonoBehaviour
             mSpineb.gameObject.active = false;
         if (null != mSpinec)
             mSpinec.gameObject.active = false;
+        if (null != mSpinec1)
+            mSpinec1.gameObject.active = false;
+        if (null != mSpinec2)
+            mSpinec2.gameObject.active = false;
         PlayIdle();
     }
 

@@ -12,7 +12,7 @@ public class MRotateObj : MonoBehaviour {
 
         // The angle builds up in vrotate and overwrites the whole rotation, so any starting angle
         // set in the scene is lost.
-        vrotate+= new Vector3(0, 0, Time.deltaTime + fspeed);
+        vrotate+= new Vector3(0, 0, Time.deltaTime * fspeed);
         transform.localEulerAngles = vrotate;
     }
    

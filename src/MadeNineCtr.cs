@@ -295,6 +295,7 @@ public class MadeNineCtr : MonoBehaviour
 		// solved in.
 		if (this.group1.mState && this.group2.mState)
 		{
+			this.inPass = true;
 			base.StartCoroutine(this.TNextGame());
 		}
 	}

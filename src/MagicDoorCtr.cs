@@ -659,6 +659,7 @@ public class MagicDoorCtr : MonoBehaviour
             // it.
             submit.transform.SetAsLastSibling();
             submit.enabled = true;
+            submit.GetComponent<BoxCollider2D>().enabled = true;
         }
     }
     private void closeSubmit()
@@ -666,6 +667,7 @@ public class MagicDoorCtr : MonoBehaviour
         if (null != submit)
         {
             submit.enabled = false;
+            submit.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
     private void openDoor()

@@ -190,11 +190,14 @@ public class MagicDoorSpine : MonoBehaviour
     }
 
     /// <summary>
-    /// Throws if setBox has not run, because mBox is still null.
+    /// Does nothing if setBox has not run, because mBox is still null.
     /// </summary>
     public void closeBox()
     {
-         mBox.enabled = false;
+        if (null != mBox)
+        {
+            mBox.enabled = false;
+        }
     
 
 
@@ -570,6 +573,14 @@ public class MagicDoorSpine : MonoBehaviour
         if (null != mSpinec)
         {
             mSpinec.gameObject.active = false;
+        }
+        if (null != mSpinec1)
+        {
+            mSpinec1.gameObject.active = false;
+        }
+        if (null != mSpinec2)
+        {
+            mSpinec2.gameObject.active = false;
         }
         PlayIdle();
     }

@@ -75,6 +75,7 @@ public class MagicStickersCtl : MonoBehaviour
     IEnumerator TKillGuanka(int _guanka)
     {
         guanka = _guanka;
+        MagicStickersGuanka1 oldGuanka1 = mGuanka1;
         switch (guanka)
         {
             case 1:
@@ -86,6 +87,10 @@ public class MagicStickersCtl : MonoBehaviour
 
         }
         yield return new WaitForSeconds(0.2f);
+        if (oldGuanka1 != null && oldGuanka1 != mGuanka1)
+        {
+            Destroy(oldGuanka1.gameObject);
+        }
         if (mGuanka1 != null && guanka != 1)
         {
             Destroy(mGuanka1.gameObject);

@@ -175,7 +175,9 @@ public class MonsterBattleCtr : MonoBehaviour
                                 // as empty.
                                 MonsterBattleFlowerKeng keng = mtemp.transform.parent.parent.gameObject.GetComponent<MonsterBattleFlowerKeng>();
                                 keng.mNum = 0;
+                                destroyGun(keng);
                                 Destroy(mtemp.gameObject);
+                                checkFullKeng();
                             }
                         }
                         else
@@ -206,7 +208,7 @@ public class MonsterBattleCtr : MonoBehaviour
                         Image img = obj.GetComponent<Image>();
                         // Submit only arms here and shows the pressed sprite. The shot is resolved
                         // on mouse release, and isdown blocks re-arming until then.
-                        if (null != img && img.name == "submit" && !isdown)
+                        if (null != img && img.enabled && img.name == "submit" && !isdown)
                         {    
                             if(!mGuanka.isChoosed)
                             {

@@ -571,6 +571,10 @@ public class MonsterBattleSpine : MonoBehaviour
             mSpineb.gameObject.active = false;
         if (null != mSpinec)
             mSpinec.gameObject.active = false;
+        if (null != mSpinec1)
+            mSpinec1.gameObject.active = false;
+        if (null != mSpinec2)
+            mSpinec2.gameObject.active = false;
         PlayIdle();
     }
     /// <summary>

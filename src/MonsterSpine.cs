@@ -626,6 +626,14 @@ public class MonsterSpine : MonoBehaviour
 		{
 			this.mSpinec.gameObject.active = false;
 		}
+		if (null != this.mSpinec1)
+		{
+			this.mSpinec1.gameObject.active = false;
+		}
+		if (null != this.mSpinec2)
+		{
+			this.mSpinec2.gameObject.active = false;
+		}
 		this.PlayIdle();
 		yield break;
 	}

@@ -550,6 +550,7 @@ public partial class MonsterTravelCtr : MonoBehaviour {
 
 		submit.transform.localPosition = pos1;
 		submit.enabled = true;
+		submit.GetComponent<BoxCollider2D>().enabled = true;
 		for (float i = 0; i < 1; i += 0.1f) {
 			submit.transform.localPosition = Vector3.Lerp (pos1, pos2, i);
 			yield return new WaitForSeconds (0.01f);
@@ -560,6 +561,7 @@ public partial class MonsterTravelCtr : MonoBehaviour {
 	void closeSubmit() {
 		if (null != submit) {
 			submit.enabled =false;
+			submit.GetComponent<BoxCollider2D>().enabled = false;
 		}
 	}
 

@@ -977,6 +977,7 @@ public class NumberCompareCtr : MonoBehaviour
         {
             submit.sprite = ResManager.GetSprite("numbercompare_sprite", "btn_ok_up");
             submit.enabled = true;
+            submit.GetComponent<BoxCollider2D>().enabled = true;
         }
     }
 
@@ -985,6 +986,7 @@ public class NumberCompareCtr : MonoBehaviour
         if (null != submit)
         {
             submit.enabled = false;
+            submit.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
 

@@ -492,6 +492,7 @@ public class NumberOfGoodsCtr : MonoBehaviour {
             submit.sprite = ResManager.GetSprite("numberofgoods_sprite", "btn_ok_up");
             submit.transform.SetAsLastSibling();
             submit.enabled = true;
+            submit.GetComponent<BoxCollider2D>().enabled = true;
         }
     }
 
@@ -516,6 +517,7 @@ public class NumberOfGoodsCtr : MonoBehaviour {
         if (null != submit)
         {
             submit.enabled = false;
+            submit.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
     #endregion
@@ -574,7 +576,7 @@ public class NumberOfGoodsCtr : MonoBehaviour {
                                 if (image.name == "submit")
                                 {
                                     // isdown marks a press on submit or on a money piece. When it
-                                    // is still set on release, the bag is checked.
+                                    // is still set on release with no piece held, the bag is checked.
                                     if (!isdown)
                                     {
                                         mSound.PlayShort("button_down");
@@ -688,7 +690,7 @@ public class NumberOfGoodsCtr : MonoBehaviour {
                 }
             }
 
-            if (isdown)
+            if (isdown && null == chooseGo)
             {
                 // The count is taken from foodsSpace children, which is the food currently in the
                 // bag.

@@ -120,14 +120,17 @@ public class OvalS : MonoBehaviour {
 		UguiMaker.InitGameObj (shapeP.gameObject,this.transform,"shapeP",Vector3.zero,Vector3.one);
 		int number = (UnityEngine.Random.Range (101, 1001) % 3) + 9;
 		// The count is fixed at 11, so the random value above is overwritten. The first 11 names
-		// of the shuffled list are placed.
+		// of the shuffled list whose position pool still has an entry are placed.
 		number = 11;
 		Vector3 pos = Vector3.zero;
 		WaitForSeconds wfs = new WaitForSeconds (0.1f);
 		OvalCtrl.gInstanse.mSound.PlayShortDefaultAb ("enter",1f);
 		BoxCollider bc=null;
-		for (int i = 0; i < number; i++) {
+		for (int i = 0, placed = 0; i < shapeNameList.Count && placed < number; i++) {
 			string shape = shapeNameList [i];
+			if (!HasPos (shape))
+				continue;
+			placed++;
 			Image img = UguiMaker.newImage ("ov_tennis1", shapeP, "oval_sprite", shape, false, LoadResourcesEnum.Ab);
 			UguiMaker.InitGameObj (img.gameObject , shapeP,shape,Vector3.zero,Vector3.one);
 			pos = InitPos (shape);
@@ -191,6 +194,21 @@ public class OvalS : MonoBehaviour {
 	/// The object kind is the text after the first underscore. Balloons, tennis balls and every
 	/// kind not listed draw from a shuffled pool. Lantern, ren and gong use fixed spots.
 	/// </summary>
+	private bool HasPos(string _shape){
+		switch (_shape.Split ('_') [1]) {
+		case "balloon":
+			return ballons.Count > 0;
+		case "tennis":
+			return tennis.Count > 0;
+		case "lantern":
+		case "ren":
+		case "gong":
+			return true;
+		default:
+			return candy.Count > 0;
+		}
+	}
+
 	private Vector3 InitPos(string _shape){
 		Vector3 pos = Vector3.zero;
 		string _shp = _shape.Split ('_') [1];

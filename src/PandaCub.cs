@@ -152,6 +152,7 @@ public class PandaCub : MonoBehaviour {
 			transform.localScale = initScale*(1+ p *k);
 			yield return wf;
 		}
+		transform.localScale = initScale;
 	}
 
 	/// <summary>

@@ -276,6 +276,7 @@ public class PicnicSpine : MonoBehaviour
             }
             yield return new WaitForSeconds(0.01f);
         }
+        showZheng();
         PlayIdle();
         yield return new WaitForSeconds(0.5f);
     }

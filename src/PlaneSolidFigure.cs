@@ -128,7 +128,7 @@ public class PlaneSolidFigure : MonoBehaviour {
         for(float i = 0; i <= 1f; i += 0.04f) {
             p = Mathf.Sin(90 * i * Mathf.Deg2Rad);
             transform.localPosition = Vector3.Lerp(init, target, p);
-            c.a = (byte)Mathf.Lerp(0, 100, p);
+            c.a = (byte)Mathf.Lerp(255, 0, p);
             img.color = c;
             yield return wf;
         }

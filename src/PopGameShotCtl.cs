@@ -87,7 +87,7 @@ public class PopGameShotCtl : PopBase
 		}
 		#region 获取文件md5数据
 		var netdata_md5 = ServerManager.Instance.PostObject<toc_data_md5[]>(ServerUrl.PostGetResources, tos_default.New().AddSystem("android").AddVersion(UnityEngine.Application.version), download_list_private);
-		for (int i = 0; i < netdata_md5.Data.Length; i++)
+		for (int i = 0; netdata_md5 != null && i < netdata_md5.Data.Length; i++)
 		{
 			find_md5_dic.Add(netdata_md5.Data[i].FilePath, netdata_md5.Data[i].Md5Code);
 		}

@@ -959,6 +959,7 @@ public class PullingRadishCtr : MonoBehaviour
             // after it.
             submit.transform.SetAsLastSibling();
             submit.enabled = true;
+            submit.GetComponent<BoxCollider2D>().enabled = true;
         }
         // Input is re-enabled here because the stage 2 setup ran while inPass was still set from
         // the previous round.
@@ -970,6 +971,7 @@ public class PullingRadishCtr : MonoBehaviour
         if (null != submit)
         {
             submit.enabled = false;
+            submit.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
 

@@ -632,7 +632,7 @@ public class PullingRadishSpine : MonoBehaviour
 
         setCurrNodle(_nodle);
 
-        bool showAll = true;
+        bool showAll = null == mSpinez;
 
         // When a spine_z child exists, the character uses the separate front, back and side views
         // and starts facing front. Otherwise it uses the single "spine" child.

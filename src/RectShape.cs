@@ -235,6 +235,7 @@ public class RectShape : MonoBehaviour
             skgD = downup.GetComponent<SkeletonGraphic>();
         }
 
+        skgD.gameObject.SetActive(true);
         // TimeScale 0.4 plays the fold animation at 40 % speed.
         skgD.AnimationState.TimeScale = 0.4f;
         Spine.TrackEntry trackEntry = skgD.AnimationState.SetAnimation(0, "animation", false);

@@ -57,6 +57,7 @@ public class ReorganizePenCtr : MonoBehaviour
     /// Kept at zero, so the dragged piece's pivot follows the pointer exactly.
     /// </summary>
     Vector3 temp_select_offset = new Vector3(0,0,0);
+    RrorganizePen lastSwapPen{ get; set; }
     void Update()
     {
         if(inPass)
@@ -126,6 +127,7 @@ public class ReorganizePenCtr : MonoBehaviour
                 {
                     Ray r = Camera.main.ScreenPointToRay(Input.mousePosition);
                     RaycastHit2D[] hits = Physics2D.RaycastAll(UnityEngine.Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
+                    RrorganizePen overPen = null;
                     if(hits!=null)
                     {
                         for(int i=0;i<hits.Length;i++)
@@ -133,19 +135,23 @@ public class ReorganizePenCtr : MonoBehaviour
                             GameObject go = hits[i].collider.gameObject;
                             var pen = go.GetComponent<RrorganizePen>();
 
-                            // This fires on every frame the pointer stays over another piece. Each
-                            // frame swaps the two homes again, so lingering over a piece makes it
-                            // jump back and forth.
+                            // A swap happens once when the pointer reaches another piece, and
+                            // again only after the pointer has left that piece.
                             if(null!= pen && pen != RrorganizePen.gSelect)
                             {
+                                overPen = pen;
+                                if(pen == lastSwapPen)
+                                    continue;
                                 playClickMove();
                                 Vector3 temp = pen.mDefPo;
                                 pen.setDegPos(RrorganizePen.gSelect.mDefPo);
                                 pen.setToDegPos();
                                 RrorganizePen.gSelect.setDegPos(temp);
+                                lastSwapPen = pen;
                             }
                         }
                     }
+                    lastSwapPen = overPen;
                 }
             }
         }
@@ -203,8 +209,8 @@ public class ReorganizePenCtr : MonoBehaviour
                         {
                             GlobalParam.AddQuesError();
                             mSpine.PlayErr();
+                            playfial();
                         }
-                        playfial();
                         if(!isboxok && mGuanka.guanka == 1)
                         {
                             var _tips = "game-tips2-3-3-2";
@@ -272,6 +278,7 @@ public class ReorganizePenCtr : MonoBehaviour
             // or press carries over to the next touch.
             isdownSub = false;
             RrorganizePen.gSelect = null;
+            lastSwapPen = null;
         }
     }
 	
@@ -911,14 +918,17 @@ public class ReorganizePenCtr : MonoBehaviour
             submit.sprite = ResManager.GetSprite("reorganizepen_sprite", "btn_ok_up", LoadResourcesEnum.Ab);
             submit.transform.SetAsLastSibling();
             submit.enabled = true;
+            submit.GetComponent<BoxCollider2D>().enabled = true;
         }
     }
     void closeSub()
     {
-        // Only the Image is disabled. The collider stays active, so "submit" can still be hit by
-        // raycasts.
+        // The Image and its collider are disabled, so "submit" cannot be hit by raycasts.
         if(null != submit)
-        submit.enabled = false;
+        {
+            submit.enabled = false;
+            submit.GetComponent<BoxCollider2D>().enabled = false;
+        }
     }
     void playClickDown()
     {

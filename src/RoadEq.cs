@@ -132,6 +132,7 @@ public class RoadEq : MonoBehaviour {
 	}
 	//清除结果
 	public void cleanResult(){
+		isInputOk = false;
 		bg.sprite = ResManager.GetSprite ("within20addition_sprite", "eqbg_"+mMap, LoadResourcesEnum.Ab);
 		max1Image.enabled = false;
 		max2Image.enabled = false;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -147,7 +148,7 @@ public class SaveLocalBinFile
         {
             if (m_textValue[i].StartsWith(key))
             {
-                m_textValue[i] = key + value.x + "," + value.y + "," + value.z;
+                m_textValue[i] = key + value.x.ToString(CultureInfo.InvariantCulture) + "," + value.y.ToString(CultureInfo.InvariantCulture) + "," + value.z.ToString(CultureInfo.InvariantCulture);
                 b = true;
                 break;
             }
@@ -155,7 +156,7 @@ public class SaveLocalBinFile
 
         if (b == false)
         {
-            m_textValue.Add(key + value.x + "," + value.y + "," + value.z);
+            m_textValue.Add(key + value.x.ToString(CultureInfo.InvariantCulture) + "," + value.y.ToString(CultureInfo.InvariantCulture) + "," + value.z.ToString(CultureInfo.InvariantCulture));
 
         }
     }
@@ -232,9 +233,9 @@ public class SaveLocalBinFile
                 float z;
                 string[] va = m_textValue[i].Substring(key.Length).Split(',');
 
-                float.TryParse(va[0], out x);
-                float.TryParse(va[1], out y);
-                float.TryParse(va[2], out z);
+                float.TryParse(va[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+                float.TryParse(va[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+                float.TryParse(va[2], NumberStyles.Float, CultureInfo.InvariantCulture, out z);
                 vv.x = x;
                 vv.y = y;
                 vv.z = z;

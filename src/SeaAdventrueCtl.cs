@@ -250,6 +250,8 @@ public class SeaAdventrueCtl : BaseScene
         ufo_effect.Emit(1);
         mSound.PlayShortDefaultAb("ef掉下来");
         
+        if (null != mAnimal)
+            Destroy(mAnimal.gameObject);
         mAnimal = UguiMaker.newGameObject("mAnimal", mLayer).AddComponent<SeaAdventrueAnimal>();
         mAnimal.Init();
         mAnimal.PlaySpineLoop("Jump");

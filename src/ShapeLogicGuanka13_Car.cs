@@ -159,8 +159,8 @@ public class ShapeLogicGuanka13_Car:MonoBehaviour
                 // hair and face numbers.
                 RectTransform rtran = UguiMaker.newGameObject("head", transform).GetComponent<RectTransform>();
                 Image bg = UguiMaker.newImage("bg", rtran, "shapelogic_sprite", "guanka13_station_head", false, LoadResourcesEnum.Ab);
-                Image hair = UguiMaker.newImage("hair", rtran, "shapelogic_sprite", "guanka13_station_hair" + data[i].hair, false, LoadResourcesEnum.Ab);
-                Image face = UguiMaker.newImage("face", rtran, "shapelogic_sprite", "guanka13_station_face" + data[i].face, false, LoadResourcesEnum.Ab);
+                Image hair = UguiMaker.newImage("hair", rtran, "shapelogic_sprite", "guanka13_station_hair" + data[j].hair, false, LoadResourcesEnum.Ab);
+                Image face = UguiMaker.newImage("face", rtran, "shapelogic_sprite", "guanka13_station_face" + data[j].face, false, LoadResourcesEnum.Ab);
                 rtran.localScale = new Vector3(0.6f, 0.6f, 1);
                 hair.rectTransform.anchoredPosition = new Vector2(-4.30f, 33.5f);
                 face.rectTransform.anchoredPosition = new Vector2(-1.35f, -7.93f);

@@ -375,6 +375,7 @@ public class ShopCtl : SceneBase
             OnSelectBuyType(toggles[0], true);
         }
 
+        StopAllCoroutines();
         switch (goods.ProductTypes)
         {
             case 0:

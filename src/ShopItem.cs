@@ -180,17 +180,18 @@ public class ShopItem : MonoBehaviour
 
         if (string.IsNullOrEmpty(www.error))
         {
+            Texture2D tex = www.texture;
             switch (mData.ProductTypes)
             {
                 case 0:
-                    mUrlPic.texture = www.texture;
+                    mUrlPic.texture = tex;
                     // Keeps the picture's aspect ratio at a fixed width: a 600x300 texture becomes
                     // 479x239.5. A zero-width texture would divide by zero.
-                    mUrlPic.rectTransform.sizeDelta = new Vector2(479, 479f * www.texture.height / www.texture.width);
+                    mUrlPic.rectTransform.sizeDelta = new Vector2(479, 479f * tex.height / tex.width);
                     break;
                 case 1:
-                    mUrlPic.texture = www.texture;
-                    mUrlPic.rectTransform.sizeDelta = new Vector2(1040, 1040f * www.texture.height / www.texture.width);
+                    mUrlPic.texture = tex;
+                    mUrlPic.rectTransform.sizeDelta = new Vector2(1040, 1040f * tex.height / tex.width);
 
                     mBg.color = Color.clear;
                     mBg.rectTransform.sizeDelta = mUrlPic.rectTransform.sizeDelta;
@@ -243,7 +244,7 @@ public class ShopItem : MonoBehaviour
                 mLine.gameObject.SetActive(true);
                 break;
             case 1:
-                mBuyNum.transform.parent.gameObject.SetActive(false);
+                mBuyNum.transform.parent.gameObject.SetActive(string.IsNullOrEmpty(www.error));
                 mBtnBuy.gameObject.SetActive(false);
 
                 mTitle.gameObject.SetActive(false);

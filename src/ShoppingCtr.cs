@@ -1994,6 +1994,10 @@ public class ShoppingCtr : MonoBehaviour
         for (int i = 0; i < deskMoneyContainGo.transform.childCount; i++)
         {
             ShoppingMoney tempMoney = deskMoneyContainGo.transform.GetChild(i).gameObject.GetComponent<ShoppingMoney>();
+            if (tempMoney == _money)
+            {
+                continue;
+            }
             if (tempMoney.mValue == _money.mValue)
             {
                 if (null == firstMoney)

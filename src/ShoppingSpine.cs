@@ -228,6 +228,7 @@ public class ShoppingSpine : MonoBehaviour
         this.mSpine.gameObject.active = true;
         this.mSpinec.gameObject.active = false;
         this.mSpineb.gameObject.active = false;
+        shadow.transform.localPosition = getShadowPos();
         PlayIdle();
     }
     /// <summary>
@@ -239,6 +240,7 @@ public class ShoppingSpine : MonoBehaviour
         this.mSpine.gameObject.active = true;
         this.mSpinez.gameObject.active = false;
         this.mSpineb.gameObject.active = false;
+        shadow.transform.localPosition = getShadowPos();
     }
 
     /// <summary>

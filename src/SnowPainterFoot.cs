@@ -54,6 +54,7 @@ public class SnowPainterFoot : MonoBehaviour
         mRtran.anchoredPosition3D = pos;
         mRtran.localScale = new Vector3(size, size, 1);
         // Show is started by name, so it runs from the beginning on every Init.
+        StopCoroutine("Show");
         StartCoroutine("Show");
     }
     IEnumerator Show()

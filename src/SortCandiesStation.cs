@@ -171,7 +171,7 @@ public class SortCandiesSuger : MonoBehaviour
     {
         // Alpha starts at 0 so the tween fades the image in over one second.
         mImg.color = new Color(1, 1, 1, 0);
-        DOTween.To(() => mImg.color, (c) => mImg.color = c, new Color(1, 1, 1, 1), 1f);
-        mImg.color = new Color(1, 1, 1, 1);
+        DOTween.To(() => mImg.color, (c) => mImg.color = c, new Color(1, 1, 1, 1), 1f)
+            .OnComplete(() => mImg.color = new Color(1, 1, 1, 1));
     }
 }

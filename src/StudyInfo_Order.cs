@@ -9,6 +9,7 @@ using UnityEngine.UI;
 public class StudyInfo_Order : MonoBehaviour
 {
     List<StudyInfo_Order_Item> mItems = new List<StudyInfo_Order_Item>();
+    List<Image> mLinks = new List<Image>();
 
     public void Show()
     {
@@ -53,13 +54,15 @@ public class StudyInfo_Order : MonoBehaviour
                         StudyInfo_Order_Item item = go.GetComponent<StudyInfo_Order_Item>();
                         item.SetData(toc.Data[i]);
                         mItems.Add(item);
-                        // Link marks are added between items, not above the first; they are not in
-                        // mItems, so DestroyItems leaves them behind.
+                        // Link marks are added between items, not above the first; they are kept in
+                        // mLinks so DestroyItems removes them too.
                         if (i != 0)
                         {
                             // 添加连接标识
                             Image img1 = UguiMaker.newImage("link", transform, "online_sprite", "link");
                             Image img2 = UguiMaker.newImage("link", transform, "online_sprite", "link");
+                            mLinks.Add(img1);
+                            mLinks.Add(img2);
                             img1.rectTransform.anchorMin = new Vector2(0.5f, 1.0f);
                             img1.rectTransform.anchorMax = new Vector2(0.5f, 1.0f);
                             img2.rectTransform.anchorMin = new Vector2(0.5f, 1.0f);
@@ -96,5 +99,13 @@ public class StudyInfo_Order : MonoBehaviour
             }
         }
         mItems.Clear();
+        for (int i = mLinks.Count - 1; i >= 0; i--)
+        {
+            if (null != mLinks[i])
+            {
+                Destroy(mLinks[i].gameObject);
+            }
+        }
+        mLinks.Clear();
     }
 }

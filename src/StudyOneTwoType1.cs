@@ -36,6 +36,7 @@ public class StudyOneTwoType1 : MonoBehaviour
     private AnimationThread[] mAnimalQues = new AnimationThread[2];
     private List<AnimationThread> mNumChocolates = new List<AnimationThread>();
     private List<Button> mAnimalThings = new List<Button>();
+    private HashSet<Button> mTogglingThings = new HashSet<Button>();
     private bool is_first_time = true;
     private bool can_control_kbaby = false;
     private bool kbaby_go = false;
@@ -1215,8 +1216,11 @@ public class StudyOneTwoType1 : MonoBehaviour
         {
             return;
         }
-        // This stops every coroutine on this component, not only an earlier toggle animation.
-        this.StopAllCoroutines();
+        // A choice that is still animating ignores further taps until its toggle finishes.
+        if (!mTogglingThings.Add(thing))
+        {
+            return;
+        }
         StartCoroutine(TOnClkThing(thing));
     }
 
@@ -1656,6 +1660,7 @@ public class StudyOneTwoType1 : MonoBehaviour
             }
             thing.transform.localScale = s1;
         }
+        mTogglingThings.Remove(thing);
     }
 
     /// <summary>

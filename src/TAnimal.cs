@@ -268,8 +268,8 @@ public class TAnimal : MonoBehaviour
         {
             Transform _mainTran = T_Head.transform.parent;
             RectTransform _rtran = _mainTran.GetComponent<RectTransform>();
+            _mainTran.SetParent(win, false);
             _rtran.anchoredPosition3D = Vector3.zero;
-            _mainTran.SetParent(win);
         }
         T_Head.SInit();
         T_Head.transform.parent.gameObject.SetActive(true);

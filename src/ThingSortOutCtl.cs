@@ -753,6 +753,7 @@ public class ThingSortOutCtl : BaseScene {
     /// either ends the game after round 3 or advances to the next round.
     /// </summary>
     IEnumerator TOver() {
+        can_update_type1 = false;
         for (int i = 0; i < mdata_random_type.Count; i++) {
             ThingSortOutPlace place = mPlaces[i];
             place.transform.SetAsLastSibling();

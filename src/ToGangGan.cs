@@ -190,6 +190,13 @@ public class ToGangGan : MonoBehaviour {
             startPos = startPos22;
         }
 
+        List<TortoiseBlanceSpine> leftList = new List<TortoiseBlanceSpine>();
+        for(int i=parent.transform.childCount-1;i>=0;i--)
+        {
+            TortoiseBlanceSpine tbs = parent.transform.GetChild(i).gameObject.GetComponent<TortoiseBlanceSpine>();
+            if(tbs != _spine) leftList.Add(tbs);
+        }
+        spinesCurr = leftList;
         Destroy(_spine.gameObject);
         StartCoroutine(TresetContainChildPos(parent,startPos,dis));
 
@@ -363,8 +370,8 @@ public class ToGangGan : MonoBehaviour {
     
     /// <summary>
     /// Waits 0.02 seconds before relaying out the row, then lines up the pieces in spinesCurr from
-    /// slot 0. Only the right side keeps spinesCurr up to date, so after a left-side removal this
-    /// lays out whichever right-side list was chosen last.
+    /// slot 0. The right side keeps spinesCurr up to date, and a left-side removal fills it with
+    /// the remaining pieces of that left row.
     /// </summary>
     private IEnumerator TresetContainChildPos(GameObject _parent,Vector3 _startPos,float _dis)
     {

@@ -576,6 +576,7 @@ public class TortoiseBlanceSpine : MonoBehaviour
 	public void moToEnd (List<Vector3>  roadPoss,System.Action<TortoiseBlanceSpine> _moveEndCall = null,float _speed = 5)
 	{
 		// Each call restarts the route from its first node with the new speed and callback.
+		StopCoroutine ("TGoToNextNodle");
 		currIndex = 0;
 		speedcurr = _speed;
 		moveEndCall = _moveEndCall;
@@ -604,6 +605,8 @@ public class TortoiseBlanceSpine : MonoBehaviour
 		PlayWalk();
 		for (int i = currIndex; i < roadPoss.Count; i++) 
 		{
+			// While heading for node i, currIndex is one less, so stopMove's increment resumes at i.
+			currIndex = i - 1;
 			Vector3 startPos = this.transform.localPosition;
 			Vector3 endPos = roadPoss [i];
 
@@ -806,6 +809,14 @@ public class TortoiseBlanceSpine : MonoBehaviour
 		{
 			mSpinec.gameObject.active = false;
 		}
+		if (null != mSpinec1) 
+		{
+			mSpinec1.gameObject.active = false;
+		}
+		if (null != mSpinec2) 
+		{
+			mSpinec2.gameObject.active = false;
+		}
 		PlayIdle();
 	}
 
@@ -873,8 +884,8 @@ public class TortoiseBlanceSpine : MonoBehaviour
 	/// </summary>
 	public void PlayWalk()
 	{
-		// Slot 3 is read here; the clip played is whatever name SetSpineName stored at that index.
-		int curindex = 3;
+		// Slot 5 is read here; the clip played is whatever name SetSpineName stored at that index.
+		int curindex = 5;
 		Spine.Animation spine_anim = mSpine.AnimationState.Data.skeletonData.FindAnimation(spine_name[curindex]);
 		if (spine_anim != null)
 		{ 

@@ -955,16 +955,15 @@ public class TwoPackCtl : SceneBase
             }
         }
 
-        // Digit i goes into image i and missing places show "0", so the order of
-        // GetDigitfromIntDesc's result decides which end is padded; a sixth digit and beyond is
-        // not shown.
+        // Images are filled from the right, ones digit last, and missing places on the left show
+        // "0"; a sixth digit and beyond is not shown.
         var dicBit = Common.GetDigitfromIntDesc((int)GlobalParam.ComMoney);//也可以每次实时获取#
         int bit = 5;
-        for (int i = 0; i < bit; ++i)
+        int rest = (int)GlobalParam.ComMoney;
+        for (int i = bit - 1; i >= 0; --i)
         {
-            mCoinNums[i].sprite = ResManager.GetSprite("math_particular_sprite", i < dicBit.Count ?
-                                                                              dicBit[i].ToString() :
-                                                                              "0");
+            mCoinNums[i].sprite = ResManager.GetSprite("math_particular_sprite", (rest % 10).ToString());
+            rest /= 10;
         }
 
     }

@@ -240,7 +240,7 @@ public class StudentInfo
                 var data = JsonManager.Json2Object<toc_default>(x);
                 // Medal data arrives as a JSON string inside Data and is parsed in a second step.
                 // Five characters or fewer are ignored.
-                if (!string.IsNullOrEmpty(data.Data) && data.Data.Length > 5)
+                if (null != data && !string.IsNullOrEmpty(data.Data) && data.Data.Length > 5)
                 {
                     var rewardData = JsonUtility.FromJson<toc_data_gamereward>(data.Data);
                     mDataReward.Update(rewardData);

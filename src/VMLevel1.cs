@@ -161,7 +161,7 @@ public class VMLevel1 : MonoBehaviour
         Sprite up = ResManager.GetSprite("vendingmachine_sprite", "button_up");
         Sprite down = ResManager.GetSprite("vendingmachine_sprite", "button_down");
         Image button = btn.Find("button_up").GetComponent<Image>();
-        button.raycastTarget = true;
+        button.raycastTarget = false;
         Transform btnshadow = btn.Find("btnShadow");
         EventTriggerListener.Get(button.gameObject).onDown = delegate (GameObject go)
         {

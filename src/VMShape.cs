@@ -106,6 +106,7 @@ public class VMShape : MonoBehaviour {
         // Stops every running effect on this piece, not only an earlier scale, so tarScale wins
         // cleanly.
         StopAllCoroutines();
+        isShake = false;
         // Scales from the current size, so a scale cut off halfway carries on from where it
         // stopped.
         initScale = transform.localScale;
@@ -355,5 +356,6 @@ public class VMShape : MonoBehaviour {
     void OnDisable()
     {
         StopAllCoroutines();
+        isShake = false;
     }
 }

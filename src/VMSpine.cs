@@ -96,6 +96,7 @@ public class VMSpine : MonoBehaviour {
             yield return wf;
         }
         transform.localPosition = target;
+        Play_Idle();
     }
     #endregion
     #region spine播放

@@ -93,6 +93,7 @@ public class VegetableLevel1 : MonoBehaviour {
             kbRect.sizeDelta = new Vector2(450,500);
             Image kbimg = kbButton.GetComponent<Image>();
             kbimg.color =  new Color32(255,255,255,0);
+            kbButton.onClick.AddListener(OnKBClick);
         }
         // The button is re-enabled on every Init, since Success and Error leave it off at the end
         // of a round.

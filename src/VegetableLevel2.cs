@@ -184,6 +184,7 @@ public class VegetableLevel2:MonoBehaviour
 
 			Image bgiamge = kbButton.GetComponent<Image> ();
 			bgiamge.color = new Color32 (255, 255, 255, 0);
+			kbButton.onClick.AddListener (OnKBClick);
 		}
 		kbButton.enabled = true;
 
@@ -587,6 +588,7 @@ public class VegetableLevel2:MonoBehaviour
 	private IEnumerator Success(int _suc,GameObject lk)
 	{
 		kbButton.enabled = false;
+		GlobalParam.AddQuesCorrect ();
 		mSound.PlayShort("vegetablesplit_sound","posright",0.3f);
 		for (float s = 0; s < 1; s += 0.08f)
 		{
@@ -646,7 +648,6 @@ public class VegetableLevel2:MonoBehaviour
 				}
 			}
 		}
-		GlobalParam.AddQuesCorrect ();
 	}
 
 	//协程错误
@@ -679,6 +680,8 @@ public class VegetableLevel2:MonoBehaviour
 			_backGo.transform.DOShakePosition (0.1f, new Vector3 (10, 10 * K, 0), 10, 90, false);
 		}
 		yield return new WaitForSeconds (0.1f);
+		_backGo.transform.DOKill (true);
+		_backGo.transform.localPosition = _backpos;
 		if (_ran == 0)
 			yield return new WaitForSeconds (1.5f);
 		else

@@ -134,6 +134,7 @@ public class VegetableLevel3 : MonoBehaviour
 
             Image kBtnIMG = kbButton.GetComponent<Image>();
             kBtnIMG.color = new Color32(255, 255, 255, 0);
+            kbButton.onClick.AddListener(OnKBClick);
         }
 
         kbButton.enabled = true;
@@ -834,6 +835,10 @@ public class VegetableLevel3 : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.1f);
+
+        _backGo.transform.DOKill(true);
+        _backGo.transform.localPosition = _backpos;
+        _backGo.transform.localScale = endP;
 
         if (_ran == 0)
         {

@@ -59,12 +59,12 @@ public class VegetableR1 : MonoBehaviour {
         RawImage _desk = GameObject.Find("desk").GetComponent<RawImage>();
         RawImage lk1 = UguiMaker.newRawImage("lk1", _desk.rectTransform, "vegetableratio_texture", "lkUp");
         UguiMaker.InitGameObj(lk1.gameObject, _desk.rectTransform, "lk1", new Vector3(-900f, 100f, 0f), Vector3.one);
-        RawImage lkbody1 = UguiMaker.newRawImage("lk1", lk1.rectTransform, "vegetableratio_texture", "lkBody");
+        RawImage lkbody1 = UguiMaker.newRawImage("lkBody", lk1.rectTransform, "vegetableratio_texture", "lkBody");
         lk1.rectTransform.sizeDelta = new Vector2(370, 270);
         lkbody1.rectTransform.sizeDelta = new Vector2(370, 270);
         RawImage lk2 = UguiMaker.newRawImage("lk2", _desk.rectTransform, "vegetableratio_texture", "lkUp");
         UguiMaker.InitGameObj(lk2.gameObject, _desk.rectTransform, "lk2", new Vector3(900f, 100f, 0f), Vector3.one);
-        RawImage lkbody2 = UguiMaker.newRawImage("lk1", lk2.rectTransform, "vegetableratio_texture", "lkBody");
+        RawImage lkbody2 = UguiMaker.newRawImage("lkBody", lk2.rectTransform, "vegetableratio_texture", "lkBody");
         lk2.rectTransform.sizeDelta = new Vector2(370, 270);
         lkbody2.rectTransform.sizeDelta = new Vector2(370, 270);
         soundMgr.PlayShort("vegetableratio_sound", "enter", 0.5f);

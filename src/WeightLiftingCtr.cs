@@ -371,6 +371,7 @@ public class WeightLiftingCtr : MonoBehaviour {
             // The selections are cleared on every release, so a drag never survives past mouse-up.
             TieBing.gSelect = null;
             AnimalSpineCtr.gSelect = null;
+            temp_select_offset = Vector3.zero;
         }
     }
 

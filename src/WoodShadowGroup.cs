@@ -103,6 +103,7 @@ public class WoodShadowGroup : MonoBehaviour
 		// Every show resets the entered value to 0.
 		FlushNum(0);
 		mInput.image.rectTransform.anchoredPosition = new Vector2(0,-100);
+		mInput.image.raycastTarget=true;
 		StartCoroutine("TShowInput");
 	}
 	public void HideInput()
@@ -122,7 +123,7 @@ public class WoodShadowGroup : MonoBehaviour
 
 	IEnumerator THideInput()
 	{
-		// Disabled before shrinking so the input cannot be tapped while hiding; ShowInput never
+		// Disabled before shrinking so the input cannot be tapped while hiding; ShowInput
 		// turns it back on.
 		mInput.image.raycastTarget=false;
 		for(float i=0; i<1f; i+=0.08f){

@@ -447,6 +447,9 @@ public class WoodShadowGuanka1 : MonoBehaviour {
 		bool correct = true;
 		// 遍历是否正确
 		for(int i=0;i<mLines.Count;++i){
+			if(!mLines[i].gameObject.activeSelf){
+				continue;
+			}
 			Image imgT = null;
 			WoodShadowGroup groupT = null;
 			if(null != mLines[i].mPoints[0].Obj.GetComponent<Image>()){

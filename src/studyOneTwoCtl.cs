@@ -112,6 +112,7 @@ public class StudyOneTwoCtl : MonoBehaviour
         }
         // Parks the mascot far off screen for 0.2 s so it is not seen at its old place before it
         // is moved.
+        Vector3 old_pos = mKbaby.transform.localPosition;
         mKbaby.transform.localPosition = new Vector3(9999, 9999);
         yield return new WaitForSeconds(0.2f);
         switch (mdata_guanka)
@@ -126,6 +127,7 @@ public class StudyOneTwoCtl : MonoBehaviour
                 break;
             // Round 3 keeps the mascot wherever it already is.
             case 3:
+                mKbaby.transform.localPosition = old_pos;
                 break;
             case 4:
                 mKbaby.mRtran.anchoredPosition = new Vector2(-500, Common.gHeight * -0.5f + 154);
@@ -155,9 +157,12 @@ public class StudyOneTwoCtl : MonoBehaviour
 
     private IEnumerator TShowMask()
     {
-        // A new mask image is made on every show; the hide coroutine destroys it and clears the
+        // A mask image is made on show when none exists; the hide coroutine destroys it and clears the
         // field.
-        mMask = UguiMaker.newImage("mask", transform, "public", "white", false, LoadResourcesEnum.Ab);
+        if (null == mMask)
+        {
+            mMask = UguiMaker.newImage("mask", transform, "public", "white", false, LoadResourcesEnum.Ab);
+        }
         mMask.rectTransform.sizeDelta = new Vector2(1734, 960);
         // Goes from 0 to 1 in 0.02 steps, about 50 frames at least 0.01 s each, so the fade takes
         // roughly half a second or longer.

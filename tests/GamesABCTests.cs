@@ -96,6 +96,14 @@ public class GamesABCTests
         }
         Assert.True(Until(() => ctl.AA2 != null, 40));
         Assert.Equal(1, Game.Stars());
+        // Level 2: submit pressed and let go over a line point still submits the (empty, so wrong) board.
+        Assert.True(Until(() => (bool)F(ctl.AA2, "canClick"), 30));
+        Wait(1);
+        int e2 = Errors;
+        Press(BoxCenter(Named(ctl.AA2, "button")));
+        Release(BoxCenter(((Transform)F(ctl.AA2, "pointPar")).GetChild(0)));
+        Assert.Equal(e2 + 1, Errors);
+        Assert.Null(F(ctl.AA2, "mSelect"));
     }
 
     [Fact]

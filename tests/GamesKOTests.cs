@@ -677,8 +677,10 @@ public class GamesKOTests
                 Assert.Equal(e + 1, Err());
             }
             while (left.transform.childCount - 1 < m - 1) { GameHost.Tap(Child(left, "add")); StandIn.Run(1f); }
+            int e0 = Err();
             GameHost.Tap(Child(left, "btnleft"));
             StandIn.Run(1f);
+            Assert.Equal(e0, Err());                              // a right left side before the right one is no error
             while (right.transform.childCount - 1 < m + 1) { GameHost.Tap(Child(right, "add")); StandIn.Run(1f); }
             int ok = GlobalParam.count_correct;
             GameHost.Tap(Child(right, "btnright"));

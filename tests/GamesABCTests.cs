@@ -605,6 +605,15 @@ public class GamesABCTests
         TapAt(submit());
         Assert.Equal(c + 1, GlobalParam.count_correct);
         Assert.True(Until(Over, 20));
+        // Replayed round 1: a tap where the hidden submit was is no answer.
+        Wait(4);
+        if (Game.Find("Canvas/GameOver/reward") != null) GameHost.Tap(Game.Find("Canvas/GameOver/mBtnBg"));   // new medals first
+        var reset = Game.Find("Canvas/GameOver/mBtnReset");
+        Assert.True(Until(() => reset.activeInHierarchy && reset.transform.localScale.x == 1, 30));
+        GameHost.Tap(reset);
+        Assert.True(Until(() => ctl.mGuanka.guanka == 1 && ready(), 60));
+        TapAt(submit());
+        Assert.Equal("correct=0|error=0", GlobalParam.QuesToString());
     }
 
     [Fact]

@@ -342,11 +342,12 @@ public class DACShape : MonoBehaviour
         for (float i = 0f; i <= 1f; i += 0.02f)
         {
             // |sin| gives four pulses over about 51 frames. Each pulse grows the scale by up to
-            // 30% and falls back to near initScale, with no exact reset at the end.
+            // 30% and falls back to near initScale; the end sets it back exactly.
             p = Mathf.Abs(Mathf.Sin(Mathf.PI * 2f * 2f * i));
             transform.localScale = initScale * (1 + p * n);
             yield return wf;
         }
+        transform.localScale = initScale;
     }
 
 

@@ -233,6 +233,11 @@ public class GamesDJTests
                 GameHost.Tap(g2.transform.Find("mOk").gameObject);
                 StandIn.Run(3f);
                 Assert.Equal(start, Correct);
+                // a fruit taken off and put back at once: the plate still shows as many fruits as its count
+                GameHost.Tap(g2.transform.Find("mBtnLeftDown").gameObject);
+                GameHost.Tap(g2.transform.Find("mBtnLeftUp").gameObject);
+                StandIn.Run(1f);
+                Assert.Equal(left.mdata_num, left.mFruits.Count(f => f.gameObject.activeSelf));
             }
             while (left.mdata_num != want[0]) { GameHost.Tap(g2.transform.Find(left.mdata_num < want[0] ? "mBtnLeftUp" : "mBtnLeftDown").gameObject); StandIn.Run(0.3f); }
             while (right.mdata_num != want[2]) { GameHost.Tap(g2.transform.Find(right.mdata_num < want[2] ? "mBtnRightUp" : "mBtnRightDown").gameObject); StandIn.Run(0.3f); }

@@ -35,8 +35,8 @@ public class TestSystem5Tests
         Next("5-103");   // books b0..b4 onto the shelf left to right (OK shows once all five are there): right
         for (int i = 0; i < 5; i++) Drag("b" + i + "/imgMain", "bg");
         Ok();
-        Next("5-104");   // the nine right pictures circled, and s1 wrongly
-        foreach (int i in new[] { 2, 3, 5, 6, 7, 8, 11, 12, 13, 1 }) Tap("s" + i + "/Image");
+        Next("5-104");   // the nine right pictures circled, and s1 and s0 wrongly
+        foreach (int i in new[] { 2, 3, 5, 6, 7, 8, 11, 12, 13, 1, 0 }) Tap("s" + i + "/Image");
         Ok();
         Next("5-106");   // 6 right, then 3 for 2
         Key(6); Ok(); StandIn.Run(2.5f);
@@ -63,7 +63,7 @@ public class TestSystem5Tests
         StandIn.RunUntil(() => rank.text.StartsWith("排名"), 20);
         Assert.StartsWith("排名第", rank.text);
         string[] ids = { "5-100", "5-101", "5-102", "5-103", "5-104", "5-106", "5-107", "5-108", "5-202", "5-307" };
-        int[,] counts = { { 1, 0 }, { 3, 0 }, { 0, 1 }, { 1, 0 }, { 9, 1 }, { 1, 1 }, { 2, 3 }, { 2, 0 }, { 0, 1 }, { 0, 2 } };
+        int[,] counts = { { 1, 0 }, { 3, 0 }, { 0, 1 }, { 1, 0 }, { 9, 2 }, { 1, 1 }, { 2, 3 }, { 2, 0 }, { 0, 1 }, { 0, 2 } };
         var up = Game.PostedTest(ids, counts);
         Assert.Equal(2, (int)up["Report"]["m_class"]);
         Assert.Equal(1, (int)up["Report"]["m_level"]);

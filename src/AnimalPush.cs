@@ -18,7 +18,7 @@ public class AnimalPush : MonoBehaviour {
         TrackEntry animation = skg_push.AnimationState.SetAnimation(1, PushWheel_AnimationNameEnum.push.ToString(), false);
         // Each call to Init adds another Complete handler to the new entry, so calling Init again
         // starts a second restart chain.
-        animation.Complete += delegate (AnimationState _state, int _trackIndex, int _loopCount) {
+        animation.Complete += delegate (Spine.AnimationState _state, int _trackIndex, int _loopCount) {
             PlayPushAnimation(_state, _trackIndex, _loopCount);
         };
 
@@ -41,7 +41,7 @@ public class AnimalPush : MonoBehaviour {
         transform.localScale = Vector3.one * 0.8f;
     }
 
-    public void PlayPushAnimation(AnimationState _state = null, int _trackIndex = 0, int _loopCount = 0) {
+    public void PlayPushAnimation(Spine.AnimationState _state = null, int _trackIndex = 0, int _loopCount = 0) {
         // Every restart attaches this method to the new entry's Complete, keeping the loop going
         // until the skeleton stops firing Complete.
         TrackEntry animation = skg_push.AnimationState.SetAnimation(_trackIndex, PushWheel_AnimationNameEnum.push.ToString(), false);

@@ -241,7 +241,7 @@ public class HappySuperMarketSheep : MonoBehaviour
     /// After the idle loop completes twice, one of the two random idles is picked with even odds;
     /// if the chosen one is missing, idle restarts.
     /// </summary>
-    void callbackIdle0(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdle0(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         if (loopCount == 2)
         {
@@ -279,11 +279,11 @@ public class HappySuperMarketSheep : MonoBehaviour
         }
 
     }
-    void callbackIdle1(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdle1(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         PlayIdle();
     }
-    void callbackIdle2(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdle2(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         PlayIdle();
     }
@@ -291,7 +291,7 @@ public class HappySuperMarketSheep : MonoBehaviour
     /// <summary>
     /// Success loops until its third completion, then returns to idle.
     /// </summary>
-    void callbackIdleSuc(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdleSuc(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         if (loopCount == 3)
         {
@@ -302,7 +302,7 @@ public class HappySuperMarketSheep : MonoBehaviour
     /// <summary>
     /// Defeat returns to idle after its second completion.
     /// </summary>
-    void callbackIdleErr(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdleErr(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         if (loopCount == 2)
         {

@@ -451,9 +451,8 @@ public class HFLevel2 : MonoBehaviour
 		EventTriggerListener.Get(imgBook.gameObject).onUp=((GameObject go)=>{
 			soundMgr.PlayShort ("happyfish_sound", "bookBtn", 0.2f);
 			imgBook.color=new Color32(255,255,255,255);
-			// Later taps only reactivate the existing panel. The else branch runs when no panel
-			// exists yet, and also when the panel is still active, in which case it builds another
-			// one under the book button.
+			// Later taps only reactivate the existing panel. The else branch builds one only when no
+			// panel exists yet.
 			if(BG_learnModel!=null&&!BG_learnModel.gameObject.activeSelf)
 			{
 				BG_learnModel.gameObject.SetActive(true);
@@ -464,7 +463,7 @@ public class HFLevel2 : MonoBehaviour
 					klm=BG_learnModel.gameObject.AddComponent<KnowledgeLearnModel>();
 				}
 				klm.StartCoroutine(klm.OnEnter());
-			}else{
+			}else if(BG_learnModel==null){
 				//new BG
 				BG_learnModel=UguiMaker.newImage("BG_learnModel",imgBook.transform,"happyfish_sprite","bg_blue",false);
 				BG_learnModel.rectTransform.sizeDelta=new Vector2(1734f,960f);

@@ -318,6 +318,22 @@ public class GamesKOTests
     }
 
     [Fact]
+    public void KnowTheSize_SkipTheGuideAsItsSecondRoundSlidesIn_OpensLevelOne()
+    {
+        var root = Game.Launch(SceneEnum.KnowTheSize);
+        var guide = In<KnowSizeGuide>(root);
+        StandIn.RunUntil(() => F<bool>(guide, "bCanClick"), 30);
+        StandIn.Run(1f);
+        foreach (var o in new[] { "mBigObj", "mSmallObj" }) { GameHost.Tap(Child(F<KnowSizeObj>(guide, o).gameObject, "imgbtn")); StandIn.Run(0.5f); }
+        // Skip pressed while only the first object of the next round is there.
+        StandIn.RunUntil(() => (F<KnowSizeObj>(guide, "mBigObj") == null) != (F<KnowSizeObj>(guide, "mSmallObj") == null), 30);
+        GameHost.Tap(Child(root, "imgBtn"));
+        var lv = In<KnowSizeLevel1>(root);
+        StandIn.RunUntil(() => F<bool>(lv, "bCanClick"), 30);
+        Assert.True(F<bool>(lv, "bCanClick"));
+    }
+
+    [Fact]
     public void MadeTwo_PickTheTwoButtonForEachAnimal_OpensRoundTwo()
     {
         var root = Game.Launch(SceneEnum.MadeTwo);

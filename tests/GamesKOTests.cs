@@ -575,6 +575,11 @@ public class GamesKOTests
         Swipe(Pt(sel.GetComponentsInChildren<Collider>().First()), new Vector3(20, 37, 0), 3);
         Assert.Equal(-1, sel.mdata_inoutside);
         Assert.Equal(e + 1, Err());
+        // A piece that belongs inside, dropped there while others are still in the tray, is no error.
+        var good = F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").First(x => F<System.Collections.Generic.List<int>>(g2, "mdata_ids_inside").Contains(x.mdata_id));
+        Swipe(Pt(good.GetComponentsInChildren<Collider>().First()), new Vector3(20, 37, 0), 3);
+        Assert.Equal(-1, good.mdata_inoutside);
+        Assert.Equal(e + 1, Err());
     }
 
     [Fact]

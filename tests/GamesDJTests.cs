@@ -670,6 +670,20 @@ public class GamesDJTests
         }
         StandIn.RunUntil(Over, 30);
         Assert.True(Over());
+        // Play again: the first number written earns its star again and the game goes on.
+        var reset = Game.Find("Canvas/GameOver/mBtnReset"); var panel = Game.Find("Canvas/GameOver/over");
+        StandIn.RunUntil(() => { if (!panel.activeInHierarchy) GameHost.Tap(Game.Find("Canvas/GameOver/mBtnBg")); return panel.activeInHierarchy && reset.activeInHierarchy && reset.transform.localScale.x == 1; }, 30);
+        GameHost.Tap(reset);
+        StandIn.Run(2f);
+        GameHost.Tap(game.transform.Find("farm/0").gameObject);
+        StandIn.RunUntil(() => game.GetComponentInChildren<HappyFarmWrite>() != null && F<bool>(game.GetComponentInChildren<HappyFarmWrite>(), "canUpdate"), 30);
+        StandIn.Run(1f);
+        var w0 = game.GetComponentInChildren<HappyFarmWrite>();
+        GameHost.Drag(w0.transform.Find("bitou0").gameObject, w0.transform.Find("0-bihua/3").gameObject, Vector2.zero);
+        StandIn.RunUntil(() => w0 == null, 30);
+        StandIn.Run(2f);
+        Assert.Equal(1, Game.Stars());
+        Assert.False(Over());
     }
 
     static Vector2 Screen(Vector3 w) { return new Vector2(w.x + 711.5f, w.y + 400f); }

@@ -75,6 +75,7 @@ public class KnowTheSquareCtl : MonoBehaviour
     IEnumerator TKillGuanka(int _guanka)
     {
         guanka = _guanka;
+        KnowTheSquareGuanka1 oldGuanka1 = mGuanka1;
 
         switch (guanka)
         {
@@ -98,6 +99,8 @@ public class KnowTheSquareCtl : MonoBehaviour
         switch (guanka)
         {
             case 1:
+                if (null != oldGuanka1)
+                    Destroy(oldGuanka1.gameObject);
                 if (null != mGuanka2)
                     Destroy(mGuanka2.gameObject);
                 if (null != mGuanka3)

@@ -300,8 +300,19 @@ public class GamesKOTests
         GameHost.Tap(Child(root, "imgBtn"));
         var lv = In<KnowSizeLevel1>(root);
         var ctrl = root.GetComponent<KnowTheSizeCtrl>();
+        int ok = GlobalParam.count_correct;
         for (int q = 0; q < 3; q++)
         {
+            if (q == 1)
+            {
+                // A tap on the first new object while it slides in, before its pair exists, is ignored.
+                StandIn.RunUntil(() => (F<KnowSizeObj>(lv, "mBigObj") != null) != (F<KnowSizeObj>(lv, "mSmallObj") != null), 30);
+                var first = F<KnowSizeObj>(lv, "mBigObj") ?? F<KnowSizeObj>(lv, "mSmallObj");
+                int e = Err(), n = lv.nCount;
+                GameHost.Tap(Child(first.gameObject, "imgbtn"));
+                Assert.Equal(e, Err());
+                Assert.Equal(n, lv.nCount);
+            }
             StandIn.RunUntil(() => F<bool>(lv, "bCanClick") && F<KnowSizeObj>(lv, "mSmallObj") != null && F<KnowSizeObj>(lv, "mBigObj") != null && F<Button>(F<KnowSizeObj>(lv, "mBigObj"), "mBtn").enabled, 30);
             StandIn.Run(1f);
             var big = F<KnowSizeObj>(lv, "mBigObj"); var small = F<KnowSizeObj>(lv, "mSmallObj");
@@ -315,6 +326,7 @@ public class GamesKOTests
         }
         StandIn.RunUntil(() => ctrl.nLevel == 2, 30);
         Assert.Equal(2, ctrl.nLevel);
+        Assert.Equal(ok + 3, GlobalParam.count_correct);
     }
 
     [Fact]
@@ -654,6 +666,9 @@ public class GamesKOTests
     {
         var root = Game.Launch(SceneEnum.LineUpCar);
         var ctl = root.GetComponent<LineUpCarCtl>();
+        // The flag tapped while it swings in, before the first car has come, is ignored.
+        StandIn.RunUntil(() => ctl.mTip != null, 20);
+        GameHost.Tap(ctl.mTip.gameObject);
         for (int car = 0; car < 4; car++)
         {
             StandIn.RunUntil(() => F<bool>(ctl, "temp_control") && ctl.mTip != null && ctl.mTip.enabled, 40);

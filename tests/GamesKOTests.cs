@@ -490,6 +490,12 @@ public class GamesKOTests
         StandIn.RunUntil(() => !ctr.inPass && root.GetComponentsInChildren<MonsterBattleEqu>().Length == 4, 40);
         StandIn.Run(1f);
         int e = Err(), ok = GlobalParam.count_correct;
+        Press(Pt(Child(root, "submit").transform)); // still hidden: nothing is filled
+        Assert.Equal(e, Err());
+        var one = root.GetComponentsInChildren<MonsterBattleSpine>().First(f => f.transform.parent.name == "flowContain");
+        foreach (var keng in root.GetComponentsInChildren<MonsterBattleFlowerKeng>())
+            Swipe(Spot<MonsterBattleSpine>(one), Spot<MonsterBattleFlowerKeng>(keng), 3); // n, n, n fits no sum
+        StandIn.Run(1f);
         Press(Pt(Child(root, "submit").transform));
         Assert.Equal(e + 1, Err());
         StandIn.RunUntil(() => Child(root, "again") != null, 60);

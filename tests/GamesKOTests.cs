@@ -873,6 +873,8 @@ public class GamesKOTests
             Press(Pt(Child(root, "submit").transform));
             Assert.Equal(ok + 1, GlobalParam.count_correct);
             StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && Child(root, "gift") != null, 30);
+            Press(Pt(Child(root, "submit").transform)); // hidden while the gift is out
+            Assert.Equal(ok + 1, GlobalParam.count_correct);
             Press(Pt(Child(root, "gift").transform));
         }
         StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 60);

@@ -511,6 +511,7 @@ public class HappySuperMarketCtr : MonoBehaviour
             submit.sprite = ResManager.GetSprite("happysupermarket_sprite", "btn_ok_up");
             submit.transform.SetAsLastSibling();
             submit.enabled = true;
+            submit.GetComponent<BoxCollider2D>().enabled = true;
         }
     }
     void playSucc(bool isPlayAnimal = true)
@@ -526,6 +527,7 @@ public class HappySuperMarketCtr : MonoBehaviour
         if (null != submit)
         {
             submit.enabled = false;
+            submit.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
     GameObject chooseGo { get; set; }

@@ -826,6 +826,7 @@ public class AntHomeCtr : MonoBehaviour {
 		{
 			submit.sprite =  ResManager.GetSprite("anthome_sprite", "btn_ok_up",LoadResourcesEnum.Ab);
 			submit.enabled = true;
+			submit.GetComponent<BoxCollider2D>().enabled = true;
 		}
 	}
 
@@ -834,6 +835,7 @@ public class AntHomeCtr : MonoBehaviour {
 		if (null != submit)
 		{
 			submit.enabled = false;
+			submit.GetComponent<BoxCollider2D>().enabled = false;
 		}
 	}
 	

@@ -384,6 +384,7 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 
 		if (null != submit) {
 			this.submit.enabled = false;
+			this.submit.GetComponent<BoxCollider2D> ().enabled = false;
 		}
 		if(markGo != null)
 		{
@@ -942,6 +943,7 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 		{
 			submit.sprite = ResManager.GetSprite ("within20addition_sprite", "btn_ok_up");
 			submit.enabled = true;
+			submit.GetComponent<BoxCollider2D> ().enabled = true;
 		}
 	}
 	/// <summary>

@@ -622,6 +622,43 @@ public class GamesPZTests
         Play(() => fill(false), () => { fill(true); StandIn.Run(1f); fill(true); }, () => ctl.mGuanka.guanka == 2 && !(bool)F(ctl, "inPass"), 30);
     }
     [Fact]
+    public void ReorganizePen_AfterTheReplayTheHiddenSubmitIsNotPressed()
+    {
+        var root = Game.Launch(SceneEnum.ReorganizePen);
+        var ctl = root.GetComponent<ReorganizePenCtr>();
+        System.Func<System.Collections.Generic.List<RrorganizePen>> choose = () => root.GetComponentsInChildren<RrorganizePen>().Where(p => p.mType == "choose" && p.GetComponent<BoxCollider2D>() != null).ToList();
+        System.Action<int> ready = guanka => { StandIn.RunUntil(() => ctl.mGuanka.guanka == guanka && !(bool)F(ctl, "inPass") && choose().Count == 4, 40); Assert.Equal(guanka, ctl.mGuanka.guanka); StandIn.Run(1f); };
+        for (int q = 0; q < 2; q++)
+        {
+            ready(1);
+            Drag(choose().First(p => p.mScale == 1f).gameObject, root.GetComponentsInChildren<RrorganizePen>().First(p => p.mType == "box" && !p.MIsShow).gameObject);
+        }
+        foreach (var order in new[] { "1234", "4321" })                                  // pens short to long, then candles tall to short
+        {
+            ready(2);
+            var slots = (System.Collections.Generic.List<Vector3>)F(ctl, "sortPoss");
+            for (int i = 0; i < 4; i++)
+            {
+                var want = choose().First(p => p.mPenID == order[i] - '0');
+                var at = choose().First(p => Mathf.Abs(p.transform.localPosition.x - slots[i].x) < 20);
+                if (want != at) Drag(want.gameObject, at.gameObject);
+            }
+            Tap(Child(root, "submit"));
+        }
+        StandIn.RunUntil(Over, 40);
+        StandIn.Run(4f);
+        if (Game.Find("Canvas/GameOver/reward") != null) GameHost.Tap(Game.Find("Canvas/GameOver/mBtnBg"));   // new medals first
+        var reset = Game.Find("Canvas/GameOver/mBtnReset");
+        StandIn.RunUntil(() => reset.activeInHierarchy && reset.transform.localScale.x == 1, 30);
+        GameHost.Tap(reset);
+        ready(1);
+        int e = GlobalParam.count_error;
+        Tap(root.transform.Find("submit").gameObject);                                   // hidden in round 1
+        StandIn.Run(1f);
+        Assert.Equal(e, GlobalParam.count_error);
+        Assert.False((bool)F(ctl, "isdownSub"));
+    }
+    [Fact]
     public void RotatingShape_OkWithNoShapeChosenIsWrong_TheTurnedShapeGoesToRound2()
     {
         Game.Launch(SceneEnum.RotatingShape);

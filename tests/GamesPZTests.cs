@@ -223,6 +223,20 @@ public class GamesPZTests
             Assert.Equal(start, food.transform.localPosition);
             Tap(Child(root, "submit"));                                                  // sums typed, boxes still empty
         }, () => { fill(); for (int r = 0; r < 2; r++) { StandIn.Run(3f); type(); fill(); } }, () => g.guanka == 2, 20);
+        // level 2: each sign of the road home gets its sum; the last one typed and then cleared is no answer
+        StandIn.RunUntil(() => !(bool)F(ctr, "inPass"), 20);
+        var signs = (System.Collections.Generic.List<RoadEq_2>)F(ctr, "roadEqList");
+        System.Action<RoadEq_2, string> sign = (s, last) =>                               // the sums are 11 to 18
+        {
+            Tap(s.gameObject); StandIn.Run(1f);
+            foreach (var k in new[] { "1", "" + s.max % 10, last }) if (k != "") GameHost.Tap(ctr.transform.Find("inputobj/root/" + k).gameObject);
+            GameHost.Tap(ctr.transform.Find("inputobj/root/finish").gameObject);
+            StandIn.Run(1f);
+        };
+        for (int i = 0; i < signs.Count; i++) sign(signs[i], i < signs.Count - 1 ? "" : "clear");
+        Assert.False((bool)F(ctr, "inPass"));
+        sign(signs[signs.Count - 1], "");
+        Assert.True((bool)F(ctr, "inPass"));
     }
 
     // --- S-Z playing tests ---

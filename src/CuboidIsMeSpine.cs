@@ -467,6 +467,7 @@ public class CuboidIsMeSpine : MonoBehaviour {
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, Action _moveEndCall = null, float _speed = 5)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;
@@ -502,6 +503,7 @@ public class CuboidIsMeSpine : MonoBehaviour {
         for (int i = currIndex; i < roadPoss.Count; i++)
         {
             Vector3 startPos = this.transform.localPosition;
+            currIndex = i - 1;
             Vector3 endPos = roadPoss[i];
             CuboidIsMeCtr.mTransform.playWalkSound();
             while (true)

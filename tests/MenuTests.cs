@@ -199,7 +199,7 @@ public class MenuTests
         Assert.True(Game.Find("Canvas/scene/TwoPack").activeSelf);
         // the coin counter on TwoPack shows the new total (GlobalParam.ComMoney)
         Func<int, string> digit = i => Game.Find("Canvas/scene/TwoPack/UI/mImgCoin/mImg" + i).GetComponent<Image>().sprite.name;
-        Assert.Equal((coins + 17).ToString(), digit(0) + digit(1));
+        Assert.Equal((coins + 17).ToString("D5"), digit(0) + digit(1) + digit(2) + digit(3) + digit(4));
     }
 
     [Fact]

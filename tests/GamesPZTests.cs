@@ -333,6 +333,28 @@ public class GamesPZTests
         }, () => (int)F(ctl, "mdata_guanka") == 2, 20);
     }
     [Fact]
+    public void ThingSortOut_PullingAShelfEmptyWhileTheRightRoundEnds_StillGoesToRound2()
+    {
+        var root = Game.Launch(SceneEnum.ThingSortOut);
+        var ctl = root.GetComponent<ThingSortOutCtl>();
+        System.Func<bool> shown = () => ctl.transform.Find("mQuestion") != null && ((RectTransform)ctl.transform.Find("mQuestion")).anchoredPosition.x == 0;
+        StandIn.RunUntil(shown, 30);
+        GameHost.Tap(ctl.transform.Find("mQuestion").Cast<Transform>().First(c => c.GetComponentInChildren<Text>().text == ctl.mdata_thing_num.ToString()).gameObject);
+        StandIn.RunUntil(() => ctl.can_update_type1, 20);
+        var places = (System.Collections.Generic.List<ThingSortOutPlace>)F(ctl, "mPlaces");
+        foreach (var st in ctl.GetComponentsInChildren<ThingSortOutStation>())
+        { Drag(st.gameObject, places[ctl.mdata_random_type.IndexOf(st.mdata_type)].gameObject); StandIn.Run(0.5f); }
+        GameHost.Tap(root.transform.Find("OkBtn/btn").gameObject);
+        for (int k = 0; k < 10 && places[1].mStations.Count > 0; k++)                    // the second shelf's items pulled off to the floor
+        {                                                                                // before the finish reads that shelf (1.7 s)
+            Vector2 a = Pt(places[1].mStations[0].gameObject);
+            StandIn.SetPointer(a, true); StandIn.Step(); StandIn.SetPointer(new Vector2(a.x, 20), true); StandIn.Step();
+            StandIn.SetPointer(new Vector2(a.x, 20), false); StandIn.Step();
+        }
+        StandIn.RunUntil(() => (int)F(ctl, "mdata_guanka") == 2, 20);
+        Assert.Equal(2, (int)F(ctl, "mdata_guanka"));
+    }
+    [Fact]
     public void WeightLifting_PlateTheOtherPanLacks_IsRefused_MatchingPlatesBalanceAllToLevel2()
     {
         var root = Game.Launch(SceneEnum.WeightLifting);

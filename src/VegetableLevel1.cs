@@ -345,7 +345,7 @@ public class VegetableLevel1 : MonoBehaviour {
                 {
                     mSelect.transform.SetAsLastSibling();
                     // The pick-up position is kept so Error can shake the piece relative to where
-                    // it started.
+                    // it started and send it back there.
                     backPos = mSelect.transform.localPosition;
                     if (hand != null && hand.gameObject.activeSelf)
                     {
@@ -693,6 +693,8 @@ public class VegetableLevel1 : MonoBehaviour {
             _backGo.transform.DOShakePosition(0.3f, new Vector3(10, 10*K, 0), 10, 90);
         }
         yield return new WaitForSeconds(0.1f);
+        _backGo.transform.DOKill(true);
+        _backGo.transform.localPosition = _backpos;
         // The short reply waits 1.5 seconds. The two-part reply and the no-basket case wait 3
         // seconds.
         if (_ran == 0)

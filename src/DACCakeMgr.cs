@@ -149,9 +149,9 @@ public class DACCakeMgr : MonoBehaviour
     #region 放大缩小
     public void CtrlScale()
     {
-        // Cancels any move or shake already running. If a shake is cut off, isShake stays true and
-        // later CtrlShake calls do nothing.
+        // Cancels any move or shake already running, so isShake is cleared.
         StopAllCoroutines();
+        isShake = false;
         initScale = transform.localScale;
         StartCoroutine(Scale());
     }
@@ -175,5 +175,6 @@ public class DACCakeMgr : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        isShake = false;
     }
 }

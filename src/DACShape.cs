@@ -303,9 +303,9 @@ public class DACShape : MonoBehaviour
     #region 放大缩小
     public void CtrlScale()
     {
-        // Cancels any move or shake already running. If a shake is cut off, isShake stays true and
-        // blocks later shakes.
+        // Cancels any move or shake already running, so isShake is cleared.
         StopAllCoroutines();
+        isShake = false;
         initScale = transform.localScale;
         StartCoroutine(Scale());
     }
@@ -355,5 +355,6 @@ public class DACShape : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        isShake = false;
     }
 }

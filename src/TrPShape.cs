@@ -397,9 +397,10 @@ public class TrPShape : MonoBehaviour
 	/// <summary> 形状放大 </summary>
 	public void CtrlScale()
 	{
-		// Stops every coroutine on this shape, including a running Move or Shake; if Shake is cut
-		// off here, isShake stays true and later CtrlShake calls do nothing.
+		// Stops every coroutine on this shape, including a running Move or Shake, so isShake is
+		// cleared.
 		StopAllCoroutines();
+		isShake = false;
 		// The current scale becomes the start, so scaling continues from wherever a stopped
 		// animation left it.
 		initScale = transform.localScale;
@@ -424,5 +425,6 @@ public class TrPShape : MonoBehaviour
 	void OnDisable()
 	{
 		StopAllCoroutines();    //关掉所有协同
+		isShake = false;
 	}
 }

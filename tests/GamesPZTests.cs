@@ -274,6 +274,20 @@ public class GamesPZTests
                 StandIn.Run(5f);
             }
         }, () => In<VegetableLevel2>(root) != null, 30);
+        var l2 = In<VegetableLevel2>(root);                                              // level 2: each colour into its basket, two rounds
+        System.Func<GameObject[]> vegs2 = () => Hits(l2, 10).Where(v => v.transform.parent == l2.transform).ToArray();
+        int ok = GlobalParam.count_correct;
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.RunUntil(() => vegs2().Length == 6 && Hits(l2, 11).Length == 2 && (bool)F(l2, "mDrag"), 30);
+            StandIn.Run(3f);
+            while (vegs2().Length > 0) { var v = vegs2()[0]; Drag(v, Hits(l2, 11).First(b => b.name.Split('B')[0] == v.name.Split('_')[2])); StandIn.RunUntil(() => (bool)F(l2, "mDrag"), 5); StandIn.Run(0.5f); }
+            StandIn.Run(5f);
+        }
+        StandIn.RunUntil(() => In<VegetableLevel3>(root) != null, 30);
+        StandIn.Run(2f);
+        Assert.Equal(ok + 12, GlobalParam.count_correct);                                 // the last drop counts too
+        Assert.Equal(1f, root.transform.Find("bg").GetComponent<RawImage>().color.a);       // level 3 keeps the background
     }
     [Fact]
     public void SquarePuzzle_PieceOffTheBoardBlinksBack_PiecesCoveringTheGridGoToTheNextGrid()

@@ -113,6 +113,11 @@ public class GamesPZTests
     {
         var root = Game.Launch(SceneEnum.VendingMachine);
         StandIn.Run(8f);
+        int err = GlobalParam.count_error;
+        var at = Pt(Child(root, "button_up"));                                        // a press on the button before the red packet is opened
+        StandIn.SetPointer(at, true); StandIn.Step(); StandIn.SetPointer(at, false); StandIn.Step();
+        StandIn.Run(1f);
+        Assert.Equal(err, GlobalParam.count_error);
         GameHost.Tap(Child(root, "redpacket"));
         StandIn.Run(4f);
         var machine = Child(root, "machine");

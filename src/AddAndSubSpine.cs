@@ -443,6 +443,7 @@ public class AddAndSubSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, System.Action _moveEndCall = null, float _speed = 5f)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;
@@ -482,6 +483,7 @@ public class AddAndSubSpine : MonoBehaviour
         for (int i = currIndex; i < roadPoss.Count; i++)
         {
            
+            currIndex = i - 1;
             Vector3 startPos = this.transform.localPosition;
             Vector3 endPos = roadPoss[i];
             while (true)
@@ -635,6 +637,14 @@ public class AddAndSubSpine : MonoBehaviour
         if (null != mSpinec)
         {
             mSpinec.gameObject.active = false;
+        }
+        if (null != mSpinec1)
+        {
+            mSpinec1.gameObject.active = false;
+        }
+        if (null != mSpinec2)
+        {
+            mSpinec2.gameObject.active = false;
         }
         PlayIdle();
 

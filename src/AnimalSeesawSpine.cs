@@ -468,10 +468,11 @@ public class AnimalSeesawSpine : MonoBehaviour {
     private List<Vector3> mRroadPoss { get; set; }
     /// <summary>
     /// Starts a path walk at point 0. _speed is the distance moved per step, not per second. A new
-    /// call does not stop a walk already running.
+    /// call stops a walk already running.
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, System.Action _moveEndCall = null, float _speed = 5f)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;
@@ -481,7 +482,7 @@ public class AnimalSeesawSpine : MonoBehaviour {
 
     public void stopMove()
     {
-        // Advancing before stopping means a resumed walk skips the point being approached.
+        // Advancing before stopping means a resumed walk heads for the point being approached.
         this.currIndex ++;
         StopCoroutine("TGoToNextNodle");
     }
@@ -499,6 +500,7 @@ public class AnimalSeesawSpine : MonoBehaviour {
         PlayWalk();
         for (var i = currIndex; i < roadPoss.Count; i++)
         {
+            currIndex = i - 1;
             var startPos = this.transform.localPosition;
             var endPos = roadPoss[i];
 

@@ -505,6 +505,7 @@ public class MLTSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, System.Action _moveEndCall = null, float _speed = 5)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;
@@ -539,6 +540,7 @@ public class MLTSpine : MonoBehaviour
         // stopMove increments currIndex.
         for (int i = currIndex; i < roadPoss.Count; i++)
         {
+            currIndex = i - 1;
             Vector3 startPos = transform.localPosition;
             Vector3 endPos = roadPoss[i];
             while (true)

@@ -444,6 +444,7 @@ public class MonsterSpine : MonoBehaviour
 	/// </summary>
 	public void moToEnd(List<Vector3> roadPoss, Action _moveEndCall = null, float _speed = 5f)
 	{
+		base.StopCoroutine("TGoToNextNodle");
 		this.currIndex = 0;
 		this.speedcurr = _speed;
 		this.moveEndCall = _moveEndCall;
@@ -452,7 +453,7 @@ public class MonsterSpine : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Skips one node ahead before stopping, so continueMove resumes toward the following node.
+	/// Advances one node before stopping, so continueMove resumes toward the node being approached.
 	/// </summary>
 	public void stopMove()
 	{
@@ -478,6 +479,7 @@ public class MonsterSpine : MonoBehaviour
 		int i = this.currIndex;
 		while (i < roadPoss.Count)
 		{
+			this.currIndex = i - 1;
 			Vector3 startPos = base.transform.localPosition;
 			Vector3 endPos = roadPoss[i];
 			while (true)

@@ -448,6 +448,7 @@ public class AntHomeSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, Action _moveEndCall = null, float _speed = 5)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;

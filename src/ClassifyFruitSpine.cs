@@ -316,6 +316,7 @@ public class ClassifyFruitSpine : MonoBehaviour
     private float speedcurr = 5f;
     public void moToEnd(List<Vector3> roadPoss, System.Action _moveEndCall = null, float _speed = 5f)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;

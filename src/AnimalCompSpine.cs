@@ -232,6 +232,7 @@ public class AnimalCompSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, System.Action _moveEndCall = null)
     {
+        StopCoroutine("TGoToNextNodle");
         moveEndCall = _moveEndCall;
         StartCoroutine("TGoToNextNodle", roadPoss);
     }
@@ -383,6 +384,10 @@ public class AnimalCompSpine : MonoBehaviour
         // visible.
         mSpine.transform.localPosition = new Vector3(10000, 0, 0);
         mSpine.gameObject.active = true;
+        if (null != shadow)
+        {
+            shadow.transform.localPosition = getShadowPos();
+        }
         PlayIdle();
         StartCoroutine(TDelayShowZ());
     }
@@ -413,6 +418,10 @@ public class AnimalCompSpine : MonoBehaviour
         if (null != mSpineb)
         {
             mSpineb.gameObject.active = false;
+        }
+        if (null != shadow)
+        {
+            shadow.transform.localPosition = getShadowPos();
         }
     }
 

@@ -398,6 +398,7 @@ public class LearnTallOrShortSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, System.Action _moveEndCall = null, float _speed = 5)
     {
+        StopCoroutine("TGoToNextNodle");
         mSpeed = _speed;
         moveEndCall = _moveEndCall;
         StartCoroutine("TGoToNextNodle", roadPoss);

@@ -413,6 +413,7 @@ public class MagicDoorSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, Action _moveEndCall = null)
     {
+        StopCoroutine("TGoToNextNodle");
         moveEndCall = _moveEndCall;
         StartCoroutine("TGoToNextNodle", roadPoss);
     }

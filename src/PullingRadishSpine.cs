@@ -476,6 +476,7 @@ public class PullingRadishSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, Action _moveEndCall = null)
     {
+        StopCoroutine("TGoToNextNodle");
         moveEndCall = _moveEndCall;
         StartCoroutine("TGoToNextNodle", roadPoss);
     }
@@ -800,6 +801,7 @@ public class PullingRadishSpine : MonoBehaviour
         // hidden after the delay, so no frame shows nothing.
         mSpine.transform.localPosition = new Vector3(10000, 0, 0);
         mSpine.gameObject.active = true;
+        if (null != shadow) shadow.transform.localPosition = getShadowPos();
         PlayIdle();
         StartCoroutine(TDelayShowZ());
     }
@@ -826,6 +828,7 @@ public class PullingRadishSpine : MonoBehaviour
         mSpine.gameObject.active = true;
         mSpinez.gameObject.active = false;
         if (null != mSpineb) mSpineb.gameObject.active = false;
+        if (null != shadow) shadow.transform.localPosition = getShadowPos();
     }
 
 

@@ -332,6 +332,7 @@ public class LearnFLSpine : MonoBehaviour {
 		if (null != mSpineb) {
 			mSpineb.gameObject.active = false;
 		}
+		shadow.transform.localPosition = getShadowPos ();
 		PlayIdle ();
 	}
 	public void showce(){
@@ -341,6 +342,7 @@ public class LearnFLSpine : MonoBehaviour {
 		if (null != mSpineb) {
 			mSpineb.gameObject.active = false;
 		}
+		shadow.transform.localPosition = getShadowPos ();
 	}
 	/// <summary>
 	/// Must be called before any Play method. Until then, spine_name holds null entries.

@@ -162,6 +162,7 @@ public class LikeTrainCtr : MonoBehaviour {
 	List<GameObject> chooseGos = new List<GameObject> ();
 
 	bool isdownSub{get;set;}
+	LikeTrainCar lastSwapCar{get;set;}
 
     // Update is called once per frame
     void Update()
@@ -277,15 +278,20 @@ public class LikeTrainCtr : MonoBehaviour {
                             RaycastHit2D[] aHits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
                             if (aHits != null)
                             {
+                                LikeTrainCar overCar = null;
                                 for (int i = 0; i < aHits.Length; ++i)
                                 {
                                     GameObject go = aHits[i].collider.gameObject;
                                 LikeTrainCar _selCar = go.GetComponent<LikeTrainCar>();
-                                // Hovering over another car while sorting swaps the two default
-                                // positions. The other car moves at once, and the dragged car
-                                // keeps following the mouse until release.
+                                // Reaching another car while sorting swaps the two default
+                                // positions once; they swap again only after the pointer has left
+                                // that car. The other car moves at once, and the dragged car keeps
+                                // following the mouse until release.
                                 if (null != _selCar && _selCar != LikeTrainCar.gSelect )
                                     {
+                                        overCar = _selCar;
+                                        if (_selCar == lastSwapCar)
+                                            continue;
 
                                         PlayMouseMoveSound();
                                     
@@ -298,6 +304,7 @@ public class LikeTrainCtr : MonoBehaviour {
 
                                     }
                                 }
+                                lastSwapCar = overCar;
                             }
                         }
 
@@ -552,6 +559,7 @@ public class LikeTrainCtr : MonoBehaviour {
 				LikeTrainSpine.gSelect = null;
 			}
 			isdownSub = false;
+			lastSwapCar = null;
         }
             
     }

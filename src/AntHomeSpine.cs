@@ -448,6 +448,7 @@ public class AntHomeSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, Action _moveEndCall = null, float _speed = 5)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;
@@ -478,6 +479,7 @@ public class AntHomeSpine : MonoBehaviour
         PlayWalk();
         for (int i = currIndex; i < roadPoss.Count; i++)
         {
+            currIndex = i - 1;
             Vector3 startPos = transform.localPosition;
             Vector3 endPos = roadPoss[i];
             while (true)
@@ -603,6 +605,10 @@ public class AntHomeSpine : MonoBehaviour
             mSpineb.gameObject.active = false;
         if (null != mSpinec)
             mSpinec.gameObject.active = false;
+        if (null != mSpinec1)
+            mSpinec1.gameObject.active = false;
+        if (null != mSpinec2)
+            mSpinec2.gameObject.active = false;
         PlayIdle();
     }
 

@@ -316,6 +316,7 @@ public class ClassifyFruitSpine : MonoBehaviour
     private float speedcurr = 5f;
     public void moToEnd(List<Vector3> roadPoss, System.Action _moveEndCall = null, float _speed = 5f)
     {
+        StopCoroutine("TGoToNextNodle");
         currIndex = 0;
         speedcurr = _speed;
         moveEndCall = _moveEndCall;
@@ -327,8 +328,8 @@ public class ClassifyFruitSpine : MonoBehaviour
     int currIndex = 0;
     public void stopMove()
     {
-        // Must run before StopCoroutine so that a later continueMove skips the node that was being
-        // approached when stopped.
+        // Must run before StopCoroutine so that a later continueMove resumes at the node that was
+        // being approached when stopped.
         currIndex++;
         StopCoroutine("TGoToNextNodle");
     }
@@ -344,6 +345,7 @@ public class ClassifyFruitSpine : MonoBehaviour
         {
             Vector3 startPos = transform.localPosition;
             Vector3 endPos = roadPoss[i];
+            currIndex = i - 1;
             while (true)
             {
                 // Moves a fixed speedcurr units per 0.01 s step toward the node; with speed 5 and
@@ -493,6 +495,14 @@ public class ClassifyFruitSpine : MonoBehaviour
         if (null != mSpinec)
         {
             mSpinec.gameObject.active = false;
+        }
+        if (null != mSpinec1)
+        {
+            mSpinec1.gameObject.active = false;
+        }
+        if (null != mSpinec2)
+        {
+            mSpinec2.gameObject.active = false;
         }
 
         PlayIdle();

@@ -303,9 +303,9 @@ public class DACShape : MonoBehaviour
     #region 放大缩小
     public void CtrlScale()
     {
-        // Cancels any move or shake already running. If a shake is cut off, isShake stays true and
-        // blocks later shakes.
+        // Cancels any move or shake already running, so isShake is cleared.
         StopAllCoroutines();
+        isShake = false;
         initScale = transform.localScale;
         StartCoroutine(Scale());
     }
@@ -342,11 +342,12 @@ public class DACShape : MonoBehaviour
         for (float i = 0f; i <= 1f; i += 0.02f)
         {
             // |sin| gives four pulses over about 51 frames. Each pulse grows the scale by up to
-            // 30% and falls back to near initScale, with no exact reset at the end.
+            // 30% and falls back to near initScale; the end sets it back exactly.
             p = Mathf.Abs(Mathf.Sin(Mathf.PI * 2f * 2f * i));
             transform.localScale = initScale * (1 + p * n);
             yield return wf;
         }
+        transform.localScale = initScale;
     }
 
 
@@ -354,5 +355,6 @@ public class DACShape : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        isShake = false;
     }
 }

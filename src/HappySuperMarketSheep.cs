@@ -162,6 +162,7 @@ public class HappySuperMarketSheep : MonoBehaviour
         mSpine.gameObject.SetActive(true);
         mSpinec.gameObject.SetActive(false);
         mSpineb.gameObject.SetActive(false);
+        shadow.transform.localPosition = getShadowPos();
 
         PlayIdle();
     }
@@ -173,6 +174,7 @@ public class HappySuperMarketSheep : MonoBehaviour
         mSpine.gameObject.SetActive(true);
         mSpinez.gameObject.SetActive(false);
         mSpineb.gameObject.SetActive(false);
+        shadow.transform.localPosition = getShadowPos();
 
     }
 
@@ -239,7 +241,7 @@ public class HappySuperMarketSheep : MonoBehaviour
     /// After the idle loop completes twice, one of the two random idles is picked with even odds;
     /// if the chosen one is missing, idle restarts.
     /// </summary>
-    void callbackIdle0(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdle0(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         if (loopCount == 2)
         {
@@ -277,11 +279,11 @@ public class HappySuperMarketSheep : MonoBehaviour
         }
 
     }
-    void callbackIdle1(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdle1(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         PlayIdle();
     }
-    void callbackIdle2(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdle2(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         PlayIdle();
     }
@@ -289,7 +291,7 @@ public class HappySuperMarketSheep : MonoBehaviour
     /// <summary>
     /// Success loops until its third completion, then returns to idle.
     /// </summary>
-    void callbackIdleSuc(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdleSuc(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         if (loopCount == 3)
         {
@@ -300,7 +302,7 @@ public class HappySuperMarketSheep : MonoBehaviour
     /// <summary>
     /// Defeat returns to idle after its second completion.
     /// </summary>
-    void callbackIdleErr(AnimationState state, int trackIndex, int loopCount)
+    void callbackIdleErr(Spine.AnimationState state, int trackIndex, int loopCount)
     {
         if (loopCount == 2)
         {

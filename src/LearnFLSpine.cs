@@ -273,7 +273,7 @@ public class LearnFLSpine : MonoBehaviour {
 	}
 	public void setData(string _prefab,int id,string _posType){
 		setPosType (_posType);
-		bool isOnePart = true;
+		bool isOnePart = null == mSpinez;
 		// Child lookups run only on the first call, while mSpine is still null.
 		if ((null == mSpine)) {
 			mrtran = base.GetComponent<RectTransform>();
@@ -332,6 +332,7 @@ public class LearnFLSpine : MonoBehaviour {
 		if (null != mSpineb) {
 			mSpineb.gameObject.active = false;
 		}
+		shadow.transform.localPosition = getShadowPos ();
 		PlayIdle ();
 	}
 	public void showce(){
@@ -341,6 +342,7 @@ public class LearnFLSpine : MonoBehaviour {
 		if (null != mSpineb) {
 			mSpineb.gameObject.active = false;
 		}
+		shadow.transform.localPosition = getShadowPos ();
 	}
 	/// <summary>
 	/// Must be called before any Play method. Until then, spine_name holds null entries.

@@ -476,6 +476,7 @@ public class PullingRadishSpine : MonoBehaviour
     /// </summary>
     public void moToEnd(List<Vector3> roadPoss, Action _moveEndCall = null)
     {
+        StopCoroutine("TGoToNextNodle");
         moveEndCall = _moveEndCall;
         StartCoroutine("TGoToNextNodle", roadPoss);
     }
@@ -632,7 +633,7 @@ public class PullingRadishSpine : MonoBehaviour
 
         setCurrNodle(_nodle);
 
-        bool showAll = true;
+        bool showAll = null == mSpinez;
 
         // When a spine_z child exists, the character uses the separate front, back and side views
         // and starts facing front. Otherwise it uses the single "spine" child.
@@ -800,6 +801,7 @@ public class PullingRadishSpine : MonoBehaviour
         // hidden after the delay, so no frame shows nothing.
         mSpine.transform.localPosition = new Vector3(10000, 0, 0);
         mSpine.gameObject.active = true;
+        if (null != shadow) shadow.transform.localPosition = getShadowPos();
         PlayIdle();
         StartCoroutine(TDelayShowZ());
     }
@@ -826,6 +828,7 @@ public class PullingRadishSpine : MonoBehaviour
         mSpine.gameObject.active = true;
         mSpinez.gameObject.active = false;
         if (null != mSpineb) mSpineb.gameObject.active = false;
+        if (null != shadow) shadow.transform.localPosition = getShadowPos();
     }
 
 

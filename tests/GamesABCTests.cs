@@ -96,6 +96,14 @@ public class GamesABCTests
         }
         Assert.True(Until(() => ctl.AA2 != null, 40));
         Assert.Equal(1, Game.Stars());
+        // Level 2: submit pressed and let go over a line point still submits the (empty, so wrong) board.
+        Assert.True(Until(() => (bool)F(ctl.AA2, "canClick"), 30));
+        Wait(1);
+        int e2 = Errors;
+        Press(BoxCenter(Named(ctl.AA2, "button")));
+        Release(BoxCenter(((Transform)F(ctl.AA2, "pointPar")).GetChild(0)));
+        Assert.Equal(e2 + 1, Errors);
+        Assert.Null(F(ctl.AA2, "mSelect"));
     }
 
     [Fact]
@@ -597,6 +605,15 @@ public class GamesABCTests
         TapAt(submit());
         Assert.Equal(c + 1, GlobalParam.count_correct);
         Assert.True(Until(Over, 20));
+        // Replayed round 1: a tap where the hidden submit was is no answer.
+        Wait(4);
+        if (Game.Find("Canvas/GameOver/reward") != null) GameHost.Tap(Game.Find("Canvas/GameOver/mBtnBg"));   // new medals first
+        var reset = Game.Find("Canvas/GameOver/mBtnReset");
+        Assert.True(Until(() => reset.activeInHierarchy && reset.transform.localScale.x == 1, 30));
+        GameHost.Tap(reset);
+        Assert.True(Until(() => ctl.mGuanka.guanka == 1 && ready(), 60));
+        TapAt(submit());
+        Assert.Equal("correct=0|error=0", GlobalParam.QuesToString());
     }
 
     [Fact]

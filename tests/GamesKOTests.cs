@@ -300,8 +300,19 @@ public class GamesKOTests
         GameHost.Tap(Child(root, "imgBtn"));
         var lv = In<KnowSizeLevel1>(root);
         var ctrl = root.GetComponent<KnowTheSizeCtrl>();
+        int ok = GlobalParam.count_correct;
         for (int q = 0; q < 3; q++)
         {
+            if (q == 1)
+            {
+                // A tap on the first new object while it slides in, before its pair exists, is ignored.
+                StandIn.RunUntil(() => (F<KnowSizeObj>(lv, "mBigObj") != null) != (F<KnowSizeObj>(lv, "mSmallObj") != null), 30);
+                var first = F<KnowSizeObj>(lv, "mBigObj") ?? F<KnowSizeObj>(lv, "mSmallObj");
+                int e = Err(), n = lv.nCount;
+                GameHost.Tap(Child(first.gameObject, "imgbtn"));
+                Assert.Equal(e, Err());
+                Assert.Equal(n, lv.nCount);
+            }
             StandIn.RunUntil(() => F<bool>(lv, "bCanClick") && F<KnowSizeObj>(lv, "mSmallObj") != null && F<KnowSizeObj>(lv, "mBigObj") != null && F<Button>(F<KnowSizeObj>(lv, "mBigObj"), "mBtn").enabled, 30);
             StandIn.Run(1f);
             var big = F<KnowSizeObj>(lv, "mBigObj"); var small = F<KnowSizeObj>(lv, "mSmallObj");
@@ -315,6 +326,23 @@ public class GamesKOTests
         }
         StandIn.RunUntil(() => ctrl.nLevel == 2, 30);
         Assert.Equal(2, ctrl.nLevel);
+        Assert.Equal(ok + 3, GlobalParam.count_correct);
+    }
+
+    [Fact]
+    public void KnowTheSize_SkipTheGuideAsItsSecondRoundSlidesIn_OpensLevelOne()
+    {
+        var root = Game.Launch(SceneEnum.KnowTheSize);
+        var guide = In<KnowSizeGuide>(root);
+        StandIn.RunUntil(() => F<bool>(guide, "bCanClick"), 30);
+        StandIn.Run(1f);
+        foreach (var o in new[] { "mBigObj", "mSmallObj" }) { GameHost.Tap(Child(F<KnowSizeObj>(guide, o).gameObject, "imgbtn")); StandIn.Run(0.5f); }
+        // Skip pressed while only the first object of the next round is there.
+        StandIn.RunUntil(() => (F<KnowSizeObj>(guide, "mBigObj") == null) != (F<KnowSizeObj>(guide, "mSmallObj") == null), 30);
+        GameHost.Tap(Child(root, "imgBtn"));
+        var lv = In<KnowSizeLevel1>(root);
+        StandIn.RunUntil(() => F<bool>(lv, "bCanClick"), 30);
+        Assert.True(F<bool>(lv, "bCanClick"));
     }
 
     [Fact]
@@ -462,6 +490,12 @@ public class GamesKOTests
         StandIn.RunUntil(() => !ctr.inPass && root.GetComponentsInChildren<MonsterBattleEqu>().Length == 4, 40);
         StandIn.Run(1f);
         int e = Err(), ok = GlobalParam.count_correct;
+        Press(Pt(Child(root, "submit").transform)); // still hidden: nothing is filled
+        Assert.Equal(e, Err());
+        var one = root.GetComponentsInChildren<MonsterBattleSpine>().First(f => f.transform.parent.name == "flowContain");
+        foreach (var keng in root.GetComponentsInChildren<MonsterBattleFlowerKeng>())
+            Swipe(Spot<MonsterBattleSpine>(one), Spot<MonsterBattleFlowerKeng>(keng), 3); // n, n, n fits no sum
+        StandIn.Run(1f);
         Press(Pt(Child(root, "submit").transform));
         Assert.Equal(e + 1, Err());
         StandIn.RunUntil(() => Child(root, "again") != null, 60);
@@ -559,6 +593,11 @@ public class GamesKOTests
         Swipe(Pt(sel.GetComponentsInChildren<Collider>().First()), new Vector3(20, 37, 0), 3);
         Assert.Equal(-1, sel.mdata_inoutside);
         Assert.Equal(e + 1, Err());
+        // A piece that belongs inside, dropped there while others are still in the tray, is no error.
+        var good = F<System.Collections.Generic.List<KnowInOutSideSelect>>(g2, "mSelects").First(x => F<System.Collections.Generic.List<int>>(g2, "mdata_ids_inside").Contains(x.mdata_id));
+        Swipe(Pt(good.GetComponentsInChildren<Collider>().First()), new Vector3(20, 37, 0), 3);
+        Assert.Equal(-1, good.mdata_inoutside);
+        Assert.Equal(e + 1, Err());
     }
 
     [Fact]
@@ -633,6 +672,9 @@ public class GamesKOTests
     {
         var root = Game.Launch(SceneEnum.LineUpCar);
         var ctl = root.GetComponent<LineUpCarCtl>();
+        // The flag tapped while it swings in, before the first car has come, is ignored.
+        StandIn.RunUntil(() => ctl.mTip != null, 20);
+        GameHost.Tap(ctl.mTip.gameObject);
         for (int car = 0; car < 4; car++)
         {
             StandIn.RunUntil(() => F<bool>(ctl, "temp_control") && ctl.mTip != null && ctl.mTip.enabled, 40);
@@ -677,8 +719,10 @@ public class GamesKOTests
                 Assert.Equal(e + 1, Err());
             }
             while (left.transform.childCount - 1 < m - 1) { GameHost.Tap(Child(left, "add")); StandIn.Run(1f); }
+            int e0 = Err();
             GameHost.Tap(Child(left, "btnleft"));
             StandIn.Run(1f);
+            Assert.Equal(e0, Err());                              // a right left side before the right one is no error
             while (right.transform.childCount - 1 < m + 1) { GameHost.Tap(Child(right, "add")); StandIn.Run(1f); }
             int ok = GlobalParam.count_correct;
             GameHost.Tap(Child(right, "btnright"));
@@ -829,6 +873,8 @@ public class GamesKOTests
             Press(Pt(Child(root, "submit").transform));
             Assert.Equal(ok + 1, GlobalParam.count_correct);
             StandIn.RunUntil(() => !P<bool>(ctr, "inPass") && Child(root, "gift") != null, 30);
+            Press(Pt(Child(root, "submit").transform)); // hidden while the gift is out
+            Assert.Equal(ok + 1, GlobalParam.count_correct);
             Press(Pt(Child(root, "gift").transform));
         }
         StandIn.RunUntil(() => ctr.mGuanka.guanka == 2, 60);

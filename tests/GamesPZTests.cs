@@ -113,6 +113,11 @@ public class GamesPZTests
     {
         var root = Game.Launch(SceneEnum.VendingMachine);
         StandIn.Run(8f);
+        int err = GlobalParam.count_error;
+        var at = Pt(Child(root, "button_up"));                                        // a press on the button before the red packet is opened
+        StandIn.SetPointer(at, true); StandIn.Step(); StandIn.SetPointer(at, false); StandIn.Step();
+        StandIn.Run(1f);
+        Assert.Equal(err, GlobalParam.count_error);
         GameHost.Tap(Child(root, "redpacket"));
         StandIn.Run(4f);
         var machine = Child(root, "machine");
@@ -223,6 +228,20 @@ public class GamesPZTests
             Assert.Equal(start, food.transform.localPosition);
             Tap(Child(root, "submit"));                                                  // sums typed, boxes still empty
         }, () => { fill(); for (int r = 0; r < 2; r++) { StandIn.Run(3f); type(); fill(); } }, () => g.guanka == 2, 20);
+        // level 2: each sign of the road home gets its sum; the last one typed and then cleared is no answer
+        StandIn.RunUntil(() => !(bool)F(ctr, "inPass"), 20);
+        var signs = (System.Collections.Generic.List<RoadEq_2>)F(ctr, "roadEqList");
+        System.Action<RoadEq_2, string> sign = (s, last) =>                               // the sums are 11 to 18
+        {
+            Tap(s.gameObject); StandIn.Run(1f);
+            foreach (var k in new[] { "1", "" + s.max % 10, last }) if (k != "") GameHost.Tap(ctr.transform.Find("inputobj/root/" + k).gameObject);
+            GameHost.Tap(ctr.transform.Find("inputobj/root/finish").gameObject);
+            StandIn.Run(1f);
+        };
+        for (int i = 0; i < signs.Count; i++) sign(signs[i], i < signs.Count - 1 ? "" : "clear");
+        Assert.False((bool)F(ctr, "inPass"));
+        sign(signs[signs.Count - 1], "");
+        Assert.True((bool)F(ctr, "inPass"));
     }
 
     // --- S-Z playing tests ---
@@ -260,6 +279,20 @@ public class GamesPZTests
                 StandIn.Run(5f);
             }
         }, () => In<VegetableLevel2>(root) != null, 30);
+        var l2 = In<VegetableLevel2>(root);                                              // level 2: each colour into its basket, two rounds
+        System.Func<GameObject[]> vegs2 = () => Hits(l2, 10).Where(v => v.transform.parent == l2.transform).ToArray();
+        int ok = GlobalParam.count_correct;
+        for (int round = 0; round < 2; round++)
+        {
+            StandIn.RunUntil(() => vegs2().Length == 6 && Hits(l2, 11).Length == 2 && (bool)F(l2, "mDrag"), 30);
+            StandIn.Run(3f);
+            while (vegs2().Length > 0) { var v = vegs2()[0]; Drag(v, Hits(l2, 11).First(b => b.name.Split('B')[0] == v.name.Split('_')[2])); StandIn.RunUntil(() => (bool)F(l2, "mDrag"), 5); StandIn.Run(0.5f); }
+            StandIn.Run(5f);
+        }
+        StandIn.RunUntil(() => In<VegetableLevel3>(root) != null, 30);
+        StandIn.Run(2f);
+        Assert.Equal(ok + 12, GlobalParam.count_correct);                                 // the last drop counts too
+        Assert.Equal(1f, root.transform.Find("bg").GetComponent<RawImage>().color.a);       // level 3 keeps the background
     }
     [Fact]
     public void SquarePuzzle_PieceOffTheBoardBlinksBack_PiecesCoveringTheGridGoToTheNextGrid()
@@ -317,6 +350,28 @@ public class GamesPZTests
             { Drag(st.gameObject, places[ctl.mdata_random_type.IndexOf(st.mdata_type)].gameObject); StandIn.Run(0.5f); }
             GameHost.Tap(root.transform.Find("OkBtn/btn").gameObject);
         }, () => (int)F(ctl, "mdata_guanka") == 2, 20);
+    }
+    [Fact]
+    public void ThingSortOut_PullingAShelfEmptyWhileTheRightRoundEnds_StillGoesToRound2()
+    {
+        var root = Game.Launch(SceneEnum.ThingSortOut);
+        var ctl = root.GetComponent<ThingSortOutCtl>();
+        System.Func<bool> shown = () => ctl.transform.Find("mQuestion") != null && ((RectTransform)ctl.transform.Find("mQuestion")).anchoredPosition.x == 0;
+        StandIn.RunUntil(shown, 30);
+        GameHost.Tap(ctl.transform.Find("mQuestion").Cast<Transform>().First(c => c.GetComponentInChildren<Text>().text == ctl.mdata_thing_num.ToString()).gameObject);
+        StandIn.RunUntil(() => ctl.can_update_type1, 20);
+        var places = (System.Collections.Generic.List<ThingSortOutPlace>)F(ctl, "mPlaces");
+        foreach (var st in ctl.GetComponentsInChildren<ThingSortOutStation>())
+        { Drag(st.gameObject, places[ctl.mdata_random_type.IndexOf(st.mdata_type)].gameObject); StandIn.Run(0.5f); }
+        GameHost.Tap(root.transform.Find("OkBtn/btn").gameObject);
+        for (int k = 0; k < 10 && places[1].mStations.Count > 0; k++)                    // the second shelf's items pulled off to the floor
+        {                                                                                // before the finish reads that shelf (1.7 s)
+            Vector2 a = Pt(places[1].mStations[0].gameObject);
+            StandIn.SetPointer(a, true); StandIn.Step(); StandIn.SetPointer(new Vector2(a.x, 20), true); StandIn.Step();
+            StandIn.SetPointer(new Vector2(a.x, 20), false); StandIn.Step();
+        }
+        StandIn.RunUntil(() => (int)F(ctl, "mdata_guanka") == 2, 20);
+        Assert.Equal(2, (int)F(ctl, "mdata_guanka"));
     }
     [Fact]
     public void WeightLifting_PlateTheOtherPanLacks_IsRefused_MatchingPlatesBalanceAllToLevel2()
@@ -620,6 +675,43 @@ public class GamesPZTests
             Drag(pens.First(p => p.mType == "choose" && (p.mScale == 1f) == right).gameObject, pens.First(p => p.mType == "box" && !p.MIsShow).gameObject);
         };
         Play(() => fill(false), () => { fill(true); StandIn.Run(1f); fill(true); }, () => ctl.mGuanka.guanka == 2 && !(bool)F(ctl, "inPass"), 30);
+    }
+    [Fact]
+    public void ReorganizePen_AfterTheReplayTheHiddenSubmitIsNotPressed()
+    {
+        var root = Game.Launch(SceneEnum.ReorganizePen);
+        var ctl = root.GetComponent<ReorganizePenCtr>();
+        System.Func<System.Collections.Generic.List<RrorganizePen>> choose = () => root.GetComponentsInChildren<RrorganizePen>().Where(p => p.mType == "choose" && p.GetComponent<BoxCollider2D>() != null).ToList();
+        System.Action<int> ready = guanka => { StandIn.RunUntil(() => ctl.mGuanka.guanka == guanka && !(bool)F(ctl, "inPass") && choose().Count == 4, 40); Assert.Equal(guanka, ctl.mGuanka.guanka); StandIn.Run(1f); };
+        for (int q = 0; q < 2; q++)
+        {
+            ready(1);
+            Drag(choose().First(p => p.mScale == 1f).gameObject, root.GetComponentsInChildren<RrorganizePen>().First(p => p.mType == "box" && !p.MIsShow).gameObject);
+        }
+        foreach (var order in new[] { "1234", "4321" })                                  // pens short to long, then candles tall to short
+        {
+            ready(2);
+            var slots = (System.Collections.Generic.List<Vector3>)F(ctl, "sortPoss");
+            for (int i = 0; i < 4; i++)
+            {
+                var want = choose().First(p => p.mPenID == order[i] - '0');
+                var at = choose().First(p => Mathf.Abs(p.transform.localPosition.x - slots[i].x) < 20);
+                if (want != at) Drag(want.gameObject, at.gameObject);
+            }
+            Tap(Child(root, "submit"));
+        }
+        StandIn.RunUntil(Over, 40);
+        StandIn.Run(4f);
+        if (Game.Find("Canvas/GameOver/reward") != null) GameHost.Tap(Game.Find("Canvas/GameOver/mBtnBg"));   // new medals first
+        var reset = Game.Find("Canvas/GameOver/mBtnReset");
+        StandIn.RunUntil(() => reset.activeInHierarchy && reset.transform.localScale.x == 1, 30);
+        GameHost.Tap(reset);
+        ready(1);
+        int e = GlobalParam.count_error;
+        Tap(root.transform.Find("submit").gameObject);                                   // hidden in round 1
+        StandIn.Run(1f);
+        Assert.Equal(e, GlobalParam.count_error);
+        Assert.False((bool)F(ctl, "isdownSub"));
     }
     [Fact]
     public void RotatingShape_OkWithNoShapeChosenIsWrong_TheTurnedShapeGoesToRound2()

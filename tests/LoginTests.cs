@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 3: the login screen's jobs, through LoginCtl and the server stand-in.
+// The login screen's jobs, through LoginCtl and the server stand-in.
 public class LoginTests
 {
     const string Login = "Canvas/scene/LoginCtl/login_register/";

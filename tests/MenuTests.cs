@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 4: course select, TwoPack, ThreePack, preview/download/launch, results, time limit, app update.
+// Course select, TwoPack, ThreePack, preview/download/launch, results, time limit, app update.
 // The prefabs' scene data (stations, toggles, tiles, result panel) comes from the host's prefab table.
 public class MenuTests
 {

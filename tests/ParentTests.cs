@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 5: parent gate, parent centre, feedback, medal wall, about, activities, shop and payment, in-app purchase.
+// Parent gate, parent centre, feedback, medal wall, about, activities, shop and payment, in-app purchase.
 public class ParentTests
 {
     static GameObject Find(string path) { return Game.Find(path); }

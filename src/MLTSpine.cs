@@ -720,6 +720,8 @@ public class MLTSpine : MonoBehaviour
         spine_name[5] = "walk";
         spine_name[6] = "Go_1";
         spine_name[7] = "Go_2";
+        spine_name[10] = "Eat";
+        spine_name[11] = "Open_mouth";
     }
 
     public void PlayAnimation()
@@ -735,8 +737,6 @@ public class MLTSpine : MonoBehaviour
 
     public void playOpenMouth()
     {
-        // Slot 11 is never assigned by SetSpineName, so the name here is whatever other code put
-        // there; FindAnimation returning null skips playback.
         Spine.Animation aniFace = mSpine.AnimationState.Data.skeletonData.FindAnimation(spine_name[11]);
         if (aniFace != null)
         {
@@ -752,7 +752,6 @@ public class MLTSpine : MonoBehaviour
 
     public void playEat()
     {
-        // Slot 10 is likewise never assigned by SetSpineName.
         Spine.Animation aniFace = mSpine.AnimationState.Data.skeletonData.FindAnimation(spine_name[10]);
         if (aniFace != null)
         {

@@ -628,13 +628,11 @@ public class MagicDoorSpine : MonoBehaviour
         spine_name[5] = "walk";
         spine_name[6] = "Go_1";
         spine_name[7] = "Go_2";
+        spine_name[10] = "Eat";
+        spine_name[11] = "Open_mouth";
     }
 
 
-    /// <summary>
-    /// spine_name[10] and [11] are never set by SetSpineName, so they are null unless assigned
-    /// elsewhere.
-    /// </summary>
     public void playOpenMouth()
     {
         string name = spine_name[11];

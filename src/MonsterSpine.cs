@@ -673,8 +673,7 @@ public class MonsterSpine : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Must run before any Play method, because the array starts with null entries. Indices 10 and
-	/// 11, which the eat and open-mouth animations use, are not filled here.
+	/// Must run before any Play method, because the array starts with null entries.
 	/// </summary>
 	public void SetSpineName()
 	{
@@ -686,6 +685,8 @@ public class MonsterSpine : MonoBehaviour
 		this.spine_name[5] = "Jump";
 		this.spine_name[6] = "Go_1";
 		this.spine_name[7] = "Go_2";
+		this.spine_name[10] = "Eat";
+		this.spine_name[11] = "Open_mouth";
 	}
 
 	/// <summary>

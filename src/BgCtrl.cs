@@ -31,18 +31,18 @@ public class BgCtrl : MonoBehaviour
         floor.rectTransform.sizeDelta = new Vector2(1734, 422);
 
         var forward = UguiMaker.newRawImage("forward", bg, "watchlantern_texture", "forward");
-        // sizeDelta is read here before SetNativeSize runs below, so the offset uses the default
-        // size rather than the texture's.
-        UguiMaker.InitGameObj(forward.gameObject, bg, "forward", new Vector3(Common.gWidth * 0.5f - forward.rectTransform.sizeDelta.x * 0.5f, -417, 0), Vector3.one);
+        // SetNativeSize runs first, so the offset uses the texture's width and the image meets the
+        // screen edge.
         forward.SetNativeSize();
+        UguiMaker.InitGameObj(forward.gameObject, bg, "forward", new Vector3(Common.gWidth * 0.5f - forward.rectTransform.sizeDelta.x * 0.5f, -417, 0), Vector3.one);
 
         var left = UguiMaker.newRawImage("left", bg, "watchlantern_texture", "left");
-        UguiMaker.InitGameObj(left.gameObject, bg, "left", new Vector3(Common.gWidth * -0.5f + left.rectTransform.sizeDelta.x * 0.5f, -320, 0), Vector3.one);
         left.SetNativeSize();
+        UguiMaker.InitGameObj(left.gameObject, bg, "left", new Vector3(Common.gWidth * -0.5f + left.rectTransform.sizeDelta.x * 0.5f, -320, 0), Vector3.one);
 
         var right = UguiMaker.newRawImage("right", bg, "watchlantern_texture", "right");
-        UguiMaker.InitGameObj(right.gameObject, bg, "right", new Vector3(Common.gWidth * 0.5f - right.rectTransform.sizeDelta.x * 0.5f, -468, 0), Vector3.one);
         right.SetNativeSize();
+        UguiMaker.InitGameObj(right.gameObject, bg, "right", new Vector3(Common.gWidth * 0.5f - right.rectTransform.sizeDelta.x * 0.5f, -468, 0), Vector3.one);
 
         var up = UguiMaker.newRawImage("up", bg, "watchlantern_texture", "up");
         UguiMaker.InitGameObj(up.gameObject, bg, "up", new Vector3(0, 190, 0), Vector3.one);

@@ -94,9 +94,9 @@ public class Lantern : MonoBehaviour
             }
             yield return wf;
         }
-        // Fly always ends by snapping to the anchor, so the string length becomes 0 + 1 = 1 before
+        // Fly ends by snapping to its target, and the string reaches from the anchor to it before
         // the bob starts.
-        mlantern.localPosition = Vector3.zero;
+        mlantern.localPosition = _targetPos;
         mline.y = Mathf.Abs(mlantern.localPosition.y - (Vector3.zero).y) + 1;
         line.sizeDelta = mline;
         mbob = StartCoroutine(FlyDown());

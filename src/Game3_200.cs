@@ -62,9 +62,11 @@ public class Game3_200 : MonoBehaviour
             case 0:
                 mGameStatistics.Add(msg.Equals("false"));
                 // Both round-0 buttons are disabled at once, so the first answer is the only one
-                // recorded.
+                // recorded; the round-1 buttons wait for the slide.
                 mGuanka0Red.SetCanClk(false);
                 mGuanka0Green.SetCanClk(false);
+                mGuanka1Red.SetCanClk(false);
+                mGuanka1Green.SetCanClk(false);
                 yield return new WaitForSeconds(1f);
                 transform.Find("title1").GetComponent<TitleSound>().InvokePlaySound(1f);
                 {
@@ -88,8 +90,10 @@ public class Game3_200 : MonoBehaviour
                     // here.
                     title1.transform.localPosition = pos_b1;
                 }
-                // The round advances only after the slide, so the round-1 buttons answer in case
-                // 1.
+                // The round advances and the round-1 buttons open only after the slide, so they
+                // answer in case 1.
+                mGuanka1Red.SetCanClk(true);
+                mGuanka1Green.SetCanClk(true);
                 m_guanka = 1;
                 break;
             case 1:

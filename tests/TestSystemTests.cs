@@ -127,6 +127,7 @@ public class TestSystemTests
         GameObject q = Reach(TestSystemEnum.TestSystem0_2, "3-200");
         Tap(q, "title0/btnRed");
         Tap(q, "title0/btnGreen");                // locked after the first answer
+        Tap(q, "title1/btnRed");                  // tapped while title1 slides in: counts nothing
         NextRound(q, "title1");
         Tap(q, "title1/btnGreen");
         Assert.Equal(new[] { 1, 1 }, Scored(q));

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public class WFScene : MonoBehaviour {
 	[HideInInspector]
-	public bool	canClick =	true;
+	public bool	canClick =	false;
 	private bool isFirst = true;
 	[HideInInspector]
 	public int order = -1;

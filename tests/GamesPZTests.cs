@@ -141,7 +141,12 @@ public class GamesPZTests
     public void WatchLantern_UnnumberedLanternsShake_NumberingByHeightLetsThemFlyToRound2()
     {
         var root = Game.Launch(SceneEnum.WatchLantern);
-        StandIn.Run(10f);
+        StandIn.Run(2f);                                                              // markers built, no check button yet: a tap does nothing
+        var log = new System.Collections.Generic.List<string>(); System.Action<string> listen = log.Add;
+        Debug.Printed += listen;
+        try { Tap(root.GetComponentInChildren<WCircle>().gameObject); StandIn.Run(0.5f); } finally { Debug.Printed -= listen; }
+        Assert.DoesNotContain(log, l => l.StartsWith("[Exception]"));
+        StandIn.Run(7.5f);
         GameHost.Tap(Child(root, "checkbtn"));                                        // the first press lines the lanterns up by height
         StandIn.Run(3f);
         var scene = root.GetComponentInChildren<WFScene>();

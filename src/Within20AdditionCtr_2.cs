@@ -902,9 +902,9 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 		Image img1 = go1.transform.Find ("resultImage1").gameObject.GetComponent<Image> ();
 		Image img2 = go1.transform.Find ("resultImage2").gameObject.GetComponent<Image> ();
 		// Digit values are read back from sprite names, not from stored input. A hidden second
-		// image still holds its old sprite, so a single entered digit is read together with that
-		// leftover digit.
-		string resultstr = getNumstr(img1.sprite.name) + getNumstr(img2.sprite.name);
+		// image still holds its old sprite, so it adds no digit: a single entered digit is read
+		// alone.
+		string resultstr = getNumstr(img1.sprite.name) + (img2.enabled ? getNumstr(img2.sprite.name) : "");
 		Debug.Log ("resultstr : "+resultstr);
 		if (int.Parse(resultstr) != mGuanka.partOne + mGuanka.partTwo) {
 			return false;
@@ -923,7 +923,7 @@ public class Within20AdditionCtr_2 : MonoBehaviour {
 
 		Image img31 = go2.transform.Find ("resultImage1").gameObject.GetComponent<Image> ();
 		Image img32 = go2.transform.Find ("resultImage2").gameObject.GetComponent<Image> ();
-		string resultstr1 = getNumstr(img31.sprite.name) + getNumstr(img32.sprite.name);
+		string resultstr1 = getNumstr(img31.sprite.name) + (img32.enabled ? getNumstr(img32.sprite.name) : "");
 		if (int.Parse(resultstr1) != mGuanka.partOne + mGuanka.partTwo) {
 			return false;
 		}

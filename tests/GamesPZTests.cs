@@ -232,7 +232,14 @@ public class GamesPZTests
             Drag(food, null, new Vector2(700, 700));                                     // dropped off the frame: bounces back
             Assert.Equal(start, food.transform.localPosition);
             Tap(Child(root, "submit"));                                                  // sums typed, boxes still empty
-        }, () => { fill(); for (int r = 0; r < 2; r++) { StandIn.Run(3f); type(); fill(); } }, () => g.guanka == 2, 20);
+        }, () =>
+        {
+            int err = GlobalParam.count_error;
+            key("resultNumbgImage_go1", 1); fill();                                      // "1" alone for a sum of 11 to 18 is wrong
+            Assert.Equal(err + 1, GlobalParam.count_error);
+            key("resultNumbgImage_go1", g.partOne + g.partTwo); fill();
+            for (int r = 0; r < 2; r++) { StandIn.Run(3f); type(); fill(); }
+        }, () => g.guanka == 2, 20);
         // level 2: each sign of the road home gets its sum; the last one typed and then cleared is no answer
         StandIn.RunUntil(() => !(bool)F(ctr, "inPass"), 20);
         var signs = (System.Collections.Generic.List<RoadEq_2>)F(ctr, "roadEqList");

@@ -113,8 +113,9 @@ public class Game4_5 : MonoBehaviour
         SoundManager.Get().PlayShort("button_down");
         mBtnRed.sprite = ResAb.LoadSprite("public_mathf_test_system", "btn_red_down");
         mBtnRed.SetNativeSize();
-        // Turning off raycasts after the press stops a second press from adding another result.
+        // Turning off both buttons' raycasts after the press stops a second press from adding another result.
         mBtnRed.raycastTarget = false;
+        mBtnGreen.raycastTarget = false;
 
         mGameStatistics.AddError();
 
@@ -128,6 +129,7 @@ public class Game4_5 : MonoBehaviour
         SoundManager.Get().PlayShort("button_down");
         mBtnGreen.sprite = ResAb.LoadSprite("public_mathf_test_system", "btn_green_down");
         mBtnGreen.SetNativeSize();
+        mBtnRed.raycastTarget = false;
         mBtnGreen.raycastTarget = false;
 
         mGameStatistics.AddCorrect();

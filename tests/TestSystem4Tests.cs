@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -69,5 +70,30 @@ public class TestSystem4Tests
         var up = Game.PostedTest(ids, counts);
         Assert.Equal(3, (int)up["Report"]["m_level"]);
         Assert.Equal(Game.Find("Canvas/scene/ChildSceneCtl/result/score").GetComponent<Text>().text, (int)up["Report"]["m_score"] + "分");
+    }
+
+    // 4-5: red, then green before the buttons slide away (raw pointer, so raycastTarget counts): only red is scored.
+    [Fact]
+    public void Q4_5_RedThenGreen_OnlyTheFirstPressScored()
+    {
+        Game.OpenTest(TestSystemEnum.TestSystem1_5);
+        GameHost.Tap(Game.Find("Canvas/top/CourseSelect/UI/Button"));   // skips the login's course popup, which would take the raw presses
+        foreach (string id in new[] { "4-1", "4-2", "4-3" }) { Next(id); Ok(); }
+        Next("4-4");   // the two counts on the keypad, then OK
+        GameHost.Tap(At("InputPlane/tranBtns/5")); StandIn.Run(3f);
+        GameHost.Tap(At("InputPlane/tranBtns/6")); StandIn.Run(5f);
+        Ok();
+
+        Next("4-5");
+        foreach (string b in new[] { "mBtnRed", "mBtnGreen" })
+        {
+            RectTransform rt = At(b).GetComponent<RectTransform>();
+            Vector3 p = Camera.main.WorldToScreenPoint(rt.TransformPoint(rt.rect.center));
+            StandIn.SetPointer(p, true); StandIn.Step(); StandIn.SetPointer(p, false); StandIn.Step();
+        }
+        StandIn.Run(3f);
+        var s = (GameStatistics)typeof(Game4_5).GetField("mGameStatistics", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sQuestion.GetComponent<Game4_5>());
+        Assert.Equal(new[] { 0, 1 }, new[] { s.correct_count, s.error_count });
+        Assert.Single(sQuestion.GetComponentsInChildren<OKBtnCtl>());
     }
 }

@@ -230,12 +230,12 @@ public class PondScene : MonoBehaviour
 		if(dashP == null)
 			yield break;
 		bool checkResult = CheckNumber(dashP);
-		// In the first round the correct count is added on the first drop. The narration then runs
-		// only once every dash holds an animal.
+		// In the first round the correct count is added, and the narration runs, only once every
+		// dash holds an animal.
 		if(isFirst){
-			GlobalParam.AddQuesCorrect();
 			checkResult = CheckNumber(dashP);
 			if(checkResult){
+				GlobalParam.AddQuesCorrect();
 				StartCoroutine(ScaleAnimals(dashP));
 				string[] str = PlaySound(dashP.childCount);
 				if(!ApkInfo.IsChinese())

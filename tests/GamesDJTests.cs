@@ -436,13 +436,18 @@ public class GamesDJTests
     [Fact]
     public void EqualAndUnEqualAnimalsOnSlotsAndRightButtonGoOnToGameOverAndWrongButtonIsRefused()
     {
-        var game = Game.Launch(SceneEnum.EqualAndUnEqual);
-        var ctl = game.GetComponent<EqualAndUnequalCtrl>();
+        EqualAndUnequalCtrl ctl;
+        do   // level one draws the farm, the tree or the pond; the pond's first round is the one counted on its own
+        {
+            ctl = Game.Launch(SceneEnum.EqualAndUnEqual).GetComponent<EqualAndUnequalCtrl>();
+            StandIn.RunUntil(() => ctl.Eau_first != null && ctl.Eau_first.transform.childCount > 0, 10);
+        } while (ctl.Eau_first.transform.Find("pond") == null);
         for (int round = 0; round < 5 && ctl.Eau_second == null; round++)
         {
             StandIn.RunUntil(() => ctl.Eau_second != null || ctl.Eau_first.GetComponentsInChildren<Transform>().Any(t => t.name == "dashParent"), 30);
             if (ctl.Eau_second != null) break;
             StandIn.Run(4f);
+            int before = Correct;
             var scene = ctl.Eau_first.transform.GetChild(0);
             var animals = scene.Find("animalParent").Cast<Transform>().ToList();
             var slots = Named(scene, "dashParent").Cast<Transform>().Where(d => d.GetComponent<BoxCollider>().enabled).ToList();
@@ -455,6 +460,7 @@ public class GamesDJTests
             }
             for (int i = 0; i < animals.Count && i < slots.Count; i++) { GameHost.Drag(Grip(animals[i]), slots[i].gameObject, Vector2.zero); StandIn.Run(1f); }
             StandIn.Run(8f);
+            if (round == 0) Assert.Equal(before + 1, Correct); // one right answer for the round, not one a drop
         }
         StandIn.RunUntil(() => ctl.Eau_second != null, 40);
         Assert.Equal(1, Game.Stars());

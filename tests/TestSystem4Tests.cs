@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -92,8 +91,7 @@ public class TestSystem4Tests
             StandIn.SetPointer(p, true); StandIn.Step(); StandIn.SetPointer(p, false); StandIn.Step();
         }
         StandIn.Run(3f);
-        var s = (GameStatistics)typeof(Game4_5).GetField("mGameStatistics", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sQuestion.GetComponent<Game4_5>());
-        Assert.Equal(new[] { 0, 1 }, new[] { s.correct_count, s.error_count });
+        Assert.Equal(new[] { 0, 1 }, TestSystemTests.Scored(sQuestion));
         Assert.Single(sQuestion.GetComponentsInChildren<OKBtnCtl>());
     }
 }

@@ -48,7 +48,7 @@ public class TestSystemTests
     static void NextRound(GameObject q, string title) { StandIn.RunUntil(() => q.transform.Find(title).localPosition.x == 0, 10); StandIn.Run(1.2f); }
 
     // What the question has scored so far (correct, error).
-    static int[] Scored(GameObject q)
+    internal static int[] Scored(GameObject q)
     {
         foreach (MonoBehaviour m in q.GetComponents<MonoBehaviour>())
         {
